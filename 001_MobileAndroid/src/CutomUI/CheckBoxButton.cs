@@ -1,0 +1,14 @@
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+
+using Mobile.Util.Cache;
+
+namespace Mobile.Android.CutomUI
+{
+    /// <summary>
+    /// Reports the button that changed and its new checked state.
+    /// </summary>
+    public delegate void CheckBoxButtonEvent(CheckBoxButton sender, bool isChecked);
+}
