@@ -76,8 +76,8 @@ namespace Mobile.SAL.Common.REST
         }
 
         /// <summary>
-        /// A login needs a non-null UserInfo with a non-blank UserIdEncrypted, but the final
-        /// success flag is still decided by the message count below.
+        /// A login needs a non-null UserInfo with a non-blank UserIdEncrypted and no kept
+        /// message.
         /// </summary>
         public UserAccountResponse ValidateLoginResponse(string response, string userName)
         {
@@ -112,10 +112,8 @@ namespace Mobile.SAL.Common.REST
                     }
                 }
 
-                // Replaces the Successful value set above: a reply with no kept messages reads as
-                // successful even when UserInfo was missing.
                 ParseErrorMessages(o, jObject);
-                o.Successful = o.Messages.Count < 1;
+                o.Successful = o.Successful && o.Messages.Count < 1;
                 return o;
             }
             catch (Exception ex)
@@ -129,8 +127,8 @@ namespace Mobile.SAL.Common.REST
         }
 
         /// <summary>
-        /// Doctor and CurrentSchedule are read separately, but the whole object is then
-        /// deserialized again and replaces o, so those values do not survive.
+        /// The whole object is deserialized first; Doctor and CurrentSchedule are then read
+        /// separately, the schedule times relabelled as UTC.
         /// </summary>
         public DoctorAccountResponse ValidateDoctorLoginResponse(string response, string userName)
         {
@@ -140,6 +138,9 @@ namespace Mobile.SAL.Common.REST
                 Logger.Instance.Debug("Login response: {0}", response);
 
                 var jObject = JObject.Parse(response);
+
+                if (jObject != null)
+                    o = jObject.ToObject<DoctorAccountResponse>();
 
                 var jToken = jObject["Doctor"];
                 if (!IsJTokenNull(jToken))
@@ -156,9 +157,6 @@ namespace Mobile.SAL.Common.REST
                     o.CurrentSchedule.StartTime = DateTime.SpecifyKind(o.CurrentSchedule.StartTime, DateTimeKind.Utc);
                     o.CurrentSchedule.EndTime = DateTime.SpecifyKind(o.CurrentSchedule.EndTime, DateTimeKind.Utc);
                 }
-
-                if (jObject != null)
-                    o = jObject.ToObject<DoctorAccountResponse>();
 
                 ParseErrorMessages(o, jObject);
                 o.Successful = o.Messages.Count < 1;

@@ -1,0 +1,9 @@
+namespace Mobile.DOL.Common
+{
+    public enum EligibilityStatus
+    {
+        Unknown,
+        Eligible,
+        NotEligible
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mobile.DOL.Common
+{
+    public class LoginSettings
+    {
+    }
+}

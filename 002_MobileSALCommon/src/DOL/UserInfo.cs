@@ -1,0 +1,7 @@
+namespace Mobile.DOL.Common
+{
+    public class UserInfo
+    {
+        public string UserIdEncrypted { get; set; }
+    }
+}
