@@ -1,5 +1,6 @@
 using Android.Content;
 using Android.OS;
+using Android.Util;
 using Android.Views;
 using Android.Widget;
 
@@ -11,4 +12,18 @@ namespace Mobile.Android.CutomUI
     /// Reports the button that changed and its new checked state.
     /// </summary>
     public delegate void CheckBoxButtonEvent(CheckBoxButton sender, bool isChecked);
+
+    /// <summary>
+    /// A check box that reports its new state through CheckBoxButtonEvent.
+    /// </summary>
+    public class CheckBoxButton : CheckBox
+    {
+        public CheckBoxButton(Context context) : base(context)
+        {
+        }
+
+        public CheckBoxButton(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
 }

@@ -17,4 +17,18 @@ namespace Mobile.Android.CutomUI
     /// <param name="id">Id of the element</param>
     /// <param name="position">Position of the element in the list</param>
     public delegate void IdButtonEvent(IdButton sender, long id, int position);
+
+    /// <summary>
+    /// A button that carries the id and list position of the element it acts on.
+    /// </summary>
+    public class IdButton : Button
+    {
+        public IdButton(Context context) : base(context)
+        {
+        }
+
+        public IdButton(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
 }

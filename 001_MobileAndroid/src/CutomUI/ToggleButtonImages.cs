@@ -1,5 +1,6 @@
 using Android.Content;
 using Android.Graphics;
+using Android.Util;
 using Android.Views;
 using Android.Widget;
 
@@ -11,4 +12,18 @@ namespace Mobile.Android.CutomUI
     /// </summary>
     /// <param name="sender">Instance of the button generating the event</param>
     public delegate void ToggleButtonImagesEvent(ToggleButtonImages sender);
+
+    /// <summary>
+    /// An image button that toggles between two images.
+    /// </summary>
+    public class ToggleButtonImages : ImageButton
+    {
+        public ToggleButtonImages(Context context) : base(context)
+        {
+        }
+
+        public ToggleButtonImages(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
 }

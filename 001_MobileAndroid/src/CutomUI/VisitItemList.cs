@@ -3,6 +3,7 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.OS;
+using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Newtonsoft.Json;
@@ -17,4 +18,18 @@ namespace Mobile.Android.CutomUI
     /// <param name="sender">Instance of the UIVisitList generating the event</param>
     /// <param name="id">Id o relevant to the event</param>
     public delegate void VisitItemListEvent(VisitItemList sender, long id);
+
+    /// <summary>
+    /// A list of visit items, raising VisitItemListEvent with the id of the item concerned.
+    /// </summary>
+    public class VisitItemList : LinearLayout
+    {
+        public VisitItemList(Context context) : base(context)
+        {
+        }
+
+        public VisitItemList(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
 }

@@ -2,5 +2,6 @@ namespace Mobile.DOL.Common
 {
     public class Patient
     {
+        public string PatientIdEncrypted { get; set; }
     }
 }

@@ -1,0 +1,205 @@
+// The app's own resource ids: the nested classes Resource.designer.cs leaves out, one const
+// per resource name the app's code uses. Each kind keeps the 0x7fTT0000 block its literals in
+// Resource.designer.cs use, skipping the values given there to library fields: no two ids are equal.
+
+namespace Mobile.Android {
+	
+	public partial class Resource {
+		
+		public partial class Array {
+			public const int conditions_we_treat = 0x7f030000;
+			public const int select_app_instance_option_titles = 0x7f030001;
+			public const int select_app_instance_values = 0x7f030002;
+		}
+		
+		public partial class Color {
+			public const int colorPrimary = 0x7f060000;
+			public const int Gray = 0x7f060001;
+			public const int Magenta = 0x7f060002;
+			public const int SteelBlue = 0x7f060003;
+		}
+		
+		public partial class Drawable {
+			public const int bottom_separator_line_horizontal = 0x7f080000;
+			public const int cc_amex = 0x7f080001;
+			public const int cc_discover = 0x7f080002;
+			public const int cc_mastercard = 0x7f080003;
+			public const int cc_visa = 0x7f080004;
+			public const int ic_notification_logo = 0x7f080005;
+			public const int list_card_divider = 0x7f080006;
+		}
+		
+		public partial class Id {
+			public const int actionRightSubmit = 0x7f090000;
+			public const int btnAddMedicalCondition = 0x7f090001;
+			public const int btnAddMedication = 0x7f090002;
+			public const int btnAddMedicationAllergy = 0x7f090003;
+			public const int btnClear = 0x7f090004;
+			public const int btnSave = 0x7f090005;
+			public const int button_change_password = 0x7f090006;
+			public const int cancel_visit_button = 0x7f090007;
+			public const int cancelButton = 0x7f090008;
+			public const int chkRememberUserName = 0x7f090009;
+			public const int cmdHelp = 0x7f09000a;
+			public const int cmdSettings = 0x7f09000b;
+			public const int description = 0x7f09000c;
+			public const int etAddress1 = 0x7f09000d;
+			public const int etAddress2 = 0x7f09000e;
+			public const int etCity = 0x7f09000f;
+			public const int etFax = 0x7f090010;
+			public const int etFirstName = 0x7f090011;
+			public const int etLastName = 0x7f090012;
+			public const int etPhone = 0x7f090013;
+			public const int etPracticeName = 0x7f090014;
+			public const int etSearch = 0x7f090015;
+			public const int etState = 0x7f090017;
+			public const int etZip = 0x7f090018;
+			public const int ExamComplete_Banner = 0x7f090019;
+			public const int ExamComplete_BtnContinue = 0x7f09001a;
+			public const int ExamComplete_BtnFinish = 0x7f09001b;
+			public const int fragment_body = 0x7f09001c;
+			public const int fragment_page_information = 0x7f09001d;
+			public const int image = 0x7f09001e;
+			public const int listView_conditionsWeTreat = 0x7f09001f;
+			public const int llQuestions = 0x7f090020;
+			public const int loginButton = 0x7f090022;
+			public const int loginButtonLayout = 0x7f090024;
+			public const int loginTopLayout = 0x7f090025;
+			public const int okButton = 0x7f090027;
+			public const int PastParticipantFragment_Container = 0x7f090028;
+			public const int pbSearch = 0x7f090029;
+			public const int question_answer_button = 0x7f09002a;
+			public const int question_name = 0x7f09002b;
+			public const int questions_container = 0x7f09002c;
+			public const int radSelected = 0x7f09002d;
+			public const int rbNo = 0x7f09002e;
+			public const int rbYes = 0x7f09002f;
+			public const int rdPcpManual = 0x7f090030;
+			public const int rdPcpSearch = 0x7f090032;
+			public const int recycler_view = 0x7f090034;
+			public const int recyclerview_insurances = 0x7f090035;
+			public const int registerButton = 0x7f090036;
+			public const int resetLogin = 0x7f090039;
+			public const int rgPcpEntry = 0x7f09003a;
+			public const int rvAllergies = 0x7f09003b;
+			public const int rvMedicalConditions = 0x7f09003c;
+			public const int rvMedications = 0x7f09003d;
+			public const int text_confirm_password = 0x7f09003e;
+			public const int text_confirm_password_error = 0x7f09003f;
+			public const int text_confirm_password_error_icon = 0x7f090040;
+			public const int text_current_password = 0x7f090041;
+			public const int text_current_password_error = 0x7f090042;
+			public const int text_current_password_error_icon = 0x7f090043;
+			public const int text_new_password = 0x7f090044;
+			public const int text_new_password_error = 0x7f090047;
+			public const int text_new_password_error_icon = 0x7f090048;
+			public const int toolbar = 0x7f090049;
+			public const int tvHelpSearch = 0x7f09004a;
+			public const int txtCreditCardExp = 0x7f09004b;
+			public const int txtCreditCardName = 0x7f09004c;
+			public const int txtCreditCardNumber = 0x7f09004d;
+			public const int txtQuestion = 0x7f09004e;
+			public const int update_demographics_button = 0x7f09004f;
+			public const int userNameText = 0x7f090051;
+			public const int userPasswordText = 0x7f090052;
+			public const int viewSwitcherPcp = 0x7f090053;
+		}
+		
+		public partial class Layout {
+			public const int activity_patient_demographics = 0x7f0c0000;
+			public const int activity_pcp_change = 0x7f0c0001;
+			public const int AppDialogLayout = 0x7f0c0002;
+			public const int ChangePasswordActivity = 0x7f0c0003;
+			public const int ConditionsWeTreat_Footer = 0x7f0c0004;
+			public const int ConditionsWeTreat_Header = 0x7f0c0005;
+			public const int ConditionsWeTreat_Row = 0x7f0c0006;
+			public const int ConditionsWeTreatActivity = 0x7f0c0007;
+			public const int EVisitHome = 0x7f0c0008;
+			public const int EVisitNavigation = 0x7f0c0009;
+			public const int ExamComplete = 0x7f0c000a;
+			public const int fragment_add_visit_insurances = 0x7f0c000b;
+			public const int Login = 0x7f0c000c;
+			public const int LoginButtonDivider = 0x7f0c000d;
+			public const int LoginButtonServerInstance = 0x7f0c000e;
+			public const int LoginButtonSplashScreenMoreInfo = 0x7f0c000f;
+			public const int LoginButtonThirdPartySSO = 0x7f0c0010;
+			public const int MedicalInfo = 0x7f0c0011;
+			public const int MedicalInfo_SocialHistoryRow = 0x7f0c0012;
+			public const int ParticipantDetails = 0x7f0c0013;
+			public const int patient_demographics_question = 0x7f0c0014;
+			public const int PaymentOptionListRow = 0x7f0c0015;
+		}
+		
+		public partial class Menu {
+			public const int evisit_toolbar_menu = 0x7f0d0000;
+			public const int medicalInfo_menu = 0x7f0d0001;
+		}
+		
+		public partial class String {
+			public const int alert_dlg_msg_mandatory_upgrade_available = 0x7f100000;
+			public const int alert_dlg_msg_upgrade_available = 0x7f100001;
+			public const int alert_dlg_title_upgradeRequired = 0x7f100003;
+			public const int AlertMessageLoadData = 0x7f100004;
+			public const int AlertMessageSavingData = 0x7f100005;
+			public const int AlertRemoveMedicalItemConfirmationMessage = 0x7f100006;
+			public const int AlertTitleConfirmation = 0x7f100007;
+			public const int AlertTitleError = 0x7f100008;
+			public const int AlertTitleLeaveVisist = 0x7f100009;
+			public const int AlertTitleMedicalCondition = 0x7f10000b;
+			public const int AlertTitleProgressBar = 0x7f10000c;
+			public const int AlertTitleUnsaved = 0x7f10000d;
+			public const int app_notification_title = 0x7f10000e;
+			public const int auth_message = 0x7f10000f;
+			public const int auth_title = 0x7f100010;
+			public const int conditions_we_treat_title = 0x7f100011;
+			public const int demographics_title = 0x7f100012;
+			public const int demographics_unanswered_error = 0x7f100013;
+			public const int demographics_unanswered_error_title = 0x7f100014;
+			public const int dialog_button_ok = 0x7f100015;
+			public const int dialog_message_default_error = 0x7f100016;
+			public const int err_msg_benefits_inactive_login_user = 0x7f100017;
+			public const int error_dialog_validate_participant_token_title = 0x7f100018;
+			public const int error_dialog_validate_password_reset_title = 0x7f100019;
+			public const int error_dialog_validate_password_title = 0x7f10001a;
+			public const int error_dialog_validate_username_title = 0x7f10001b;
+			public const int error_login_failed = 0x7f10001c;
+			public const int general_success = 0x7f10001d;
+			public const int label_expires = 0x7f10001e;
+			public const int message_default_loading = 0x7f10001f;
+			public const int msg_password_change_required = 0x7f100020;
+			public const int NavTitle_SharedMedicalHistory = 0x7f100021;
+			public const int notification_channel_email_summary = 0x7f100022;
+			public const int notification_channel_email_video = 0x7f100023;
+			public const int notification_channel_promo_defaul2 = 0x7f100024;
+			public const int notification_channel_promotional = 0x7f100025;
+			public const int notification_more_options = 0x7f100026;
+			public const int notification_view_details = 0x7f100027;
+			public const int please_wait = 0x7f100028;
+			public const int progress_please_wait = 0x7f100029;
+			public const int screen_inactivity_logout_ok_response = 0x7f10002a;
+			public const int settings_change_password_button_change_password = 0x7f10002b;
+			public const int settings_change_password_message_change_success = 0x7f10002c;
+			public const int str_pcp = 0x7f10002d;
+			public const int str_select_state = 0x7f10002e;
+			public const int text_cancel = 0x7f10002f;
+			public const int text_success = 0x7f100030;
+			public const int TextAlertTitleDorvinixError = 0x7f100031;
+			public const int TextCancel = 0x7f100032;
+			public const int TextOK = 0x7f100033;
+			public const int TitleParticipants = 0x7f100034;
+			public const int TitleSelectAnyMedicalConditions = 0x7f100035;
+			public const int zenratia = 0x7f100036;
+		}
+		
+		public partial class Style {
+			public const int AlertDialogTheme = 0x7f110000;
+		}
+		
+		public partial class Styleable {
+			public static int[] FontFamily = new int[] { 0x7f0400a9, 0x7f0400aa, 0x7f0400ab, 0x7f0400ac, 0x7f0400ad, 0x7f0400ae };
+			public static int[] FontFamilyFont = new int[] { 0x7f040000, 0x7f040001, 0x7f040002, 0x7f0400a7, 0x7f0400af, 0x7f0400b0 };
+			public static int[] LoadingImageView = new int[] { 0x7f04005d, 0x7f0400c0, 0x7f0400c1 };
+			public static int[] SignInButton = new int[] { 0x7f040048, 0x7f04006e, 0x7f040122 };
+		}
+	}
+}

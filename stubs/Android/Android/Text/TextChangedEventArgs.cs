@@ -1,0 +1,27 @@
+// Stand-in for Xamarin's Android.Text.TextChangedEventArgs: a TextWatcher's before/on text-changed
+// call as an event argument (the text, where the change starts, how many characters it replaced
+// and how many it put in).
+using System;
+using System.Collections.Generic;
+
+namespace Android.Text
+{
+    public class TextChangedEventArgs : EventArgs
+    {
+        public TextChangedEventArgs(IEnumerable<char> text, int start, int beforeCount, int afterCount)
+        {
+            Text = text;
+            Start = start;
+            BeforeCount = beforeCount;
+            AfterCount = afterCount;
+        }
+
+        public IEnumerable<char> Text { get; }
+
+        public int Start { get; }
+
+        public int BeforeCount { get; }
+
+        public int AfterCount { get; }
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for Android's android.widget.BaseAdapter: the usual base of list adapters;
+// NotifyDataSetChanged tells the views showing it to read it again at their next layout.
+using System;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public abstract class BaseAdapter : Java.Lang.Object, IListAdapter
+    {
+        public abstract int Count { get; }
+
+        public abstract Java.Lang.Object GetItem(int position);
+
+        public abstract long GetItemId(int position);
+
+        public abstract View GetView(int position, View convertView, ViewGroup parent);
+
+        internal event Action DataSetChanged;
+
+        public void NotifyDataSetChanged()
+        {
+            DataSetChanged?.Invoke();
+        }
+    }
+}

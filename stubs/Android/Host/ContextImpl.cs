@@ -1,0 +1,48 @@
+// Part of the Android stand-in's host (the phone): the app's base Context (Android's ContextImpl),
+// which the Application and every Activity wrap: the app's resources, package name, system
+// services, SharedPreferences, and activity starts from outside an activity.
+using Android.App;
+using Android.Content;
+using Android.Content.Res;
+using Android.Views;
+
+namespace Android.Host
+{
+    internal sealed class ContextImpl : Context
+    {
+        private readonly Device device;
+        private LayoutInflater inflater;
+
+        internal ContextImpl(Device device)
+        {
+            this.device = device;
+        }
+
+        public override Resources Resources => device.Resources;
+
+        public override Context ApplicationContext => device.Application;
+
+        public override string PackageName => device.Manifest.Package;
+
+        public override Java.Lang.Object GetSystemService(string name)
+        {
+            switch (name)
+            {
+                case LayoutInflaterService:
+                    return inflater ??= new LayoutInflater(device.Application);
+                default:
+                    return null;
+            }
+        }
+
+        public override ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
+        {
+            return device.Preferences(name);
+        }
+
+        public override void StartActivity(Intent intent)
+        {
+            device.Stack.Start(intent, null, -1);
+        }
+    }
+}
