@@ -57,7 +57,7 @@ namespace Mobile.Tests
                 Assert.Equal("    row " + i + ": TextView \"" + conditions[i] + "\"", screen[list + 2 + i]);
             Assert.StartsWith("    TextView \"", screen[list + 2 + conditions.Length]);
 
-            Assert.Equal("home screen (no app screen open)", Lines(device.Execute("back"))[0]);
+            Assert.StartsWith("LoginActivity:", Lines(device.Execute("back"))[0]);
         }
 
         [Fact]
@@ -65,7 +65,7 @@ namespace Mobile.Tests
         {
             device.Execute("start ConditionsWeTreatActivity");
 
-            Assert.Equal("home screen (no app screen open)", Lines(device.Execute("menu home"))[0]);
+            Assert.StartsWith("LoginActivity:", Lines(device.Execute("menu home"))[0]);
         }
     }
 }

@@ -1186,12 +1186,18 @@ namespace Mobile.Android
 
         private void GetBearerToken()
         {
-            new ProgressView(this,
+            var progress = new ProgressView(this,
                 Localize.AlertTitleValidateUserAuthorization.t(this),
                 Localize.TextPleaseWait.t(this));
 
             ThreadPool.QueueUserWorkItem(a =>
             {
+                RunOnUiThread(async () =>
+                {
+                    progress.Stop();
+                    ServiceConfiguration.BearerAuthToken = _authState.AccessToken;
+                    await OnLoginClicked(true, true);
+                });
             });
         }
     }

@@ -61,6 +61,7 @@ namespace Mobile.Android {
 			public const int fragment_page_information = 0x7f09001d;
 			public const int image = 0x7f09001e;
 			public const int listView_conditionsWeTreat = 0x7f09001f;
+			public const int listView_extras = 0x7f090054;
 			public const int llQuestions = 0x7f090020;
 			public const int loginButton = 0x7f090022;
 			public const int loginButtonLayout = 0x7f090024;
@@ -68,6 +69,7 @@ namespace Mobile.Android {
 			public const int okButton = 0x7f090027;
 			public const int PastParticipantFragment_Container = 0x7f090028;
 			public const int pbSearch = 0x7f090029;
+			public const int progressBar_help = 0x7f090080;
 			public const int question_answer_button = 0x7f09002a;
 			public const int question_name = 0x7f09002b;
 			public const int questions_container = 0x7f09002c;
@@ -103,6 +105,7 @@ namespace Mobile.Android {
 			public const int userNameText = 0x7f090051;
 			public const int userPasswordText = 0x7f090052;
 			public const int viewSwitcherPcp = 0x7f090053;
+			public const int webView_help = 0x7f090081;
 		}
 		
 		public partial class Layout {
@@ -117,7 +120,10 @@ namespace Mobile.Android {
 			public const int EVisitHome = 0x7f0c0008;
 			public const int EVisitNavigation = 0x7f0c0009;
 			public const int ExamComplete = 0x7f0c000a;
+			public const int ExtrasActivity = 0x7f0c0016;
 			public const int fragment_add_visit_insurances = 0x7f0c000b;
+			public const int HelpWebView = 0x7f0c0040;
+			public const int ListRow = 0x7f0c0017;
 			public const int Login = 0x7f0c000c;
 			public const int LoginButtonDivider = 0x7f0c000d;
 			public const int LoginButtonServerInstance = 0x7f0c000e;
@@ -164,6 +170,7 @@ namespace Mobile.Android {
 			public const int error_dialog_validate_username_title = 0x7f10001b;
 			public const int error_login_failed = 0x7f10001c;
 			public const int general_success = 0x7f10001d;
+			public const int help_title = 0x7f100080;
 			public const int label_expires = 0x7f10001e;
 			public const int message_default_loading = 0x7f10001f;
 			public const int msg_password_change_required = 0x7f100020;
@@ -174,6 +181,7 @@ namespace Mobile.Android {
 			public const int notification_channel_promotional = 0x7f100025;
 			public const int notification_more_options = 0x7f100026;
 			public const int notification_view_details = 0x7f100027;
+			public const int password_strength = 0x7f10003f;
 			public const int please_wait = 0x7f100028;
 			public const int progress_please_wait = 0x7f100029;
 			public const int screen_inactivity_logout_ok_response = 0x7f10002a;
@@ -186,6 +194,15 @@ namespace Mobile.Android {
 			public const int TextAlertTitleDorvinixError = 0x7f100031;
 			public const int TextCancel = 0x7f100032;
 			public const int TextOK = 0x7f100033;
+			public const int title_create_account = 0x7f10003a;
+			public const int title_create_account_user_login = 0x7f10003c;
+			public const int title_error_page = 0x7f100038;
+			public const int title_exam_room = 0x7f10003e;
+			public const int title_forgot_password = 0x7f10003b;
+			public const int title_home = 0x7f100037;
+			public const int title_reset_password = 0x7f100039;
+			public const int title_scheduled_visit_landing = 0x7f10003d;
+			public const int title_select_app_instance = 0x7f100040;
 			public const int TitleParticipants = 0x7f100034;
 			public const int TitleSelectAnyMedicalConditions = 0x7f100035;
 			public const int zenratia = 0x7f100036;

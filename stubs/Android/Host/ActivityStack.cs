@@ -6,7 +6,8 @@
 // pauses it, hands its result to the caller (delivered before the caller resumes), resumes the
 // one below, then stops and destroys it. ClearTop finishes those above an existing instance;
 // with SingleTop (flag or launch mode) an instance already there gets OnNewIntent instead of a
-// new one. An ACTION_VIEW Intent with a URI is shown on the screen as opened.
+// new one. An ACTION_VIEW, ACTION_DIAL or ACTION_SENDTO Intent with a URI (the browser, the
+// dialer, the mail app) is shown on the screen as opened.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,7 +40,7 @@ namespace Android.Host
         {
             if (intent.Component == null)
             {
-                if (intent.Action == Intent.ActionView && intent.Data != null)
+                if ((intent.Action == Intent.ActionView || intent.Action == Intent.ActionDial || intent.Action == Intent.ActionSendto) && intent.Data != null)
                 {
                     device.Screen.AddOpenedUri(intent.Data.ToString());
                     return;

@@ -24,12 +24,20 @@ namespace Android.Host
 
         public override string PackageName => device.Manifest.Package;
 
+        public override Android.Content.PM.PackageManager PackageManager => new Android.Content.PM.PackageManager(device.Manifest.Package, device.Manifest.VersionName, device.Manifest.VersionCode);
+
+        public override Java.IO.File CacheDir => new Java.IO.File(System.IO.Directory.CreateDirectory(System.IO.Path.Combine(device.DataDir, "cache")).FullName);
+
+        private readonly Android.Views.InputMethods.InputMethodManager inputMethodManager = new Android.Views.InputMethods.InputMethodManager();
+
         public override Java.Lang.Object GetSystemService(string name)
         {
             switch (name)
             {
                 case LayoutInflaterService:
                     return inflater ??= new LayoutInflater(device.Application);
+                case InputMethodService:
+                    return inputMethodManager;
                 default:
                     return null;
             }

@@ -19,6 +19,8 @@ using Android.Content.Res;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
+using Android.Views.InputMethods;
+using Android.Webkit;
 using Android.Widget;
 
 namespace Android.Host
@@ -28,6 +30,8 @@ namespace Android.Host
         private readonly string resourcesDir;
         private readonly string manifestPath;
         private readonly string dataDir;
+
+        internal string DataDir => dataDir;
         private readonly List<KeyValuePair<string, string>> settings;
         private readonly Dictionary<string, SharedPreferencesFile> preferences = new Dictionary<string, SharedPreferencesFile>();
 
@@ -159,6 +163,9 @@ namespace Android.Host
                 case "quit":
                     Dispose();
                     return "";
+                case "open":
+                    Ui(() => Open(c.Rest(1)));
+                    break;
                 // push (Firebase messages) and peer (the remote party of a video visit) join with
                 // their stand-ins: add their cases here.
                 default:
@@ -365,7 +372,12 @@ namespace Android.Host
                 return;
             }
             top.OnUserInteraction();
-            field.Text = text;
+            top.CurrentFocus = field;
+            // A trailing \n is the keyboard's action key, as after the last field of a form.
+            bool action = text.EndsWith("\\n");
+            field.Text = action ? text.Substring(0, text.Length - 2) : text;
+            if (action)
+                field.OnEditorAction(ImeAction.Done);
         }
 
         private void Tap(string target, bool quoted, bool longPress)
@@ -486,6 +498,27 @@ namespace Android.Host
             }
             top.OnUserInteraction();
             top.OnOptionsItemSelected(item);
+        }
+
+        /// <summary>The user follows a link in the web page shown.</summary>
+        private void Open(string url)
+        {
+            if (url.Length == 0)
+            {
+                Screen.Note("open what?");
+                return;
+            }
+            Activity top = Front(false);
+            if (top == null)
+                return;
+            WebView page = Shown(top.Content).OfType<WebView>().FirstOrDefault();
+            if (page == null)
+            {
+                Screen.Note("no web page is shown");
+                return;
+            }
+            top.OnUserInteraction();
+            page.FollowLink(url);
         }
 
         private void Back()

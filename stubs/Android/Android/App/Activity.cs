@@ -64,6 +64,9 @@ namespace Android.App
 
         public Intent Intent { get; set; }
 
+        /// <summary>The view last typed into on this screen.</summary>
+        public View CurrentFocus { get; internal set; }
+
         public string Title { get; set; }
 
         public bool IsFinishing { get; internal set; }

@@ -21,6 +21,11 @@ namespace Android.App
 
         internal string Message { get; private set; }
 
+        public void SetTitle(string title)
+        {
+            Title = title;
+        }
+
         public void SetMessage(string message)
         {
             Message = message;

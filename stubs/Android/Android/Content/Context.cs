@@ -10,6 +10,7 @@ namespace Android.Content
     public abstract class Context : Java.Lang.Object
     {
         public const string LayoutInflaterService = "layout_inflater";
+        public const string InputMethodService = "input_method";
 
         protected Context()
         {
@@ -24,6 +25,11 @@ namespace Android.Content
         public abstract Context ApplicationContext { get; }
 
         public abstract string PackageName { get; }
+
+        public abstract Android.Content.PM.PackageManager PackageManager { get; }
+
+        /// <summary>The app's private cache folder.</summary>
+        public abstract Java.IO.File CacheDir { get; }
 
         public abstract Java.Lang.Object GetSystemService(string name);
 

@@ -39,6 +39,10 @@ namespace Android.Content
 
         public override string PackageName => baseContext.PackageName;
 
+        public override Android.Content.PM.PackageManager PackageManager => baseContext.PackageManager;
+
+        public override Java.IO.File CacheDir => baseContext.CacheDir;
+
         public override Java.Lang.Object GetSystemService(string name)
         {
             return baseContext.GetSystemService(name);

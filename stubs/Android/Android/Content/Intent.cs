@@ -8,7 +8,9 @@ namespace Android.Content
 {
     public class Intent : Java.Lang.Object
     {
+        public const string ActionDial = "android.intent.action.DIAL";
         public const string ActionMain = "android.intent.action.MAIN";
+        public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionView = "android.intent.action.VIEW";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
 
@@ -38,6 +40,16 @@ namespace Android.Content
             Flags = o.Flags;
             categories.AddRange(o.categories);
             extras = o.extras == null ? null : new Bundle(o.extras);
+        }
+
+        /// <summary>Java's Intent.fillIn, as PendingIntent.send applies its fill-in Intent: the
+        /// other's extras are added, its action and data taken only where this has none.</summary>
+        internal void FillIn(Intent other)
+        {
+            Action ??= other.Action;
+            Data ??= other.Data;
+            foreach (var extra in other.extras?.Entries ?? new KeyValuePair<string, object>[0])
+                Put(extra.Key, extra.Value);
         }
 
         /// <summary>The activity class an explicit Intent names.</summary>

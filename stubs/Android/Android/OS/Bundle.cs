@@ -32,6 +32,32 @@ namespace Android.OS
             return values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
         }
 
+        public ICollection<string> KeySet()
+        {
+            return values.Keys;
+        }
+
+        /// <summary>The value as a Java object, whose ToString is the value's text as Java prints it.</summary>
+        public Java.Lang.Object Get(string key)
+        {
+            return values.TryGetValue(key, out object v) && v != null ? new BoxedValue(v) : null;
+        }
+
+        private sealed class BoxedValue : Java.Lang.Object
+        {
+            private readonly object value;
+
+            internal BoxedValue(object value)
+            {
+                this.value = value;
+            }
+
+            public override string ToString()
+            {
+                return value is bool b ? (b ? "true" : "false") : value.ToString();
+            }
+        }
+
         public bool ContainsKey(string key)
         {
             return values.ContainsKey(key);

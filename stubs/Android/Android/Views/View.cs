@@ -3,6 +3,7 @@
 // Android, a view shown in an activity's window may only be changed on the UI thread.
 using System;
 using Android.Content;
+using Android.OS;
 using Android.Util;
 
 namespace Android.Views
@@ -32,6 +33,9 @@ namespace Android.Views
         }
 
         public Context Context { get; }
+
+        /// <summary>The token of the window the view is shown in.</summary>
+        public IBinder WindowToken => ParentGroup == null ? null : WindowBinder.Instance;
 
         public virtual int Id { get; set; }
 

@@ -6,6 +6,7 @@ using Android.Graphics;
 using Android.Text;
 using Android.Util;
 using Android.Views;
+using Android.Views.InputMethods;
 
 namespace Android.Widget
 {
@@ -55,6 +56,25 @@ namespace Android.Widget
         public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
+
+        public event EventHandler<EditorActionEventArgs> EditorAction;
+
+        internal void OnEditorAction(ImeAction actionId)
+        {
+            EditorAction?.Invoke(this, new EditorActionEventArgs(actionId));
+        }
+
+        public class EditorActionEventArgs : EventArgs
+        {
+            public EditorActionEventArgs(ImeAction actionId)
+            {
+                ActionId = actionId;
+            }
+
+            public ImeAction ActionId { get; }
+
+            public bool Handled { get; set; } = true;
+        }
 
         public void SetTextColor(Color color)
         {

@@ -1,9 +1,11 @@
 // Stand-in for Android's android.content.res.Resources: the app's values looked up by id in the
-// resource table read from its Resources/ folder. Format strings take Java's %s / %1$s / %d forms.
+// resource table read from its Resources/ folder. Format strings take Java's %s / %1$s / %d forms;
+// colors are Android's hex forms.
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Android.Graphics;
 
 namespace Android.Content.Res
 {
@@ -15,6 +17,8 @@ namespace Android.Content.Res
         {
             Table = table;
         }
+
+        public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
 
         internal ResourceTable Table { get; }
 
@@ -41,6 +45,18 @@ namespace Android.Content.Res
         public int GetInteger(int id)
         {
             return int.Parse(((string)Table.Value(id, "integer")).Trim(), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A color resource (#RGB, #ARGB, #RRGGBB or #AARRGGBB; no alpha is opaque).</summary>
+        public Color GetColor(int id)
+        {
+            string value = ((string)Table.Value(id, "color")).Trim();
+            string hex = value.StartsWith("#", StringComparison.Ordinal) ? value.Substring(1) : "";
+            if ((hex.Length == 3 || hex.Length == 4) && uint.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out _))
+                hex = string.Concat(hex.Select(c => new string(c, 2)));
+            if ((hex.Length != 6 && hex.Length != 8) || !uint.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint argb))
+                throw new NotFoundException("color resource ID #0x" + id.ToString("x") + " is not a color: " + value);
+            return new Color((int)(hex.Length == 6 ? 0xFF000000 | argb : argb));
         }
 
         /// <summary>The id of the named resource, or 0 when there is none.</summary>

@@ -1,0 +1,10 @@
+// Stand-in for the flags of Android's InputMethodManager.hideSoftInputFromWindow.
+namespace Android.Views.InputMethods
+{
+    public enum HideSoftInputFlags
+    {
+        None = 0,
+        ImplicitOnly = 1,
+        NotAlways = 2
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for Android's EditorInfo IME action ids, reported by TextView.EditorAction.
+namespace Android.Views.InputMethods
+{
+    public enum ImeAction
+    {
+        None = 1,
+        Go = 2,
+        Search = 3,
+        Send = 4,
+        Next = 5,
+        Done = 6
+    }
+}

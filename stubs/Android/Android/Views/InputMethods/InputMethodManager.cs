@@ -1,0 +1,14 @@
+// Stand-in for Android's android.view.inputmethod.InputMethodManager. The device types through its
+// console, not a soft keyboard, so there is never a keyboard window to hide.
+using Android.OS;
+
+namespace Android.Views.InputMethods
+{
+    public class InputMethodManager : Java.Lang.Object
+    {
+        public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags)
+        {
+            return false;
+        }
+    }
+}
