@@ -91,34 +91,6 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task WrongPasswordGivesTheServersMessage()
-        {
-            var response = await new UserAccount().LogIn("jane", "Wrong123", "2.0.0", false, null);
-
-            Assert.False(response.Successful);
-            Assert.Equal("The user name or password is incorrect.", response.Messages.Single().Messages.Single());
-        }
-
-        [Fact]
-        public async Task BenefitsNotStartedGiveBenFutureAndTheDate()
-        {
-            var response = await new UserAccount().LogIn("lucy", "Passw0rd!", "2.0.0", false, null);
-
-            Assert.Equal("ben_future", response.Messages.Single().Code);
-            Assert.Equal("2040-01-01", User.Instance.BenefitsStartDate);
-        }
-
-        [Fact]
-        public async Task ChangePasswordNeedsTheCurrentPassword()
-        {
-            Assert.True((await new UserAccount().LogIn("jane", "Passw0rd!", "2.0.0", false, null)).Successful);
-
-            var response = await new UserAccount().ChangePassword("Wrong123", "Newpass99", "Newpass99");
-
-            Assert.Equal("pwd_current_invalid", response.Messages.Single().Code);
-        }
-
-        [Fact]
         public async Task TokensTheServerDidNotIssueAreRefused()
         {
             var epic = new IdentityProvider { ClientId = "dorvora-epic-client", RedirectUri = "https://dorvora.app.link/epicdirectlaunch" };

@@ -12,6 +12,10 @@ namespace Mobile.Android {
 			public const int select_app_instance_values = 0x7f030002;
 		}
 		
+		public partial class Boolean {
+			public const int splash_screen_enabled = 0x7f050001;
+		}
+		
 		public partial class Color {
 			public const int colorPrimary = 0x7f060000;
 			public const int Gray = 0x7f060001;
@@ -67,6 +71,9 @@ namespace Mobile.Android {
 			public const int loginButtonLayout = 0x7f090024;
 			public const int loginTopLayout = 0x7f090025;
 			public const int okButton = 0x7f090027;
+			public const int participantEmailText = 0x7f090083;
+			public const int participantNameText = 0x7f090082;
+			public const int participantSaveButton = 0x7f090084;
 			public const int PastParticipantFragment_Container = 0x7f090028;
 			public const int pbSearch = 0x7f090029;
 			public const int progressBar_help = 0x7f090080;
@@ -132,6 +139,7 @@ namespace Mobile.Android {
 			public const int MedicalInfo = 0x7f0c0011;
 			public const int MedicalInfo_SocialHistoryRow = 0x7f0c0012;
 			public const int ParticipantDetails = 0x7f0c0013;
+			public const int ParticipantDetailsFragment = 0x7f0c0041;
 			public const int patient_demographics_question = 0x7f0c0014;
 			public const int PaymentOptionListRow = 0x7f0c0015;
 		}
@@ -170,6 +178,7 @@ namespace Mobile.Android {
 			public const int error_dialog_validate_username_title = 0x7f10001b;
 			public const int error_login_failed = 0x7f10001c;
 			public const int general_success = 0x7f10001d;
+			public const int help_page_path = 0x7f100087;
 			public const int help_title = 0x7f100080;
 			public const int label_expires = 0x7f10001e;
 			public const int message_default_loading = 0x7f10001f;
@@ -181,6 +190,12 @@ namespace Mobile.Android {
 			public const int notification_channel_promotional = 0x7f100025;
 			public const int notification_more_options = 0x7f100026;
 			public const int notification_view_details = 0x7f100027;
+			public const int participant_add_button = 0x7f100084;
+			public const int participant_email_hint = 0x7f100082;
+			public const int participant_invite_button = 0x7f100083;
+			public const int participant_invite_failed_title = 0x7f100086;
+			public const int participant_inviting = 0x7f100085;
+			public const int participant_name_hint = 0x7f100081;
 			public const int password_strength = 0x7f10003f;
 			public const int please_wait = 0x7f100028;
 			public const int progress_please_wait = 0x7f100029;

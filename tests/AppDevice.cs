@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Android.Host;
+using Mobile.SAL.Common;
+using Stubs.Server;
+
+namespace Mobile.Tests
+{
+    /// <summary>
+    /// The app on the device host against the server replacement, as the start command runs them:
+    /// a free loopback port, the service URLs set to it, and a temporary data folder. Extra
+    /// server options (e.g. "--minimum-version", "9.0") and settings may be given.
+    /// </summary>
+    public sealed class AppDevice : IDisposable
+    {
+        private readonly string dataDir = Path.Combine(Path.GetTempPath(), "mobile-tests-" + Guid.NewGuid().ToString("N"));
+
+        public BackendServer Server { get; }
+
+        public Device Device { get; private set; }
+
+        public AppDevice(string[] serverArgs = null, params (string Name, string Value)[] settings)
+        {
+            Server = BackendServer.Start(new[] { "--port", "0" }.Concat(serverArgs ?? new string[0]).ToArray());
+            Boot(settings);
+        }
+
+        /// <summary>Boots the device; again after Restart, with the same data folder.</summary>
+        private void Boot((string Name, string Value)[] settings)
+        {
+            var all = new List<KeyValuePair<string, string>>
+            {
+                new KeyValuePair<string, string>("service_base_url", Server.BaseUrl + "/"),
+                new KeyValuePair<string, string>("instance_zenratia_url", Server.BaseUrl + "/"),
+                new KeyValuePair<string, string>("instance_northwind_url", Server.BaseUrl.Replace("127.0.0.1", "localhost") + "/"),
+            };
+            all.AddRange(settings.Select(s => new KeyValuePair<string, string>(s.Name, s.Value)));
+            Device = Device.ForApp(typeof(Mobile.Android.Resource).Assembly, dataDir, all);
+            Device.Boot();
+        }
+
+        /// <summary>Turns the phone off and on: the app's memory is gone, its data folder stays.</summary>
+        public void Restart(params (string Name, string Value)[] settings)
+        {
+            Device.Dispose();
+            ServiceConfiguration.BearerAuthToken = null;
+            Boot(settings);
+        }
+
+        public string Run(string command)
+        {
+            return Device.Execute(command);
+        }
+
+        /// <summary>Runs each command in turn and returns the last screen.</summary>
+        public string Run(params string[] commands)
+        {
+            string screen = null;
+            foreach (var c in commands)
+                screen = Device.Execute(c);
+            return screen;
+        }
+
+        /// <summary>Logs in on the login screen the device booted to.</summary>
+        public string LogIn(string user = "jane", string password = "Passw0rd!")
+        {
+            return Run("type userNameText " + user, "type userPasswordText " + password, "tap loginButton");
+        }
+
+        public void Dispose()
+        {
+            Device.Dispose();
+            Server.Dispose();
+            ServiceConfiguration.BearerAuthToken = null;
+            if (Directory.Exists(dataDir))
+                Directory.Delete(dataDir, true);
+        }
+    }
+}
