@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Android.Host;
+using DORVINIX.Mobile.Core;
 using Mobile.SAL.Common;
 using Stubs.Server;
 
@@ -46,6 +47,7 @@ namespace Mobile.Tests
         {
             Device.Dispose();
             ServiceConfiguration.BearerAuthToken = null;
+            VideoManager.Instance.DestroyPlatform();
             Boot(settings);
         }
 
@@ -74,6 +76,7 @@ namespace Mobile.Tests
             Device.Dispose();
             Server.Dispose();
             ServiceConfiguration.BearerAuthToken = null;
+            VideoManager.Instance.DestroyPlatform();
             if (Directory.Exists(dataDir))
                 Directory.Delete(dataDir, true);
         }

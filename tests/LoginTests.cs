@@ -109,7 +109,7 @@ namespace Mobile.Tests
                 app.Run("back");
                 Assert.Contains("RegistrationInviteToken: invite-sam-3310", app.Run("start LoginActivity BranchLinkAction=registerinvite RegistrationInviteToken=invite-sam-3310"));
                 app.Run("back");
-                Assert.Contains("V-1001", app.Run("start LoginActivity BranchLinkAction=connectparticipant ParticipantToken=participant-1001"));
+                Assert.StartsWith("ExamRoomActivity", Top(app.Run("start LoginActivity BranchLinkAction=connectparticipant ParticipantToken=participant-1001")));
                 app.Run("back");
                 Assert.Contains("toast: \"Please log in to connect to your visit.\"", app.Run("start LoginActivity BranchLinkAction=viewscheduledvisit PatientVisitIdEncrypted=V-1002 VisitToken=scheduled-jane-1002"));
                 Assert.Contains("\"ScheduledVisitId\":\"V-1003\"", app.Run("start LoginActivity BranchLinkAction=viewscheduledvisit PatientVisitIdEncrypted=V-1003 VisitToken=scheduled-new-1003"));

@@ -617,10 +617,7 @@ namespace Mobile.Android
 									if (newNonDrug != null)
 									{
 										_allergies.Insert(0, newNonDrug);
-										// Sort(0, Count - 1, ...) orders every element but the
-										// last. With three items, only indexes 0 and 1 are
-										// compared, so the final entry keeps its position.
-										_allergies.Sort(0, _allergies.Count - 1, _sortAllergiesComparer);
+										_allergies.Sort(_sortAllergiesComparer);
 									}
 								}
 								_allergiesAdapter.NotifyDataSetChanged();
@@ -704,9 +701,7 @@ namespace Mobile.Android
 									if (newMedicalCondition != null)
 									{
 										_medicalConditions.Insert(0, newMedicalCondition);
-										// As with allergies, the range Count - 1 leaves the last
-										// element out of the sort.
-										_medicalConditions.Sort(0, _medicalConditions.Count - 1, _sortMedicalConditionsComparer);
+										_medicalConditions.Sort(_sortMedicalConditionsComparer);
 									}
 								}
 								_medicalConditionsAdapter.NotifyDataSetChanged();
@@ -1052,9 +1047,7 @@ namespace Mobile.Android
 					_allergies.AddRange(_patientDetails.Allergies.Except(_patientDetails.PatientAllergies, new AllergyIdComparer()));
 					_medicalConditions.AddRange(_patientDetails.MedicalConditions.Except(_patientDetails.PatientMedicalConditions, new MedicalConditionIdComparer()));
 
-					// The sort covers indexes 0 through Count - 2, so the last condition keeps the
-					// position Except gave it.
-					_medicalConditions.Sort(0, _medicalConditions.Count - 1, _sortMedicalConditionsComparer);
+					_medicalConditions.Sort(_sortMedicalConditionsComparer);
 
 					_socialHistoryQuestions.AddRange(_patientDetails.SocialHistory);
 

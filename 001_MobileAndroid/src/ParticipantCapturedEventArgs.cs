@@ -7,5 +7,7 @@ namespace Mobile.Android
     /// </summary>
     public class ParticipantCapturedEventArgs : EventArgs
     {
+        public string ParticipantName { get; set; }
+        public string ParticipantEmail { get; set; }
     }
 }

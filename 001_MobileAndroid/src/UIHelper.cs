@@ -1,9 +1,13 @@
 using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Views.InputMethods;
 using Mobile.Android.UIUtilities;
 using Mobile.BLL.Common.BusinessObjects;
+using Mobile.DOL.Common;
+using Mobile.SAL.Common.DataTransferObjects.Response;
+using Mobile.Util.Common.Localization;
 using Mobile.Util.Common.Validation;
 using Newtonsoft.Json;
 
@@ -47,6 +51,15 @@ namespace Mobile.Android
         }
 
         /// <summary>
+        /// The string resource of this name, else the name itself.
+        /// </summary>
+        public static string GetStringResourceByName(Context context, string name)
+        {
+            var id = context.Resources.GetIdentifier(name, "string", context.PackageName);
+            return id != 0 ? context.GetString(id) : name;
+        }
+
+        /// <summary>
         /// Opens the signed-in home screen in place of the login screen, handing on the scheduled
         /// visit to join and the link's flag.
         /// </summary>
@@ -68,7 +81,38 @@ namespace Mobile.Android
         }
 
         /// <summary>
-        /// Opens the exam room for a visit the user joins as an invited participant.
+        /// Opens the waiting room of a visit the user has requested; the flag tells whether a
+        /// provider of the patient's own health plan (not a Dorvora one) takes the visit.
+        /// </summary>
+        public static void LaunchWaitingRoomActivity(Activity activity, Visit visit, bool isClientProvider)
+        {
+            var intent = new Intent(activity, typeof(WaitingRoomActivity));
+            intent.PutExtra(ApplicationSession.EXTRA_PATIENT_VISIT, JsonConvert.SerializeObject(visit));
+            intent.PutExtra(WaitingRoomActivity.EXTRA_CLIENT_PROVIDER, isClientProvider);
+            activity.StartActivity(intent);
+        }
+
+        /// <summary>
+        /// Asks the server to start the patient's visit, then opens its exam room; a refusal shows
+        /// the server's messages.
+        /// </summary>
+        public static async Task StartEvisit(Activity activity, PatientVisit patientVisit)
+        {
+            var visit = new Visit();
+            StartPatientVisitResponse response;
+            using (new ProgressView(activity, Localize.TextLoadingVisit.t(activity), Localize.TextPleaseWait.t(activity)))
+            {
+                response = await visit.StartPatientVisit(patientVisit);
+            }
+            if (response.Successful)
+                StartParticipantEvisit(visit);
+            else
+                MessageAlert.ShowAlertOKForErrorCode(activity, Resource.String.TextAlertTitleDorvinixError, response.Messages);
+        }
+
+        /// <summary>
+        /// Opens the exam room for a visit whose video credentials the server has given: one the
+        /// user joins as an invited participant, or (from StartEvisit) the patient's own.
         /// </summary>
         public static void StartParticipantEvisit(Visit visit)
         {

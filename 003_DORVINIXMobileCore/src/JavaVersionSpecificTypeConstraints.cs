@@ -67,7 +67,7 @@ namespace DORVINIX.Mobile.Core
         /// The default is DISCONNECTED, so a participant counts as disconnected until set
         /// otherwise.
         /// </summary>
-        DISCONNECTED, CONNECTED
+        DISCONNECTED, CONNECTED, CONNECTING
     }
     
     public enum ParticipantStatus

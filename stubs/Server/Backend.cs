@@ -12,7 +12,7 @@ using Microsoft.AspNetCore.Http;
 
 namespace Stubs.Server
 {
-    internal class Backend
+    internal partial class Backend
     {
         private readonly SeedData _data;
         private readonly object _lock = new object();
@@ -58,7 +58,10 @@ namespace Stubs.Server
                     return Replies.Error(StatusCodes.Status403Forbidden, "ben_future", "Your benefits start on " + user.BenefitsStartDate + ".", user.BenefitsStartDate);
 
                 var scheduled = Find(_data.ScheduledVisitTokens, Text(body, "ScheduledVisitToken"));
-                var activeVisits = _data.Visits.Where(v => scheduled != null && scheduled.UserName == user.UserName && v.PatientVisitIdEncrypted == scheduled.PatientVisitIdEncrypted);
+                // Active: the scheduled visit the login's link names, and the user's visits waiting
+                // in the waiting room.
+                var activeVisits = _data.Visits.Where(v => (scheduled != null && scheduled.UserName == user.UserName && v.PatientVisitIdEncrypted == scheduled.PatientVisitIdEncrypted)
+                    || (v.WaitingSince != null && v.UserName == user.UserName));
 
                 return Replies.Json(new
                 {
@@ -69,7 +72,7 @@ namespace Stubs.Server
                         user.PasswordChangeRequired
                     },
                     Patients = user.Patients,
-                    Settings = new { },
+                    Settings = user.Settings,
                     ActiveVisits = activeVisits.Select(v => new { v.PatientVisitIdEncrypted })
                 });
             }
@@ -140,7 +143,12 @@ namespace Stubs.Server
         public async Task<IResult> ParticipantToken(HttpRequest request)
         {
             var body = await ReadBody(request);
-            var token = Find(_data.ParticipantTokens, Text(body, "Token"));
+            SeedToken token;
+            // Invitations add participant tokens while the server runs.
+            lock (_lock)
+            {
+                token = Find(_data.ParticipantTokens, Text(body, "Token"));
+            }
             var visit = token == null ? null : _data.Visits.FirstOrDefault(v => v.PatientVisitIdEncrypted == token.PatientVisitIdEncrypted);
             if (visit == null)
                 return Replies.Error(StatusCodes.Status404NotFound, "participant_token_invalid", "This visit invitation is not valid.");
@@ -148,7 +156,7 @@ namespace Stubs.Server
             return Replies.Json(new
             {
                 PatientVisit = new { visit.PatientVisitIdEncrypted },
-                VideoProvider = new { SessionId = visit.VideoSessionId, Token = NewToken("video") }
+                VideoProvider = ParticipantVideoCredentials(visit, token)
             });
         }
 

@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace Stubs.Server
 {
-    internal class SeedData
+    internal partial class SeedData
     {
         public string SupportPhoneNumber { get; set; }
         public string SupportEmail { get; set; }
@@ -44,9 +44,14 @@ namespace Stubs.Server
         public string BenefitsStartDate { get; set; }
         public List<string> SecurityQuestions { get; set; } = new List<string>();
         public List<SeedPatient> Patients { get; set; } = new List<SeedPatient>();
+        /// <summary>
+        /// The user's settings, sent as they are as the login reply's Settings object (e.g.
+        /// PrimaryPhysicianEntryType).
+        /// </summary>
+        public Dictionary<string, JsonElement> Settings { get; set; } = new Dictionary<string, JsonElement>();
     }
 
-    internal class SeedPatient
+    internal partial class SeedPatient
     {
         public string PatientIdEncrypted { get; set; }
         public string FirstName { get; set; }
@@ -63,7 +68,7 @@ namespace Stubs.Server
         public string UserName { get; set; }
     }
 
-    internal class SeedVisit
+    internal partial class SeedVisit
     {
         public string PatientVisitIdEncrypted { get; set; }
         public string UserName { get; set; }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
 using Mobile.DOL.Common;
+using Mobile.Util.Common.Localization;
 
 namespace Mobile.Android.UIUtilities
 {
@@ -32,6 +33,18 @@ namespace Mobile.Android.UIUtilities
         public static void ShowAlertOKForErrorCode(Context context, int titleId, List<ResponseMessage> messages, Action onOk = null)
         {
             ShowAlertOKForErrorCode(context, context.GetString(titleId), messages, onOk);
+        }
+
+        /// <summary>
+        /// A question with Yes and No buttons; Yes runs onYes, No only closes it.
+        /// </summary>
+        public static void ShowAlertYesNo(Context context, string title, string message, Action onYes)
+        {
+            var alert = new Alert(context, title, message);
+            alert.SetPositiveButton(Localize.ButtonYes.t(context), onYes);
+            alert.SetNegativeButton(Localize.ButtonNo.t(context), null);
+            alert.SetCancelable(false);
+            alert.Show();
         }
 
         /// <summary>

@@ -46,6 +46,17 @@ namespace Mobile.BLL.Common.BusinessObjects
             return _supportPhoneNumber;
         }
 
+        /// <summary>
+        /// A visit the user has just requested joins the active ones (once).
+        /// </summary>
+        public void AddActiveVisit(PatientVisit visit)
+        {
+            if (ActiveVisits == null)
+                ActiveVisits = new List<PatientVisit>();
+            if (!ActiveVisits.Exists(v => v.PatientVisitIdEncrypted == visit.PatientVisitIdEncrypted))
+                ActiveVisits.Add(visit);
+        }
+
         public IdentityProvider GetIdentityProvider(string type)
         {
             return IdpList?.Find(x => x.Type == type);

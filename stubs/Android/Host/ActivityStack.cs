@@ -7,7 +7,8 @@
 // one below, then stops and destroys it. ClearTop finishes those above an existing instance;
 // with SingleTop (flag or launch mode) an instance already there gets OnNewIntent instead of a
 // new one. An ACTION_VIEW, ACTION_DIAL or ACTION_SENDTO Intent with a URI (the browser, the
-// dialer, the mail app) is shown on the screen as opened.
+// dialer, the mail app) is shown on the screen as opened. An activity with no caller to take its
+// result (one the launcher or `start` opened) that set one shows it in a note when it finishes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -172,6 +173,15 @@ namespace Android.Host
                 top.PerformResume();
         }
 
+        /// <summary>": key=value, ..." of a result's extras, or "" when it has none.</summary>
+        private static string ResultExtras(Intent data)
+        {
+            var extras = data?.Extras?.Entries.ToList();
+            if (extras == null || extras.Count == 0)
+                return "";
+            return ": " + string.Join(", ", extras.Select(e => e.Key + "=" + e.Value));
+        }
+
         /// <summary>Pauses and stops an activity that is in front.</summary>
         private static void Wind(Activity activity)
         {
@@ -200,6 +210,10 @@ namespace Android.Host
                 if (!pendingResults.TryGetValue(caller, out var list))
                     pendingResults[caller] = list = new List<Action>();
                 list.Add(() => caller.PerformActivityResult(requestCode, result, data));
+            }
+            else if (caller == null && activity.ResultSet)
+            {
+                device.Screen.Note(activity.GetType().Name + " returned " + activity.ResultCode + ResultExtras(activity.ResultData));
             }
             if (wasTop && resumeBelow)
                 ResumeTop();

@@ -6,7 +6,9 @@
 //
 // Settling: after each command the host waits until the UI thread has been idle for QuietMillis
 // (nothing queued or running, nothing delayed due in that window, no HTTP request of this process
-// in flight), at most SettleTimeoutMillis; then it prints the screen.
+// in flight, no work waiting for a pool thread: on a busy machine the HTTP client's start of a
+// request, or its callback with the reply, can wait there longer than QuietMillis), at most
+// SettleTimeoutMillis; then it prints the screen.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -82,6 +84,9 @@ namespace Android.Host
         internal ContextImpl AppContext { get; private set; }
 
         internal Application Application { get; private set; }
+
+        /// <summary>The video sessions of the app's process (the OpenTok stand-in's cloud).</summary>
+        internal Xamarin.Vonage.VideoCloud VideoCloud { get; } = new Xamarin.Vonage.VideoCloud();
 
         /// <summary>Starts the app as the phone does when its icon is first tapped; returns the screen.</summary>
         public string Boot()
@@ -166,8 +171,10 @@ namespace Android.Host
                 case "open":
                     Ui(() => Open(c.Rest(1)));
                     break;
-                // push (Firebase messages) and peer (the remote party of a video visit) join with
-                // their stand-ins: add their cases here.
+                // push (Firebase messages) joins with its stand-in: add its case here.
+                case "peer":
+                    Ui(() => VideoCloud.Peer(arg, c.Words.Count > 2 ? c.Words[2] : null, c.Rest(3), Screen.Note));
+                    break;
                 default:
                     Screen.Note("unknown command: " + command);
                     break;
@@ -187,7 +194,7 @@ namespace Android.Host
 
         private string Settle()
         {
-            if (!Looper.WaitIdle(QuietMillis, SettleTimeoutMillis, () => HttpTracker.InFlight > 0))
+            if (!Looper.WaitIdle(QuietMillis, SettleTimeoutMillis, () => HttpTracker.InFlight > 0 || System.Threading.ThreadPool.PendingWorkItemCount > 0))
                 Screen.Note("the app was still busy after " + SettleTimeoutMillis + " ms");
             string text = null;
             if (!Looper.Send(() => text = Screen.Render(), SettleTimeoutMillis))
@@ -338,7 +345,27 @@ namespace Android.Host
 
         private View ById(Activity top, string idName)
         {
-            return Shown(top.Content).FirstOrDefault(v => Screen.IdName(v.Id) == idName);
+            return ById(top.Content, idName);
+        }
+
+        /// <summary>The shown view with this id name; "name#N" is the Nth of them, from 0 in screen
+        /// order (rows inflated from one layout repeat its ids). A view made in code has no id: it
+        /// is found by its type name instead ("EditText").</summary>
+        private View ById(View root, string idName)
+        {
+            if (idName == null)
+                return null;
+            string name = idName;
+            int nth = 0;
+            int hash = idName.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(idName.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out int n))
+            {
+                name = idName.Substring(0, hash);
+                nth = n;
+            }
+            var shown = Shown(root).ToList();
+            return shown.Where(v => Screen.IdName(v.Id) == name).Skip(nth).FirstOrDefault()
+                ?? shown.Where(v => v.Id == 0 && (v.ElementName ?? v.GetType().Name) == name).Skip(nth).FirstOrDefault();
         }
 
         private View ByText(Activity top, string text)
@@ -358,10 +385,13 @@ namespace Android.Host
 
         private void Type(string idName, string text)
         {
-            Activity top = Front(false);
+            // A dialog showing a view of the app's (SetView) takes the typing; any other dialog
+            // in front stops it.
+            View dialogView = Stack.InBackground ? null : Screen.TopDialog()?.ContentView;
+            Activity top = dialogView != null ? Stack.Top : Front(false);
             if (top == null)
                 return;
-            if (!(ById(top, idName) is TextView field))
+            if (!(ById(dialogView ?? top.Content, idName) is TextView field))
             {
                 Screen.Note("no text field " + idName + " on the screen");
                 return;
@@ -375,7 +405,12 @@ namespace Android.Host
             top.CurrentFocus = field;
             // A trailing \n is the keyboard's action key, as after the last field of a form.
             bool action = text.EndsWith("\\n");
+            // Typing hides the field's error unless a text handler set a new one (TextView's
+            // hideErrorIfUnchanged); setting Text from code keeps it.
+            field.ErrorWasChanged = false;
             field.Text = action ? text.Substring(0, text.Length - 2) : text;
+            if (!field.ErrorWasChanged && field.Error != null)
+                field.Error = null;
             if (action)
                 field.OnEditorAction(ImeAction.Done);
         }

@@ -30,6 +30,9 @@ namespace Android.Host
 
         internal List<ActivityEntry> Activities { get; } = new List<ActivityEntry>();
 
+        /// <summary>The permissions the app asks for (uses-permission).</summary>
+        internal List<string> Permissions { get; } = new List<string>();
+
         internal ActivityEntry Launcher => Activities.FirstOrDefault(a => a.IsLauncher);
 
         internal static Manifest Load(string path, Assembly app)
@@ -45,6 +48,7 @@ namespace Android.Host
                 ApplicationLabel = (string)application?.Attribute(android + "label"),
                 ApplicationTheme = (string)application?.Attribute(android + "theme"),
             };
+            m.Permissions.AddRange(root.Elements("uses-permission").Select(e => (string)e.Attribute(android + "name")));
             Type[] types = app.GetTypes().Where(t => !t.IsAbstract).ToArray();
             string appName = (string)application?.Attribute(android + "name");
             m.ApplicationType = appName != null

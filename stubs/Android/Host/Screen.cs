@@ -136,6 +136,15 @@ namespace Android.Host
             return null;
         }
 
+        /// <summary>A view's lines on the screen (a dialog's content), laid out first.</summary>
+        internal List<string> Lines(View view, int depth)
+        {
+            var lines = new List<string>();
+            view.Layout();
+            Walk(view, depth, null, lines);
+            return lines;
+        }
+
         private void Walk(View view, int depth, string prefix, List<string> lines)
         {
             if (view.Visibility != ViewStates.Visible)
@@ -144,6 +153,8 @@ namespace Android.Host
             string text = view.Describe();
             if (!view.Enabled)
                 text += " [disabled]";
+            if (view.Selected)
+                text += " [selected]";
             bool shown = id != null || text.Length > 0 || prefix != null;
             if (shown)
             {
@@ -154,7 +165,7 @@ namespace Android.Host
             {
                 foreach (View child in group.LaidOutChildren)
                 {
-                    int row = group is ListView list ? list.RowOf(child) : -1;
+                    int row = group.RowOf(child);
                     Walk(child, shown ? depth + 1 : depth, row >= 0 ? "row " + row + ": " : null, lines);
                 }
             }

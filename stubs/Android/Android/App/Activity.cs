@@ -2,7 +2,8 @@
 // creates it from an Intent and drives its lifecycle (OnCreate, OnStart, OnResume, OnPause,
 // OnStop, OnDestroy, each also reported to the Application's lifecycle callbacks); starting and
 // finishing are queued to the UI thread as on Android, and a result set with SetResult reaches
-// the caller's OnActivityResult. Its content view hangs under a frame (android:id/content).
+// the caller's OnActivityResult. Its content view hangs under a frame (android:id/content);
+// its framework fragments are kept by its FragmentManager.
 using System;
 using Android.Content;
 using Android.Host;
@@ -15,6 +16,9 @@ namespace Android.App
 {
     public class Activity : ContextWrapper
     {
+        /// <summary>Android's Activity.RESULT_OK, as an int (Result.Ok).</summary>
+        public const int RESULT_OK = -1;
+
         private LayoutInflater inflater;
 
         public Activity() : base(null)
@@ -73,6 +77,11 @@ namespace Android.App
 
         public LayoutInflater LayoutInflater => (LayoutInflater)GetSystemService(LayoutInflaterService);
 
+        private FragmentManager fragmentManager;
+
+        /// <summary>The activity's framework fragments.</summary>
+        public FragmentManager FragmentManager => fragmentManager ??= new FragmentManager(this);
+
         public MenuInflater MenuInflater => new MenuInflater(this);
 
         public override Java.Lang.Object GetSystemService(string name)
@@ -91,6 +100,11 @@ namespace Android.App
         public T FindViewById<T>(int id) where T : View
         {
             return Content.FindViewById<T>(id);
+        }
+
+        public View FindViewById(int id)
+        {
+            return Content.FindViewById<View>(id);
         }
 
         public void RunOnUiThread(Action action)
@@ -120,7 +134,12 @@ namespace Android.App
         {
             ResultCode = resultCode;
             ResultData = data;
+            ResultSet = true;
         }
+
+        /// <summary>Whether SetResult was called (host bookkeeping: a screen started by the
+        /// launcher shows its result on the device screen).</summary>
+        internal bool ResultSet { get; private set; }
 
         public virtual void Finish()
         {
@@ -184,6 +203,11 @@ namespace Android.App
 
         /// <summary>Called before each key or touch the user gives this activity.</summary>
         public virtual void OnUserInteraction()
+        {
+        }
+
+        /// <summary>The user's answer to a permission request the activity made.</summary>
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Content.PM.Permission[] grantResults)
         {
         }
 

@@ -60,12 +60,22 @@ namespace Android.App
                 return;
             IsShowing = false;
             Device.Current.Screen.RemoveDialog(this);
+            Dismissed?.Invoke();
         }
+
+        /// <summary>Raised after the dialog is dismissed (the dismiss listener a DialogFragment sets).</summary>
+        internal event Action Dismissed;
 
         public void Cancel()
         {
             Dismiss();
         }
+
+        /// <summary>The window the dialog shows in.</summary>
+        public Android.Views.Window Window { get; } = new Android.Views.Window();
+
+        /// <summary>The views the dialog shows (typed into with the device's `type`), if any.</summary>
+        internal virtual Android.Views.View ContentView => null;
 
         /// <summary>The dialog's lines on the device screen.</summary>
         internal virtual IEnumerable<string> Describe()

@@ -42,6 +42,13 @@ namespace Android.Content
             StartActivity(new Intent(this, type));
         }
 
+        /// <summary>A drawable resource (a file in Resources/drawable).</summary>
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id)
+        {
+            string key = Resources.Table.FileKey(id, "drawable");
+            return new Android.Graphics.Drawables.Drawable(key.Substring(key.IndexOf('/') + 1));
+        }
+
         public string GetString(int resId)
         {
             return Resources.GetString(resId);

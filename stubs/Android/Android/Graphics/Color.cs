@@ -11,6 +11,10 @@ namespace Android.Graphics
             this.argb = argb;
         }
 
+        public static Color Black => new Color(unchecked((int)0xFF000000));
+
+        public static Color Gray => new Color(unchecked((int)0xFF808080));
+
         public int ToArgb()
         {
             return argb;

@@ -1,6 +1,7 @@
-// Stand-in for Android's android.view.View: id, visibility, enabled state, tag and the click and
-// long-click events, built from its layout attributes (android:id, visibility, enabled). As on
-// Android, a view shown in an activity's window may only be changed on the UI thread.
+// Stand-in for Android's android.view.View: id, visibility, enabled and selected state, tag,
+// padding, focus, the click and long-click events and the touches it gets itself, built from its
+// layout attributes (android:id, visibility, enabled, clickable). As on Android, a view shown in
+// an activity's window may only be changed on the UI thread.
 using System;
 using Android.Content;
 using Android.OS;
@@ -11,6 +12,7 @@ namespace Android.Views
     public class View : Java.Lang.Object
     {
         private EventHandler click;
+        private IOnClickListener onClickListener;
 
         public View(Context context) : this(context, null)
         {
@@ -75,7 +77,10 @@ namespace Android.Views
         internal ViewGroup ParentGroup { get; set; }
 
         /// <summary>Whether a tap is a click on this view (buttons are; any view with a Click handler is).</summary>
-        internal bool Clickable { get; set; }
+        public bool Clickable { get; set; }
+
+        /// <summary>The selected state (a list's chosen row, a step marked done); shown on the screen.</summary>
+        public bool Selected { get; set; }
 
         /// <summary>Set on an activity's content frame: views under it are in a window.</summary>
         internal bool IsWindowRoot { get; set; }
@@ -110,6 +115,62 @@ namespace Android.Views
 
         public event EventHandler<LongClickEventArgs> LongClick;
 
+        /// <summary>Raised with the touches the view gets itself (Android's OnTouchListener):
+        /// those its children do not take, such as a drag across a list.</summary>
+        public event EventHandler<TouchEventArgs> Touch;
+
+        /// <summary>The view's own handling of a touch: a clickable view is clicked when the finger
+        /// lifts; true when the view took the touch.</summary>
+        public virtual bool OnTouchEvent(MotionEvent e)
+        {
+            if (!Enabled || !Clickable)
+                return false;
+            if (e.Action == MotionEventActions.Up)
+                PerformClick();
+            return true;
+        }
+
+        /// <summary>A click calls the listener's OnClick (besides any Click handlers).</summary>
+        public void SetOnClickListener(IOnClickListener l)
+        {
+            onClickListener = l;
+            if (l != null)
+                Clickable = true;
+        }
+
+        public int PaddingLeft { get; private set; }
+
+        public int PaddingTop { get; private set; }
+
+        public int PaddingRight { get; private set; }
+
+        public int PaddingBottom { get; private set; }
+
+        public void SetPadding(int left, int top, int right, int bottom)
+        {
+            PaddingLeft = left;
+            PaddingTop = top;
+            PaddingRight = right;
+            PaddingBottom = bottom;
+        }
+
+        /// <summary>Gives this view the focus of its activity's window (what the keyboard types
+        /// into); false when it is not shown or not enabled.</summary>
+        public bool RequestFocus()
+        {
+            if (Visibility != ViewStates.Visible || !Enabled)
+                return false;
+            for (Context c = Context; c != null; c = (c as ContextWrapper)?.BaseContext)
+            {
+                if (c is global::Android.App.Activity activity)
+                {
+                    activity.CurrentFocus = this;
+                    return true;
+                }
+            }
+            return false;
+        }
+
         public T FindViewById<T>(int id) where T : View
         {
             return (T)FindViewTraversal(id);
@@ -127,9 +188,10 @@ namespace Android.Views
 
         public virtual bool PerformClick()
         {
-            if (click == null)
+            if (click == null && onClickListener == null)
                 return false;
-            click(this, EventArgs.Empty);
+            onClickListener?.OnClick(this);
+            click?.Invoke(this, EventArgs.Empty);
             return true;
         }
 
@@ -146,6 +208,24 @@ namespace Android.Views
         internal virtual string Describe()
         {
             return "";
+        }
+
+        public interface IOnClickListener
+        {
+            void OnClick(View v);
+        }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e)
+            {
+                Handled = handled;
+                Event = e;
+            }
+
+            public bool Handled { get; set; }
+
+            public MotionEvent Event { get; }
         }
 
         public class LongClickEventArgs : EventArgs

@@ -19,6 +19,15 @@ namespace Android.Views
 
         public int ChildCount => children.Count;
 
+        /// <summary>Set while a child asked that the current touch stay with it.</summary>
+        internal bool DisallowIntercept { get; private set; }
+
+        public void RequestDisallowInterceptTouchEvent(bool disallowIntercept)
+        {
+            DisallowIntercept = disallowIntercept;
+            ParentGroup?.RequestDisallowInterceptTouchEvent(disallowIntercept);
+        }
+
         public View GetChildAt(int index)
         {
             return index >= 0 && index < children.Count ? children[index] : null;
@@ -55,6 +64,12 @@ namespace Android.Views
 
         /// <summary>The children as laid out on the screen (an AdapterView's come from its adapter).</summary>
         internal virtual IReadOnlyList<View> LaidOutChildren => children;
+
+        /// <summary>The adapter position of a laid-out list row, or -1 for any other child.</summary>
+        internal virtual int RowOf(View child)
+        {
+            return -1;
+        }
 
         internal override void Layout()
         {

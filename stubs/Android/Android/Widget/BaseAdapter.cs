@@ -1,11 +1,12 @@
-// Stand-in for Android's android.widget.BaseAdapter: the usual base of list adapters;
-// NotifyDataSetChanged tells the views showing it to read it again at their next layout.
+// Stand-in for Android's android.widget.BaseAdapter: the usual base of list and spinner adapters
+// (a drop-down row is the item's view unless GetDropDownView is overridden); NotifyDataSetChanged
+// tells the views showing it to read it again at their next layout.
 using System;
 using Android.Views;
 
 namespace Android.Widget
 {
-    public abstract class BaseAdapter : Java.Lang.Object, IListAdapter
+    public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
     {
         public abstract int Count { get; }
 
@@ -14,6 +15,11 @@ namespace Android.Widget
         public abstract long GetItemId(int position);
 
         public abstract View GetView(int position, View convertView, ViewGroup parent);
+
+        public virtual View GetDropDownView(int position, View convertView, ViewGroup parent)
+        {
+            return GetView(position, convertView, parent);
+        }
 
         internal event Action DataSetChanged;
 

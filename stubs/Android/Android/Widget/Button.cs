@@ -12,7 +12,8 @@ namespace Android.Widget
 
         public Button(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-            Clickable = true;
+            // Clickable unless the layout says otherwise (a radio button inside a list row).
+            Clickable = !(attrs is XmlAttributeSet a) || (a.Bool(a.Android("clickable")) ?? true);
         }
     }
 }

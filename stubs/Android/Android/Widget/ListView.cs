@@ -67,7 +67,7 @@ namespace Android.Widget
         internal override IReadOnlyList<View> LaidOutChildren => laidOut;
 
         /// <summary>The adapter position of a laid-out row, or -1 for a header or footer.</summary>
-        internal int RowOf(View child)
+        internal override int RowOf(View child)
         {
             return rows.IndexOf(child);
         }

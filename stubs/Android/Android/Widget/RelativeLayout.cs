@@ -15,5 +15,14 @@ namespace Android.Widget
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
+
+        /// <summary>The style arguments are taken and left unused: the text screen has no styles.</summary>
+        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs)
+        {
+        }
+
+        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : this(context, attrs)
+        {
+        }
     }
 }

@@ -16,6 +16,17 @@ namespace Java.Lang
         {
         }
 
+        /// <summary>A string as a Java object (Xamarin wraps it in a java.lang.String).</summary>
+        public static implicit operator Object(string value)
+        {
+            return value == null ? null : new JavaObject(value);
+        }
+
+        public static explicit operator string(Object value)
+        {
+            return value?.ToString();
+        }
+
         public void Dispose()
         {
             Dispose(true);

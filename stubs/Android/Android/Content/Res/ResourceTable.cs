@@ -4,6 +4,7 @@
 // Resource class declares for it (kind = nested class name: Id -> id, String -> string,
 // Boolean -> bool, ...); a resource the class doesn't name gets an id of its own, as every
 // resource has one on Android. A device setting (--set NAME=VALUE) replaces a values resource.
+// The framework's resources (android.R) are the stand-in's own Resources files, embedded in it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -126,7 +127,7 @@ namespace Android.Content.Res
         private string Key(int id, string kind)
         {
             string key = NameOf(id);
-            if (key == null || !key.StartsWith(kind + "/", StringComparison.Ordinal))
+            if (key == null || !(key.StartsWith(kind + "/", StringComparison.Ordinal) || key.StartsWith("android:" + kind + "/", StringComparison.Ordinal)))
                 throw new Resources.NotFoundException(kind + " resource ID #0x" + id.ToString("x"));
             return key;
         }
@@ -144,12 +145,47 @@ namespace Android.Content.Res
             string key = Key(id, kind);
             if (!documents.TryGetValue(key, out XElement root))
             {
+                if (key.StartsWith("android:", StringComparison.Ordinal))
+                {
+                    root = FrameworkXml(key) ?? throw new Resources.NotFoundException(kind + " resource ID #0x" + id.ToString("x") + " (" + key + ") is not in the framework");
+                    documents[key] = root;
+                    return root;
+                }
                 if (!files.TryGetValue(key, out string file))
                     throw new Resources.NotFoundException(kind + " resource ID #0x" + id.ToString("x") + " (" + key + ") has no file in Resources/" + kind);
                 root = XDocument.Load(file).Root;
                 documents[key] = root;
             }
             return root;
+        }
+
+        /// <summary>The framework file for "android:kind/name" (name as FrameworkName gives it: the
+        /// file name without underscores, lower case), or null.</summary>
+        private static XElement FrameworkXml(string key)
+        {
+            Assembly framework = typeof(global::Android.Resource).Assembly;
+            foreach (string resource in framework.GetManifestResourceNames())
+            {
+                string[] parts = resource.Split('/');
+                if (parts.Length != 3 || parts[0] != "framework")
+                    continue;
+                string name = Path.GetFileNameWithoutExtension(parts[2]).Replace("_", "").ToLowerInvariant();
+                if (key == "android:" + parts[1] + "/" + name)
+                {
+                    using (Stream stream = framework.GetManifestResourceStream(resource))
+                        return XDocument.Load(stream).Root;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The file of a file resource (a drawable), by the "kind/name" key it is known by.</summary>
+        internal string FileKey(int id, string kind)
+        {
+            string key = Key(id, kind);
+            if (!files.ContainsKey(key))
+                throw new Resources.NotFoundException(kind + " resource ID #0x" + id.ToString("x") + " (" + key + ") has no file in Resources/" + kind);
+            return key;
         }
 
         /// <summary>A "@kind/name" reference's value, else the text itself.</summary>

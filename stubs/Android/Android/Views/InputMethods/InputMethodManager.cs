@@ -10,5 +10,10 @@ namespace Android.Views.InputMethods
         {
             return false;
         }
+
+        /// <summary>Shows or hides the soft keyboard: there is none to show.</summary>
+        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags)
+        {
+        }
     }
 }

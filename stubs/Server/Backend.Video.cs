@@ -1,0 +1,74 @@
+// Stands in for the product's backend, which can't be had: starting a visit's video and the video
+// credentials it issues per visit: the video provider (TokBox, i.e. OpenTok), its api key, the
+// visit's session and a token for it. The token is OpenTok's format, "T1==" and base64 of its
+// fields: the api key and session it is for and the connection data the other side sees, JSON
+// naming the user ({"userId":...,"isSIP":false}).
+using System;
+using System.Linq;
+using System.Text;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Http;
+
+namespace Stubs.Server
+{
+    internal partial class Backend
+    {
+        /// <summary>
+        /// The user's own visit starts: its video credentials, the user's patient being the one
+        /// seen.
+        /// </summary>
+        public async Task<IResult> StartPatientVisit(HttpRequest request)
+        {
+            var body = await ReadBody(request);
+            lock (_lock)
+            {
+                var user = Authenticate(request);
+                if (user == null)
+                    return Replies.Error(StatusCodes.Status401Unauthorized, "auth_failed", "The user name or password is incorrect.");
+
+                var visitId = Text(body, "PatientVisitIdEncrypted");
+                var visit = _data.Visits.FirstOrDefault(v => v.PatientVisitIdEncrypted == visitId);
+                if (visit == null || !string.Equals(visit.UserName, user.UserName, StringComparison.OrdinalIgnoreCase))
+                    return Replies.Error(StatusCodes.Status404NotFound, "visit_not_found", "This visit was not found.");
+
+                return Replies.Json(new
+                {
+                    PatientVisit = new { visit.PatientVisitIdEncrypted },
+                    VideoProvider = VideoCredentials(visit, user.Patients.First().PatientIdEncrypted)
+                });
+            }
+        }
+
+        /// <summary>
+        /// The invited person joins under the video id of the invitation; a link the seed holds
+        /// without one joins as Guest.
+        /// </summary>
+        private object ParticipantVideoCredentials(SeedVisit visit, SeedToken token)
+        {
+            var participant = visit.Participants.FirstOrDefault(p => p.Token == token.Token);
+            return VideoCredentials(visit, participant?.VideoId ?? "Guest");
+        }
+
+        /// <summary>
+        /// A visit without a session yet (a new one) gets one now.
+        /// </summary>
+        private object VideoCredentials(SeedVisit visit, string userId)
+        {
+            visit.VideoSessionId ??= NewToken("session");
+            var fields = "partner_id=" + _data.VideoApiKey
+                + "&session_id=" + Uri.EscapeDataString(visit.VideoSessionId)
+                + "&create_time=" + DateTimeOffset.UtcNow.ToUnixTimeSeconds()
+                + "&role=publisher"
+                + "&nonce=" + Guid.NewGuid().ToString("N")
+                + "&connection_data=" + Uri.EscapeDataString(JsonSerializer.Serialize(new { userId, isSIP = false }));
+            return new
+            {
+                Provider = "TokBox",
+                ApiKey = _data.VideoApiKey,
+                SessionId = visit.VideoSessionId,
+                Token = "T1==" + Convert.ToBase64String(Encoding.UTF8.GetBytes(fields))
+            };
+        }
+    }
+}
