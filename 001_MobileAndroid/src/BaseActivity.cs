@@ -5,10 +5,23 @@ namespace Mobile.Android
 {
     /// <summary>
     /// Base of the app's screens with a toolbar: the toolbar's up arrow goes through
-    /// GoBackRequested, as the screens route their back key.
+    /// GoBackRequested, as the screens route their back key. While one is in front, the user's
+    /// inactivity is counted from its coming to the front or the last touch.
     /// </summary>
     public class BaseActivity : AppCompatActivity
     {
+        protected override void OnResume()
+        {
+            base.OnResume();
+            HelperUtilities.ActivityManager.Instance.RestartInactivityTimer(this);
+        }
+
+        public override void OnUserInteraction()
+        {
+            base.OnUserInteraction();
+            HelperUtilities.ActivityManager.Instance.RestartInactivityTimer(this);
+        }
+
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
             if (item.ItemId == global::Android.Resource.Id.Home)

@@ -1,4 +1,5 @@
 using System.Linq;
+using Android.Content;
 using Android.OS;
 using Android.Widget;
 
@@ -19,7 +20,21 @@ namespace Mobile.Android
             SetSupportActionBar(FindViewById<global::Android.Support.V7.Widget.Toolbar>(Resource.Id.toolbar));
             SupportActionBar.SetTitle(TitleId);
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
+            ShowExtras();
+        }
 
+        /// <summary>
+        /// Brought to the front again (a notification's tap): it lists what it is handed now.
+        /// </summary>
+        protected override void OnNewIntent(Intent intent)
+        {
+            base.OnNewIntent(intent);
+            Intent = intent;
+            ShowExtras();
+        }
+
+        private void ShowExtras()
+        {
             var extras = Intent.Extras;
             var rows = extras == null ? new string[0] : extras.KeySet().OrderBy(k => k).Select(k => k + ": " + extras.Get(k)).ToArray();
             FindViewById<ListView>(Resource.Id.listView_extras).Adapter = new ArrayAdapter<string>(this, Resource.Layout.ListRow, rows);

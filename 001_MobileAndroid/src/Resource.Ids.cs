@@ -49,6 +49,7 @@ namespace Mobile.Android {
 			public const int cmdHelp = 0x7f09000a;
 			public const int cmdSettings = 0x7f09000b;
 			public const int description = 0x7f09000c;
+			public const int dischargeSummary = 0x7f0900ac;
 			public const int etAddress1 = 0x7f09000d;
 			public const int etAddress2 = 0x7f09000e;
 			public const int etCity = 0x7f09000f;
@@ -154,6 +155,11 @@ namespace Mobile.Android {
 			public const int webView_help = 0x7f090081;
 		}
 		
+		public partial class Integer {
+			public const int inactivity_logout_seconds = 0x7f0a0000;
+			public const int inactivity_warning_seconds = 0x7f0a0001;
+		}
+		
 		public partial class Layout {
 			public const int activity_patient_demographics = 0x7f0c0000;
 			public const int activity_pcp_change = 0x7f0c0001;
@@ -164,6 +170,7 @@ namespace Mobile.Android {
 			public const int ConditionsWeTreat_Header = 0x7f0c0005;
 			public const int ConditionsWeTreat_Row = 0x7f0c0006;
 			public const int ConditionsWeTreatActivity = 0x7f0c0007;
+			public const int Discharge = 0x7f0c004e;
 			public const int EVisitHome = 0x7f0c0008;
 			public const int EVisitNavigation = 0x7f0c0009;
 			public const int EVisitPaymentStep = 0x7f0c0049;
@@ -229,6 +236,7 @@ namespace Mobile.Android {
 			public const int demographics_unanswered_error_title = 0x7f100014;
 			public const int dialog_button_ok = 0x7f100015;
 			public const int dialog_message_default_error = 0x7f100016;
+			public const int discharge_failed_title = 0x7f1000b9;
 			public const int err_msg_benefits_inactive_login_user = 0x7f100017;
 			public const int error_dialog_validate_participant_token_title = 0x7f100018;
 			public const int error_dialog_validate_password_reset_title = 0x7f100019;
@@ -266,6 +274,7 @@ namespace Mobile.Android {
 			public const int general_success = 0x7f10001d;
 			public const int help_page_path = 0x7f100087;
 			public const int help_title = 0x7f100080;
+			public const int inactivity_warning_message = 0x7f1000b7;
 			public const int insurance_add_row = 0x7f10009c;
 			public const int insurance_member_id = 0x7f10009e;
 			public const int insurance_missing_information = 0x7f10009d;
@@ -307,6 +316,7 @@ namespace Mobile.Android {
 			public const int TextOK = 0x7f100033;
 			public const int title_create_account = 0x7f10003a;
 			public const int title_create_account_user_login = 0x7f10003c;
+			public const int title_discharge = 0x7f1000b8;
 			public const int title_error_page = 0x7f100038;
 			public const int title_exam_room = 0x7f10003e;
 			public const int title_forgot_password = 0x7f10003b;

@@ -93,6 +93,27 @@ namespace Mobile.Android
         }
 
         /// <summary>
+        /// Shows the notification dialog (AppDialogActivity) over whatever screen is in front.
+        /// </summary>
+        public static void LaunchNotificationDialogActivity(Context context, NotificationType type, PatientVisit visit, string message)
+        {
+            var intent = new Intent(context, typeof(AppDialogActivity));
+            intent.SetFlags(ActivityFlags.NewTask);
+            intent.PutExtra(ApplicationSession.EXTRA_NOTIF_TYPE, (int)type);
+            intent.PutExtra(ApplicationSession.EXTRA_NOTIF_MSG, message);
+            if (visit != null)
+                intent.PutExtra(ApplicationSession.EXTRA_PATIENT_VISIT, JsonConvert.SerializeObject(visit));
+            context.StartActivity(intent);
+        }
+
+        public static void LaunchDischargeActivity(Activity activity, string patientVisitIdEncrypted)
+        {
+            var intent = new Intent(activity, typeof(DischargeActivity));
+            intent.PutExtra(ApplicationSession.EXTRA_PATIENT_VISIT_ID_ENCRYPTED, patientVisitIdEncrypted);
+            activity.StartActivity(intent);
+        }
+
+        /// <summary>
         /// Asks the server to start the patient's visit, then opens its exam room; a refusal shows
         /// the server's messages.
         /// </summary>

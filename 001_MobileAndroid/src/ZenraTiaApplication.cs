@@ -67,6 +67,9 @@ namespace Mobile.Android
 
         public void OnActivityStopped(Activity activity)
         {
+            // No screen of the app is in front any more: the inactivity count stops.
+            if (!IsAppInForeground)
+                HelperUtilities.ActivityManager.Instance.StopAllTimers(activity);
         }
 
         public void OnActivitySaveInstanceState(Activity activity, Bundle outState)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Mobile.DOL.Common;
+using Mobile.SAL.Common;
 using Mobile.SAL.Common.DataTransferObjects.Response;
 
 namespace Mobile.BLL.Common.BusinessObjects
@@ -55,6 +56,20 @@ namespace Mobile.BLL.Common.BusinessObjects
                 ActiveVisits = new List<PatientVisit>();
             if (!ActiveVisits.Exists(v => v.PatientVisitIdEncrypted == visit.PatientVisitIdEncrypted))
                 ActiveVisits.Add(visit);
+        }
+
+        /// <summary>
+        /// Forgets the login: the user must log in again.
+        /// </summary>
+        public void SignOut()
+        {
+            UserName = null;
+            Password = null;
+            Patients = null;
+            UserPatient = null;
+            ActiveVisits = null;
+            _loginSettings = null;
+            ServiceConfiguration.BearerAuthToken = null;
         }
 
         public IdentityProvider GetIdentityProvider(string type)

@@ -121,6 +121,14 @@ namespace Mobile.BLL.Common.BusinessObjects
             return container;
         }
 
+        /// <summary>
+        /// The visit's discharge: the provider's summary once the visit is over.
+        /// </summary>
+        public static Task<GetDischargeResponse> GetDischarge(string patientVisitIdEncrypted)
+        {
+            return new VisitService(User.Instance.UserName, User.Instance.Password).GetDischarge(patientVisitIdEncrypted);
+        }
+
         public Task<ValidateScheduledVisitTokenResponse> ValidateScheduledVisitToken(string patientVisitIdEncrypted, string visitToken)
         {
             return new VisitService(User.Instance.UserName, User.Instance.Password).ValidateScheduledVisitToken(patientVisitIdEncrypted, visitToken);

@@ -4,11 +4,13 @@
 // afterwards, as are finishes: the starting handler runs to its end first, as on Android.
 // Starting pauses the top, creates/starts/resumes the new one, then stops the old top. Finishing
 // pauses it, hands its result to the caller (delivered before the caller resumes), resumes the
-// one below, then stops and destroys it. ClearTop finishes those above an existing instance;
-// with SingleTop (flag or launch mode) an instance already there gets OnNewIntent instead of a
-// new one. An ACTION_VIEW, ACTION_DIAL or ACTION_SENDTO Intent with a URI (the browser, the
-// dialer, the mail app) is shown on the screen as opened. An activity with no caller to take its
-// result (one the launcher or `start` opened) that set one shows it in a note when it finishes.
+// one below, then stops and destroys it. A NewTask start from outside an activity (a notification's
+// tap) brings the task to the front; ClearTask finishes every activity of the task first. ClearTop
+// finishes those above an existing instance; with SingleTop (flag or launch mode) an instance
+// already there gets OnNewIntent instead of a new one. An ACTION_VIEW, ACTION_DIAL or
+// ACTION_SENDTO Intent with a URI (the browser, the dialer, the mail app) is shown on the screen as
+// opened. An activity with no caller to take its result (one the launcher or `start` opened) that
+// set one shows it in a note when it finishes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -117,6 +119,11 @@ namespace Android.Host
 
         private void Launch(Intent intent, ActivityEntry entry, Activity caller, int requestCode)
         {
+            if (caller == null && (intent.Flags & ActivityFlags.NewTask) != 0)
+                InBackground = false;
+            if ((intent.Flags & ActivityFlags.ClearTask) != 0)
+                foreach (Activity old in Enumerable.Reverse(stack).ToList())
+                    Remove(old, false);
             bool singleTop = (intent.Flags & ActivityFlags.SingleTop) != 0 || entry.LaunchMode == LaunchMode.SingleTop;
             Activity existing = null;
             if ((intent.Flags & ActivityFlags.ClearTop) != 0)

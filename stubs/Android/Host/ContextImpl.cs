@@ -1,6 +1,7 @@
 // Part of the Android stand-in's host (the phone): the app's base Context (Android's ContextImpl),
 // which the Application and every Activity wrap: the app's resources, package name, system
-// services, SharedPreferences, and activity starts from outside an activity.
+// services (input method, notifications, vibrator), SharedPreferences, and activity starts from
+// outside an activity.
 using Android.App;
 using Android.Content;
 using Android.Content.Res;
@@ -30,6 +31,8 @@ namespace Android.Host
 
         private readonly Android.Views.InputMethods.InputMethodManager inputMethodManager = new Android.Views.InputMethods.InputMethodManager();
 
+        internal NotificationManager NotificationManager { get; } = new NotificationManager();
+
         public override Java.Lang.Object GetSystemService(string name)
         {
             switch (name)
@@ -38,6 +41,10 @@ namespace Android.Host
                     return inflater ??= new LayoutInflater(device.Application);
                 case InputMethodService:
                     return inputMethodManager;
+                case NotificationService:
+                    return NotificationManager;
+                case VibratorService:
+                    return new Android.OS.Vibrator();
                 default:
                     return null;
             }

@@ -171,7 +171,9 @@ namespace Android.Host
                 case "open":
                     Ui(() => Open(c.Rest(1)));
                     break;
-                // push (Firebase messages) joins with its stand-in: add its case here.
+                case "push":
+                    Push(c);
+                    break;
                 case "peer":
                     Ui(() => VideoCloud.Peer(arg, c.Words.Count > 2 ? c.Words[2] : null, c.Rest(3), Screen.Note));
                     break;
@@ -194,7 +196,7 @@ namespace Android.Host
 
         private string Settle()
         {
-            if (!Looper.WaitIdle(QuietMillis, SettleTimeoutMillis, () => HttpTracker.InFlight > 0 || System.Threading.ThreadPool.PendingWorkItemCount > 0))
+            if (!Looper.WaitIdle(QuietMillis, SettleTimeoutMillis, () => HttpTracker.InFlight > 0 || System.Threading.ThreadPool.PendingWorkItemCount > 0 || Screen.ShowsProgress))
                 Screen.Note("the app was still busy after " + SettleTimeoutMillis + " ms");
             string text = null;
             if (!Looper.Send(() => text = Screen.Render(), SettleTimeoutMillis))
@@ -220,7 +222,8 @@ namespace Android.Host
                 Screen.Note("the app is not responding: the command waits behind its busy UI thread");
         }
 
-        /// <summary>An exception thrown on the UI thread: printed, and the device goes on.</summary>
+        /// <summary>An exception thrown on the UI thread or in a service: printed, and the device
+        /// goes on.</summary>
         internal void Report(Exception e)
         {
             while (e is TargetInvocationException && e.InnerException != null)
@@ -422,6 +425,8 @@ namespace Android.Host
                 Screen.Note("tap what?");
                 return;
             }
+            if (AppContext.NotificationManager.Tap(target))
+                return;
             Dialog dialog = Screen.TopDialog();
             if (dialog != null)
             {
@@ -533,6 +538,39 @@ namespace Android.Host
             }
             top.OnUserInteraction();
             top.OnOptionsItemSelected(item);
+        }
+
+        /// <summary>A Firebase data message reaches the service the manifest names for it, on this
+        /// (a worker) thread, as Firebase delivers it.</summary>
+        private void Push(CommandLine c)
+        {
+            var data = new Dictionary<string, string>();
+            foreach (string word in c.Words.Skip(1))
+            {
+                int eq = word.IndexOf('=');
+                if (eq <= 0)
+                {
+                    Screen.Note("a message field is key=value: " + word);
+                    return;
+                }
+                data[word.Substring(0, eq)] = word.Substring(eq + 1);
+            }
+            Type type = Manifest.ServiceFor("com.google.firebase.MESSAGING_EVENT");
+            if (type == null)
+            {
+                Screen.Note("no service in the app's manifest takes Firebase messages");
+                return;
+            }
+            try
+            {
+                var service = (Firebase.Messaging.FirebaseMessagingService)Activator.CreateInstance(type);
+                service.Attach(AppContext);
+                service.OnMessageReceived(new Firebase.Messaging.RemoteMessage(data));
+            }
+            catch (Exception e)
+            {
+                Report(e);
+            }
         }
 
         /// <summary>The user follows a link in the web page shown.</summary>

@@ -1,7 +1,8 @@
 // Part of the Android stand-in's host (the phone): the app's AndroidManifest.xml as installed.
 // Xamarin's build merges the [Application] and [Activity] attributes into the manifest; this does
 // the same, matching a manifest android:name to a class by the attribute's Name, else by the
-// class's full name (ignoring case), else by its simple name.
+// class's full name (ignoring case), else by its simple name. Services come from the manifest's
+// <service> elements, with the actions of their intent filters.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,6 +35,9 @@ namespace Android.Host
         internal List<string> Permissions { get; } = new List<string>();
 
         internal ActivityEntry Launcher => Activities.FirstOrDefault(a => a.IsLauncher);
+
+        /// <summary>The app's services by the intent-filter actions they take.</summary>
+        private readonly Dictionary<string, Type> serviceActions = new Dictionary<string, Type>();
 
         internal static Manifest Load(string path, Assembly app)
         {
@@ -73,6 +77,13 @@ namespace Android.Host
                 };
                 m.Activities.Add(entry);
             }
+            Type[] services = types.Where(t => typeof(Service).IsAssignableFrom(t)).ToArray();
+            foreach (XElement e in application?.Elements("service") ?? Enumerable.Empty<XElement>())
+            {
+                Type type = Resolve((string)e.Attribute(android + "name"), services, t => null);
+                foreach (XElement action in e.Elements("intent-filter").Elements("action"))
+                    m.serviceActions[(string)action.Attribute(android + "name")] = type;
+            }
             foreach (Type t in activities)
             {
                 var attr = t.GetCustomAttribute<ActivityAttribute>();
@@ -101,6 +112,11 @@ namespace Android.Host
             return list.FirstOrDefault(t => attributeName(t) == name)
                 ?? list.FirstOrDefault(t => string.Equals(t.FullName, full, StringComparison.OrdinalIgnoreCase))
                 ?? list.FirstOrDefault(t => t.Name == simple && attributeName(t) == null);
+        }
+
+        internal Type ServiceFor(string action)
+        {
+            return serviceActions.TryGetValue(action, out Type type) ? type : null;
         }
 
         internal ActivityEntry Find(Type type)

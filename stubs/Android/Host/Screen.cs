@@ -2,8 +2,8 @@
 // class and action-bar title, then each shown view in tree order, indented under its parent:
 // "id: Type "text" [state]" (a view with neither id nor text is left out, its children are not;
 // list rows read "row N: ..."), the options menu, then the dialog showing over it; then what came
-// and went since the last screen: toasts, opened URIs, notes on the last command ("! ...") and
-// exceptions the UI thread threw.
+// and went since the last screen: toasts, opened URIs, sounds and vibrations; the notifications
+// posted; then notes on the last command ("! ...") and exceptions the UI thread threw.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +19,7 @@ namespace Android.Host
         private readonly object gate = new object();
         private readonly List<string> toasts = new List<string>();
         private readonly List<string> openedUris = new List<string>();
+        private readonly List<string> events = new List<string>();
         private readonly List<string> notes = new List<string>();
         private readonly List<Dialog> dialogs = new List<Dialog>();
 
@@ -39,6 +40,13 @@ namespace Android.Host
                 openedUris.Add(uri);
         }
 
+        /// <summary>A sound played or a vibration, shown as it is.</summary>
+        internal void AddEvent(string text)
+        {
+            lock (gate)
+                events.Add(text);
+        }
+
         internal void Note(string text)
         {
             lock (gate)
@@ -49,6 +57,16 @@ namespace Android.Host
         {
             lock (gate)
                 dialogs.Add(dialog);
+        }
+
+        /// <summary>A progress dialog is up: the app is working and the user waits.</summary>
+        internal bool ShowsProgress
+        {
+            get
+            {
+                lock (gate)
+                    return dialogs.Any(d => d is ProgressDialog);
+            }
         }
 
         internal void RemoveDialog(Dialog dialog)
@@ -108,10 +126,12 @@ namespace Android.Host
             {
                 lines.AddRange(toasts.Select(t => "toast: " + TextView.Quote(t)));
                 lines.AddRange(openedUris.Select(u => "opened: " + u));
-                // Notifications (NotificationManager) join here with the push issue.
+                lines.AddRange(events);
+                lines.AddRange(device.AppContext.NotificationManager.Lines());
                 lines.AddRange(notes.Select(n => "! " + n));
                 toasts.Clear();
                 openedUris.Clear();
+                events.Clear();
                 notes.Clear();
             }
             return string.Join(Environment.NewLine, lines);

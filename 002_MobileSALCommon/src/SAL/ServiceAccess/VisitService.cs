@@ -9,8 +9,8 @@ namespace Mobile.SAL.Common.ServiceAccess
 {
     /// <summary>
     /// The visit links (an invited participant's token and a scheduled visit's token), the
-    /// invitation of a participant to a visit, the patient's entry into the waiting room and the
-    /// start of the patient's visit.
+    /// invitation of a participant to a visit, the patient's entry into the waiting room, the
+    /// start of the patient's visit and its discharge.
     /// </summary>
     public class VisitService : ServiceBase
     {
@@ -82,6 +82,20 @@ namespace Mobile.SAL.Common.ServiceAccess
             catch (Exception ex)
             {
                 return Failed<EnterWaitingRoomResponse>(ex, "Enter waiting room failed");
+            }
+        }
+
+        public async Task<GetDischargeResponse> GetDischarge(string patientVisitIdEncrypted)
+        {
+            try
+            {
+                var url = ServiceConfiguration.GetServiceUrl("api/visit/discharge?patientVisitIdEncrypted=" + Uri.EscapeDataString(patientVisitIdEncrypted ?? ""));
+                var response = ValidateResponse<GetDischargeResponse>(await Provider.GetAsync(url, AuthorizationToken));
+                return Require(response, response.Discharge?.Summary);
+            }
+            catch (Exception ex)
+            {
+                return Failed<GetDischargeResponse>(ex, "Get discharge failed");
             }
         }
 

@@ -1,5 +1,5 @@
-// Stand-in for Android's PendingIntent FLAG_* values (Xamarin's Android.App.PendingIntentFlags);
-// the app passes none yet (0).
+// Stand-in for Android's PendingIntent FLAG_* values (Xamarin's Android.App.PendingIntentFlags).
+// The stand-in makes a new PendingIntent each time, which is what UpdateCurrent asks for.
 using System;
 
 namespace Android.App
@@ -7,5 +7,6 @@ namespace Android.App
     [Flags]
     public enum PendingIntentFlags
     {
+        UpdateCurrent = 0x08000000,
     }
 }

@@ -11,6 +11,8 @@ namespace Android.Content
     {
         public const string LayoutInflaterService = "layout_inflater";
         public const string InputMethodService = "input_method";
+        public const string NotificationService = "notification";
+        public const string VibratorService = "vibrator";
 
         protected Context()
         {

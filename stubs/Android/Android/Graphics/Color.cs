@@ -15,6 +15,8 @@ namespace Android.Graphics
 
         public static Color Gray => new Color(unchecked((int)0xFF808080));
 
+        public static Color Green => new Color(unchecked((int)0xFF00FF00));
+
         public int ToArgb()
         {
             return argb;
