@@ -1,42 +1,14 @@
-using System;
 using Android.App;
 using Android.Content.PM;
-using Android.OS;
-using Android.Widget;
-using Mobile.Util.Common.Logging;
 
 namespace Mobile.Android
 {
     /// <summary>
-    /// The primary care physician step of the profile wizard, after the medical history: Done
-    /// completes it (result Ok).
+    /// The primary care physician step of the profile wizard, after the medical history.
     /// </summary>
     [Activity(Theme = "@style/DORVINIXTheme.NoActionBar", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class PcpActivity : BaseActivity
+    public class PcpActivity : WizardStepActivity
     {
-        protected override void OnCreate(Bundle bundle)
-        {
-            base.OnCreate(bundle);
-
-            SetContentView(Resource.Layout.WizardStep);
-            SetSupportActionBar(FindViewById<global::Android.Support.V7.Widget.Toolbar>(Resource.Id.toolbar));
-            SupportActionBar.SetTitle(Resource.String.pcp_step_title);
-            SupportActionBar.SetDisplayHomeAsUpEnabled(true);
-
-            FindViewById<Button>(Resource.Id.btnDone).Click += OnDoneClick;
-        }
-
-        void OnDoneClick(object sender, EventArgs e)
-        {
-            try
-            {
-                SetResult(Result.Ok);
-                Finish();
-            }
-            catch (Exception ex)
-            {
-                Logger.Instance.Error(ex, "PCP step done failed");
-            }
-        }
+        protected override int TitleId => Resource.String.pcp_step_title;
     }
 }

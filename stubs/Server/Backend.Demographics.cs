@@ -38,15 +38,7 @@ namespace Stubs.Server
         public async Task<IResult> UpdateCustomDemographics(HttpRequest request)
         {
             var body = await ReadBody(request);
-            DemographicsUpdate update;
-            try
-            {
-                update = body.ValueKind == JsonValueKind.Object ? body.Deserialize<DemographicsUpdate>(Replies.Options) : null;
-            }
-            catch (JsonException)
-            {
-                update = null;
-            }
+            var update = ReadObject<DemographicsUpdate>(body);
             if (update == null)
                 return Replies.Error(StatusCodes.Status400BadRequest, "request_invalid", "The request could not be read.");
 

@@ -15,14 +15,9 @@ namespace Stubs.Server
         {
             lock (_lock)
             {
-                var user = Authenticate(request);
-                if (user == null)
-                    return Replies.Error(StatusCodes.Status401Unauthorized, "auth_failed", "The user name or password is incorrect.");
-
-                var visitId = (string)request.Query["patientVisitIdEncrypted"];
-                var visit = _data.Visits.FirstOrDefault(v => v.PatientVisitIdEncrypted == visitId);
-                if (visit == null || !string.Equals(visit.UserName, user.UserName, StringComparison.OrdinalIgnoreCase))
-                    return Replies.Error(StatusCodes.Status404NotFound, "visit_not_found", "This visit was not found.");
+                var refusal = UsersVisit(request, (string)request.Query["patientVisitIdEncrypted"], out SeedUser user, out var visit);
+                if (refusal != null)
+                    return refusal;
                 if (visit.DischargeSummary == null)
                     return Replies.Error(StatusCodes.Status404NotFound, "discharge_not_ready", "The summary of this visit is not ready yet.");
 

@@ -60,15 +60,7 @@ namespace Stubs.Server
         public async Task<IResult> UpdatePatientDetails(HttpRequest request)
         {
             var body = await ReadBody(request);
-            MedicalHistoryUpdate update;
-            try
-            {
-                update = body.ValueKind == JsonValueKind.Object ? body.Deserialize<MedicalHistoryUpdate>(Replies.Options) : null;
-            }
-            catch (JsonException)
-            {
-                update = null;
-            }
+            var update = ReadObject<MedicalHistoryUpdate>(body);
             if (update == null)
                 return Replies.Error(StatusCodes.Status400BadRequest, "request_invalid", "The request could not be read.");
 

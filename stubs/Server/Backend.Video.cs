@@ -23,14 +23,9 @@ namespace Stubs.Server
             var body = await ReadBody(request);
             lock (_lock)
             {
-                var user = Authenticate(request);
-                if (user == null)
-                    return Replies.Error(StatusCodes.Status401Unauthorized, "auth_failed", "The user name or password is incorrect.");
-
-                var visitId = Text(body, "PatientVisitIdEncrypted");
-                var visit = _data.Visits.FirstOrDefault(v => v.PatientVisitIdEncrypted == visitId);
-                if (visit == null || !string.Equals(visit.UserName, user.UserName, StringComparison.OrdinalIgnoreCase))
-                    return Replies.Error(StatusCodes.Status404NotFound, "visit_not_found", "This visit was not found.");
+                var refusal = UsersVisit(request, Text(body, "PatientVisitIdEncrypted"), out SeedUser user, out var visit);
+                if (refusal != null)
+                    return refusal;
 
                 return Replies.Json(new
                 {

@@ -300,6 +300,36 @@ namespace Stubs.Server
         #region Helpers
 
         /// <summary>
+        /// The request's JSON object as T, or null when it is not one.
+        /// </summary>
+        private static T ReadObject<T>(JsonElement body) where T : class
+        {
+            try
+            {
+                return body.ValueKind == JsonValueKind.Object ? body.Deserialize<T>(Replies.Options) : null;
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The signed-in user and their own visit of that id; otherwise the refusal to answer.
+        /// </summary>
+        private IResult UsersVisit(HttpRequest request, string visitId, out SeedUser user, out SeedVisit visit)
+        {
+            visit = null;
+            user = Authenticate(request);
+            if (user == null)
+                return Replies.Error(StatusCodes.Status401Unauthorized, "auth_failed", "The user name or password is incorrect.");
+
+            var name = user.UserName;
+            visit = _data.Visits.FirstOrDefault(v => v.PatientVisitIdEncrypted == visitId && string.Equals(v.UserName, name, StringComparison.OrdinalIgnoreCase));
+            return visit == null ? Replies.Error(StatusCodes.Status404NotFound, "visit_not_found", "This visit was not found.") : null;
+        }
+
+        /// <summary>
         /// HTTP basic with a matching password, or a bearer token this server issued.
         /// </summary>
         private SeedUser Authenticate(HttpRequest request)
