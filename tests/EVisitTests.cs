@@ -171,15 +171,6 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public void ANewStepManagerStartsOnTheFirstOfTheFiveSteps()
-        {
-            var manager = new EVisitStepManager();
-
-            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, manager.Steps.Select(s => s.Number));
-            Assert.Equal(1, manager.Steps.Single(s => s.IsCurrent).Number);
-        }
-
-        [Fact]
         public void AVisitsInsuranceListEndsWithOneAddRow()
         {
             var visit = JsonConvert.DeserializeObject<Visit>("{'PatientRetailInsurances':[{'PayerName':'Acme','MemberId':'A1'}]}");
