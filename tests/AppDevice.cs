@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Text.Json;
 using Android.Host;
 using DORVINIX.Mobile.Core;
 using Mobile.SAL.Common;
@@ -49,6 +53,30 @@ namespace Mobile.Tests
             ServiceConfiguration.BearerAuthToken = null;
             VideoManager.Instance.DestroyPlatform();
             Boot(settings);
+        }
+
+        /// <summary>The app with jane signed in, on the home screen.</summary>
+        public static AppDevice SignedIn()
+        {
+            var app = new AppDevice();
+            string home = app.LogIn();
+            Xunit.Assert.True(home.StartsWith("HomeActivity:", StringComparison.Ordinal), home);
+            return app;
+        }
+
+        public static string[] Lines(string screen)
+        {
+            return screen.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+        }
+
+        /// <summary>What the server answers jane's GET of the path, as JSON.</summary>
+        public JsonElement ServerGet(string path)
+        {
+            using (var client = new HttpClient())
+            {
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("jane:Passw0rd!")));
+                return JsonDocument.Parse(client.GetStringAsync(Server.BaseUrl + path).GetAwaiter().GetResult()).RootElement.Clone();
+            }
         }
 
         public string Run(string command)

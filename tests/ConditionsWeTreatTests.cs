@@ -28,11 +28,6 @@ namespace Mobile.Tests
                 Directory.Delete(dataDir, true);
         }
 
-        private static string[] Lines(string screen)
-        {
-            return screen.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
-        }
-
         private static string[] Conditions()
         {
             string arrays = Path.Combine(AppContext.BaseDirectory, "Resources", "values", "arrays.xml");
@@ -44,7 +39,7 @@ namespace Mobile.Tests
         [Fact]
         public void ListsEveryConditionBetweenHeaderAndFooterThenBackLeaves()
         {
-            string[] screen = Lines(device.Execute("start ConditionsWeTreatActivity"));
+            string[] screen = AppDevice.Lines(device.Execute("start ConditionsWeTreatActivity"));
 
             Assert.Equal("ConditionsWeTreatActivity: \"Conditions We Treat\"", screen[0]);
             Assert.Equal("  toolbar: Toolbar \"Conditions We Treat\" [up]", screen[1]);
@@ -57,7 +52,7 @@ namespace Mobile.Tests
                 Assert.Equal("    row " + i + ": TextView \"" + conditions[i] + "\"", screen[list + 2 + i]);
             Assert.StartsWith("    TextView \"", screen[list + 2 + conditions.Length]);
 
-            Assert.StartsWith("LoginActivity:", Lines(device.Execute("back"))[0]);
+            Assert.StartsWith("LoginActivity:", AppDevice.Lines(device.Execute("back"))[0]);
         }
 
         [Fact]
@@ -65,7 +60,7 @@ namespace Mobile.Tests
         {
             device.Execute("start ConditionsWeTreatActivity");
 
-            Assert.StartsWith("LoginActivity:", Lines(device.Execute("menu home"))[0]);
+            Assert.StartsWith("LoginActivity:", AppDevice.Lines(device.Execute("menu home"))[0]);
         }
     }
 }

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
 using System.Text.Json;
 using Xunit;
 
@@ -19,25 +16,11 @@ namespace Mobile.Tests
         private const string Jane = "start MedicalInfoActivity PatientIdEncrypted=P-jane-1c2d";
         private const string TimAsChild = "start MedicalInfoActivity PatientIdEncrypted=P-tim-5e6f IsChild=true";
 
-        /// <summary>The app with jane signed in, on the home screen.</summary>
-        private static AppDevice SignedIn()
-        {
-            var app = new AppDevice();
-            string home = app.LogIn();
-            Assert.True(home.StartsWith("HomeActivity:", StringComparison.Ordinal), home);
-            return app;
-        }
-
-        private static string[] Lines(string screen)
-        {
-            return screen.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
-        }
-
         /// <summary>The rows of a list of the screen: "name" or "name (details)".</summary>
         private static List<string> Rows(string screen, string list)
         {
             var rows = new List<string>();
-            string[] lines = Lines(screen);
+            string[] lines = AppDevice.Lines(screen);
             int i = Array.IndexOf(lines, "  " + list + ": RecyclerView");
             Assert.True(i >= 0, screen);
             for (i++; i < lines.Length && lines[i].StartsWith("    ", StringComparison.Ordinal); i++)
@@ -55,7 +38,7 @@ namespace Mobile.Tests
         private static List<string> Questions(string screen)
         {
             var questions = new List<string>();
-            foreach (string line in Lines(screen).Select(l => l.Trim()))
+            foreach (string line in AppDevice.Lines(screen).Select(l => l.Trim()))
             {
                 if (line.StartsWith("txtQuestion: TextView ", StringComparison.Ordinal))
                     questions.Add(Quoted(line) + ":");
@@ -68,7 +51,7 @@ namespace Mobile.Tests
         /// <summary>The items of the list dialog in front.</summary>
         private static List<string> DialogRows(string screen)
         {
-            return Lines(screen).SkipWhile(l => !l.StartsWith("dialog: ", StringComparison.Ordinal))
+            return AppDevice.Lines(screen).SkipWhile(l => !l.StartsWith("dialog: ", StringComparison.Ordinal))
                 .Where(l => l.StartsWith("  row ", StringComparison.Ordinal)).Select(Quoted).ToList();
         }
 
@@ -78,21 +61,10 @@ namespace Mobile.Tests
             return line.Substring(first + 1, line.LastIndexOf('"') - first - 1);
         }
 
-        /// <summary>Jane's patient's history as the server keeps it (GET api/patient/details).</summary>
-        private static JsonElement ServerHistory(AppDevice app, string patientIdEncrypted)
-        {
-            using (var client = new HttpClient())
-            {
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("jane:Passw0rd!")));
-                string json = client.GetStringAsync(app.Server.BaseUrl + "/api/patient/details?patientIdEncrypted=" + patientIdEncrypted).GetAwaiter().GetResult();
-                return JsonDocument.Parse(json).RootElement.Clone();
-            }
-        }
-
         [Fact]
         public void OpeningListsThePatientsHistoryAndTheAdultQuestions()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
 
             string screen = app.Run(Jane);
 
@@ -107,7 +79,7 @@ namespace Mobile.Tests
         [Fact]
         public void APatientNotOnTheAccountShowsTheLoadError()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
 
             string screen = app.Run("start MedicalInfoActivity PatientIdEncrypted=P-mark-90ab");
 
@@ -118,7 +90,7 @@ namespace Mobile.Tests
         [Fact]
         public void AMedicationIsAddedEditedAndRemoved()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
             app.Run(Jane, "tap btnAddMedication");
 
             string search = app.Run("type etSearch cet");
@@ -136,14 +108,14 @@ namespace Mobile.Tests
         /// <summary>The rows of the medication search list.</summary>
         private static List<string> DialogOrList(string screen)
         {
-            return Lines(screen).SkipWhile(l => !l.StartsWith("  listMedications: ListView", StringComparison.Ordinal)).Skip(1)
+            return AppDevice.Lines(screen).SkipWhile(l => !l.StartsWith("  listMedications: ListView", StringComparison.Ordinal)).Skip(1)
                 .TakeWhile(l => l.StartsWith("    row ", StringComparison.Ordinal)).Select(Quoted).ToList();
         }
 
         [Fact]
         public void ATypedMedicationIsAddedWhenNoneMatches()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
             app.Run(Jane, "tap btnAddMedication");
 
             string search = app.Run("type etSearch Fish oil");
@@ -157,7 +129,7 @@ namespace Mobile.Tests
         [Fact]
         public void AllergiesAreAddedEditedAndRemoved()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
             app.Run(Jane);
 
             Assert.Equal(new[] { "Drug allergy", "Other allergy" }, DialogRows(app.Run("tap btnAddMedicationAllergy")));
@@ -177,7 +149,7 @@ namespace Mobile.Tests
         [Fact]
         public void ConditionsAreAddedFromTheListOrTypedAndRemoved()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
             app.Run(Jane, "tap btnAddMedicalCondition", "tap Asthma");
 
             string typing = app.Run("tap btnAddMedicalCondition", "tap Other");
@@ -193,7 +165,7 @@ namespace Mobile.Tests
         [Fact]
         public void AnsweringTheQuestionsAndSavingIsRefusedWhileOneIsUnanswered()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
             app.Run(TimAsChild);
 
             string refused = app.Run("menu actionRightSubmit");
@@ -206,7 +178,7 @@ namespace Mobile.Tests
         [Fact]
         public void SavingKeepsTheChangesOnTheServerOnceEach()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
             app.Run(Jane, "tap btnAddMedication", "tap \"Ibuprofen 200 mg tablet\"", "check rbNo#0");
 
             app.Run("menu actionRightSubmit");
@@ -222,17 +194,17 @@ namespace Mobile.Tests
         [Fact]
         public void TheWizardGoesOnToInsuranceOrReturnsOkAndRecordsTheUpdate()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
             const string wizard = " SetupWizard=true UpdateMedicalProfileFromEvisitPatientWizard=true";
 
             app.Run(Jane + " SetupWizard=true");
             Assert.StartsWith("PcpActivity: \"Primary Care Physician\"", app.Run("menu actionRightSubmit"));
             Assert.StartsWith("MedicalInfoActivity:", app.Run("back"));
-            Assert.Equal(JsonValueKind.Null, ServerHistory(app, "P-jane-1c2d").GetProperty("LastProfileUpdate").ValueKind);
+            Assert.Equal(JsonValueKind.Null, app.ServerGet("/api/patient/details?patientIdEncrypted=" + "P-jane-1c2d").GetProperty("LastProfileUpdate").ValueKind);
 
             app.Run("back", Jane + wizard);
             Assert.Contains("! MedicalInfoActivity returned Ok: UpdatedMedicalInfo=True", app.Run("menu actionRightSubmit"));
-            Assert.Equal(JsonValueKind.String, ServerHistory(app, "P-jane-1c2d").GetProperty("LastProfileUpdate").ValueKind);
+            Assert.Equal(JsonValueKind.String, app.ServerGet("/api/patient/details?patientIdEncrypted=" + "P-jane-1c2d").GetProperty("LastProfileUpdate").ValueKind);
 
             app.Run(TimAsChild + wizard, "check rbYes");
             Assert.StartsWith("InsuranceActivity: \"Insurance\"", app.Run("menu actionRightSubmit"));
@@ -254,7 +226,7 @@ namespace Mobile.Tests
         [Fact]
         public void LeavingWithChangesAsksOkSavesCancelDrops()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
 
             app.Run(Jane, "check rbYes#2");
             Assert.Contains("dialog: \"You have unsaved changes. Save them?\"\n  [Cancel] [OK]", app.Run("back").Replace("\r", ""));
@@ -269,7 +241,7 @@ namespace Mobile.Tests
         [Fact]
         public void LeavingWithoutChangesDoesNotAsk()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
 
             Assert.StartsWith("HomeActivity:", app.Run(Jane, "menu home"));
             Assert.StartsWith("HomeActivity:", app.Run(Jane, "tap Peanuts", "back", "back"));
@@ -278,7 +250,7 @@ namespace Mobile.Tests
         [Fact]
         public void PickListsAreTheCatalogueLessThePatientsOwnSortedByName()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
             app.Run(Jane);
 
             Assert.Equal(new[] { "Asthma", "Diabetes", "Eczema", "Migraine", "Other" }, DialogRows(app.Run("tap btnAddMedicalCondition")));
@@ -287,14 +259,14 @@ namespace Mobile.Tests
 
             app.Run("back", "tap btnAddMedicationAllergy", "tap \"Other allergy\"", "tap Shellfish", "tap btnSave");
             app.Run("hold Shellfish", "tap Yes", "tap btnAddMedicationAllergy", "tap \"Other allergy\"");
-            string[] allergies = Lines(app.Run("screen")).Where(l => l.StartsWith("    RadioButton ", StringComparison.Ordinal)).Select(Quoted).ToArray();
+            string[] allergies = AppDevice.Lines(app.Run("screen")).Where(l => l.StartsWith("    RadioButton ", StringComparison.Ordinal)).Select(Quoted).ToArray();
             Assert.Equal(new[] { "Bee stings", "Eggs", "Latex", "Milk", "Pollen", "Shellfish", "Other" }, allergies);
         }
 
         [Fact]
         public void AChildGetsTheChildQuestionsInTheChildWording()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
 
             Assert.Equal(new[] { "Is your child reaching the developmental milestones for their age?:" }, Questions(app.Run(TimAsChild)));
             Assert.Equal(new[] { "Do you drink alcohol?:", "Do you use recreational drugs?:", "Do you use tobacco?:" },

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
 using System.Text.Json;
 using Xunit;
 
@@ -21,20 +18,6 @@ namespace Mobile.Tests
         private const string Jane = "start PatientDemographicsActivity PatientIdEncrypted=P-jane-1c2d";
         private const string Tim = "start PatientDemographicsActivity PatientIdEncrypted=P-tim-5e6f";
 
-        /// <summary>The app with jane signed in, on the home screen.</summary>
-        private static AppDevice SignedIn()
-        {
-            var app = new AppDevice();
-            string home = app.LogIn();
-            Assert.True(home.StartsWith("HomeActivity:", StringComparison.Ordinal), home);
-            return app;
-        }
-
-        private static string[] Lines(string screen)
-        {
-            return screen.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
-        }
-
         private static string Quoted(string line)
         {
             int first = line.IndexOf('"');
@@ -45,7 +28,7 @@ namespace Mobile.Tests
         private static List<string> Questions(string screen)
         {
             var questions = new List<string>();
-            foreach (string line in Lines(screen).Select(l => l.Trim()))
+            foreach (string line in AppDevice.Lines(screen).Select(l => l.Trim()))
             {
                 if (line.StartsWith("question_name: TextView ", StringComparison.Ordinal))
                     questions.Add(Quoted(line));
@@ -58,34 +41,23 @@ namespace Mobile.Tests
         /// <summary>The choices of the dialog in front, a checked one marked with "*".</summary>
         private static List<string> Choices(string screen)
         {
-            return Lines(screen).SkipWhile(l => !l.StartsWith("dialog: ", StringComparison.Ordinal))
+            return AppDevice.Lines(screen).SkipWhile(l => !l.StartsWith("dialog: ", StringComparison.Ordinal))
                 .Where(l => l.StartsWith("  row ", StringComparison.Ordinal))
                 .Select(l => Quoted(l) + (l.EndsWith("[checked]", StringComparison.Ordinal) ? "*" : "")).ToList();
-        }
-
-        private static HttpClient Client()
-        {
-            var client = new HttpClient();
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("jane:Passw0rd!")));
-            return client;
         }
 
         /// <summary>A patient's answers as the server keeps them: "Name=value, value" each.</summary>
         private static List<string> ServerAnswers(AppDevice app, string patientIdEncrypted)
         {
-            using (var client = Client())
-            {
-                string json = client.GetStringAsync(app.Server.BaseUrl + "/api/patient/demographics?patientIdEncrypted=" + patientIdEncrypted).GetAwaiter().GetResult();
-                return JsonDocument.Parse(json).RootElement.GetProperty("Answers").EnumerateArray()
-                    .Select(a => a.GetProperty("Name").GetString() + "=" + string.Join(", ", a.GetProperty("ValueAsList").EnumerateArray().Select(v => v.GetString())))
-                    .ToList();
-            }
+            return app.ServerGet("/api/patient/demographics?patientIdEncrypted=" + patientIdEncrypted).GetProperty("Answers").EnumerateArray()
+                .Select(a => a.GetProperty("Name").GetString() + "=" + string.Join(", ", a.GetProperty("ValueAsList").EnumerateArray().Select(v => v.GetString())))
+                .ToList();
         }
 
         [Fact]
         public void OpeningListsEachQuestionWithItsAnswerOrNotAnswered()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
 
             string screen = app.Run(Jane);
 
@@ -96,7 +68,7 @@ namespace Mobile.Tests
         [Fact]
         public void ASinglePickClosesTheDialogAndMultiSelectPicksShowJoinedOnOk()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
             app.Run(Jane);
 
             Assert.Equal(new[] { "English*", "Spanish", "French", "Other" }, Choices(app.Run("tap question_answer_button#0")));
@@ -116,7 +88,7 @@ namespace Mobile.Tests
         [Fact]
         public void SavingKeepsTheAnswersOnTheServer()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
             app.Run(Jane, "tap question_answer_button#2", "tap \"Not Hispanic or Latino\"", "tap question_answer_button#0", "tap French");
 
             string saved = app.Run("tap update_demographics_button");
@@ -129,11 +101,11 @@ namespace Mobile.Tests
         [Fact]
         public void AQuestionLeftOrClearedToNoAnswerStopsTheSaveWithTheAlert()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
             app.Run(Jane, "tap question_answer_button#0", "tap Spanish");
 
             string refused = app.Run("tap update_demographics_button");
-            Assert.Contains("dialog: \"Demographics\"\n  Please answer every question before saving.\n  [OK]", string.Join("\n", Lines(refused)));
+            Assert.Contains("dialog: \"Demographics\"\n  Please answer every question before saving.\n  [OK]", string.Join("\n", AppDevice.Lines(refused)));
 
             app.Run("tap OK", "tap question_answer_button#2", "tap \"Prefer not to say\"", "tap question_answer_button#1", "tap Asian", "tap White");
             string cleared = app.Run("tap OK");
@@ -146,7 +118,7 @@ namespace Mobile.Tests
         [Fact]
         public void TheWizardOpensTheMedicalHistoryAndHandsItsOkResultBack()
         {
-            using var app = SignedIn();
+            using var app = AppDevice.SignedIn();
             const string answerAll = "tap question_answer_button#0|tap Other|tap question_answer_button#1|tap Asian|tap OK|tap question_answer_button#2|tap \"Hispanic or Latino\"";
 
             app.Run(new[] { Tim + " SetupWizard=true" }.Concat(answerAll.Split('|')).ToArray());

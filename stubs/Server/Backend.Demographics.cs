@@ -18,7 +18,7 @@ namespace Stubs.Server
         {
             lock (_lock)
             {
-                var refusal = DemographicsOf(request, request.Query["patientIdEncrypted"], out var answers);
+                var refusal = PatientOf(request, request.Query["patientIdEncrypted"], _data.DemographicAnswers, out var answers);
                 if (refusal != null)
                     return refusal;
 
@@ -44,7 +44,7 @@ namespace Stubs.Server
 
             lock (_lock)
             {
-                var refusal = DemographicsOf(request, update.PatientIdEncrypted, out var stored);
+                var refusal = PatientOf(request, update.PatientIdEncrypted, _data.DemographicAnswers, out var stored);
                 if (refusal != null)
                     return refusal;
 
@@ -71,28 +71,6 @@ namespace Stubs.Server
                 stored.Answers = answers;
                 return Replies.Json(new { UserMessages = new[] { Replies.Message("gen_success", false, "Your answers were saved.") } });
             }
-        }
-
-        /// <summary>
-        /// The answers of a patient of the signed-in user (none the first time), or the refusal to
-        /// send.
-        /// </summary>
-        private IResult DemographicsOf(HttpRequest request, string patientIdEncrypted, out SeedDemographicAnswers answers)
-        {
-            answers = null;
-            var user = Authenticate(request);
-            if (user == null)
-                return Replies.Error(StatusCodes.Status401Unauthorized, "auth_failed", "The user name or password is incorrect.");
-            if (string.IsNullOrEmpty(patientIdEncrypted) || !user.Patients.Any(p => p.PatientIdEncrypted == patientIdEncrypted))
-                return Replies.Error(StatusCodes.Status404NotFound, "patient_not_found", "No such patient on this account.");
-
-            answers = _data.DemographicAnswers.FirstOrDefault(a => a.PatientIdEncrypted == patientIdEncrypted);
-            if (answers == null)
-            {
-                answers = new SeedDemographicAnswers { PatientIdEncrypted = patientIdEncrypted };
-                _data.DemographicAnswers.Add(answers);
-            }
-            return null;
         }
 
         /// <summary>

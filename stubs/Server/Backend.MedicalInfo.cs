@@ -30,7 +30,7 @@ namespace Stubs.Server
         {
             lock (_lock)
             {
-                var refusal = PatientOf(request, request.Query["patientIdEncrypted"], out var history);
+                var refusal = PatientOf(request, request.Query["patientIdEncrypted"], _data.MedicalHistories, out var history);
                 if (refusal != null)
                     return refusal;
 
@@ -66,7 +66,7 @@ namespace Stubs.Server
 
             lock (_lock)
             {
-                var refusal = PatientOf(request, update.PatientIdEncrypted, out var history);
+                var refusal = PatientOf(request, update.PatientIdEncrypted, _data.MedicalHistories, out var history);
                 if (refusal != null)
                     return refusal;
 
@@ -172,7 +172,7 @@ namespace Stubs.Server
             var body = await ReadBody(request);
             lock (_lock)
             {
-                var refusal = PatientOf(request, Text(body, "PatientIdEncrypted"), out var history);
+                var refusal = PatientOf(request, Text(body, "PatientIdEncrypted"), _data.MedicalHistories, out var history);
                 if (refusal != null)
                     return refusal;
 
@@ -182,23 +182,23 @@ namespace Stubs.Server
         }
 
         /// <summary>
-        /// The history of a patient of the signed-in user (an empty one the first time), or the
+        /// The record of a patient of the signed-in user (an empty one the first time), or the
         /// refusal to send.
         /// </summary>
-        private IResult PatientOf(HttpRequest request, string patientIdEncrypted, out SeedMedicalHistory history)
+        private IResult PatientOf<T>(HttpRequest request, string patientIdEncrypted, List<T> records, out T record) where T : SeedPatientRecord, new()
         {
-            history = null;
+            record = null;
             var user = Authenticate(request);
             if (user == null)
                 return Replies.Error(StatusCodes.Status401Unauthorized, "auth_failed", "The user name or password is incorrect.");
             if (string.IsNullOrEmpty(patientIdEncrypted) || !user.Patients.Any(p => p.PatientIdEncrypted == patientIdEncrypted))
                 return Replies.Error(StatusCodes.Status404NotFound, "patient_not_found", "No such patient on this account.");
 
-            history = _data.MedicalHistories.FirstOrDefault(h => h.PatientIdEncrypted == patientIdEncrypted);
-            if (history == null)
+            record = records.FirstOrDefault(r => r.PatientIdEncrypted == patientIdEncrypted);
+            if (record == null)
             {
-                history = new SeedMedicalHistory { PatientIdEncrypted = patientIdEncrypted };
-                _data.MedicalHistories.Add(history);
+                record = new T { PatientIdEncrypted = patientIdEncrypted };
+                records.Add(record);
             }
             return null;
         }

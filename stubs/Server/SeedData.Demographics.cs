@@ -26,9 +26,8 @@ namespace Stubs.Server
     /// <summary>
     /// One patient's answers, by question Name; a question not in Answers is not answered.
     /// </summary>
-    internal class SeedDemographicAnswers
+    internal class SeedDemographicAnswers : SeedPatientRecord
     {
-        public string PatientIdEncrypted { get; set; }
         public Dictionary<string, List<string>> Answers { get; set; } = new Dictionary<string, List<string>>();
     }
 }

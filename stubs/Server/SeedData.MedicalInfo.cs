@@ -79,9 +79,8 @@ namespace Stubs.Server
     /// One patient's shared medical history; SocialHistory maps a question key to its answer (Yes,
     /// No or Unanswered).
     /// </summary>
-    internal class SeedMedicalHistory
+    internal class SeedMedicalHistory : SeedPatientRecord
     {
-        public string PatientIdEncrypted { get; set; }
         public List<SeedMedication> Medications { get; set; } = new List<SeedMedication>();
         public List<SeedAllergy> Allergies { get; set; } = new List<SeedAllergy>();
         public List<SeedMedicalCondition> MedicalConditions { get; set; } = new List<SeedMedicalCondition>();

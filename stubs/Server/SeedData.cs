@@ -51,6 +51,14 @@ namespace Stubs.Server
         public Dictionary<string, JsonElement> Settings { get; set; } = new Dictionary<string, JsonElement>();
     }
 
+    /// <summary>
+    /// What the server keeps for one patient.
+    /// </summary>
+    internal class SeedPatientRecord
+    {
+        public string PatientIdEncrypted { get; set; }
+    }
+
     internal partial class SeedPatient
     {
         public string PatientIdEncrypted { get; set; }
