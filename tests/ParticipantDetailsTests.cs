@@ -23,26 +23,6 @@ namespace Mobile.Tests
             return screen.Split('\n')[0];
         }
 
-        /// <summary>
-        /// Logs in as jane, as a user does: waiting while a progress dialog shows. (A command
-        /// settles when the UI thread is quiet and no HTTP request is in flight; on a cold start a
-        /// service call can be between the two, its progress still showing: see WhileBusy.)
-        /// </summary>
-        private static void LogIn(AppDevice app)
-        {
-            WhileBusy(app, app.Run("screen"));
-            var screen = WhileBusy(app, app.LogIn());
-            Assert.True(screen.StartsWith("HomeActivity"), screen);
-        }
-
-        /// <summary>The screen once no progress dialog shows (at most 10 s later).</summary>
-        private static string WhileBusy(AppDevice app, string screen)
-        {
-            for (int i = 0; i < 40 && screen.Contains("\nprogress: "); i++)
-                screen = app.Run("wait 250");
-            return screen;
-        }
-
         /// <summary>The texts of the mails the server sent to the address (all mail for null).</summary>
         private static string[] Mails(AppDevice app, string address = null)
         {
@@ -54,12 +34,11 @@ namespace Mobile.Tests
         [Fact]
         public void InviteStoresTheParticipantWhoseLinkOpensTheExamRoom()
         {
-            using (var app = new AppDevice())
+            using (var app = AppDevice.SignedIn())
             {
-                LogIn(app);
                 app.Run(Managing, "type participantNameText Ann Lee", "type participantEmailText ann@example.com");
 
-                Assert.StartsWith("HomeActivity", Top(WhileBusy(app, app.Run("tap participantSaveButton"))));
+                Assert.StartsWith("HomeActivity", Top(app.Run("tap participantSaveButton")));
 
                 var token = Regex.Match(Mails(app, "ann@example.com").Single(), "ParticipantToken=(\\S+)").Groups[1].Value;
                 var screen = app.Run("start LoginActivity BranchLinkAction=connectparticipant ParticipantToken=" + token);
@@ -71,9 +50,8 @@ namespace Mobile.Tests
         [Fact]
         public void CaptureReturnsTheParticipantHandedInWithoutCallingTheServer()
         {
-            using (var app = new AppDevice())
+            using (var app = AppDevice.SignedIn())
             {
-                LogIn(app);
                 var screen = app.Run("start ParticipantDetailsActivity PatientVisitIdEncrypted=V-1001 IsManagingParticipants=false "
                     + "VisitParticipant=\"{\\\"ParticipantName\\\":\\\"Bo Ray\\\",\\\"ParticipantEmail\\\":\\\"bo@example.com\\\"}\"");
                 Assert.Contains("participantNameText: EditText \"Bo Ray\"", screen);
@@ -90,9 +68,8 @@ namespace Mobile.Tests
         [Fact]
         public void BadFieldsShowTheirErrorsAndNothingIsSent()
         {
-            using (var app = new AppDevice())
+            using (var app = AppDevice.SignedIn())
             {
-                LogIn(app);
                 app.Run(Managing, "type participantNameText \"  \"", "type participantEmailText ann.example.com");
 
                 var screen = app.Run("tap participantSaveButton");
@@ -110,11 +87,10 @@ namespace Mobile.Tests
         [Fact]
         public void AVisitOfAnotherUserIsRefusedAndTheScreenStays()
         {
-            using (var app = new AppDevice())
+            using (var app = AppDevice.SignedIn())
             {
-                LogIn(app);
-                var screen = WhileBusy(app, app.Run("start ParticipantDetailsActivity PatientVisitIdEncrypted=V-1003 IsManagingParticipants=true",
-                    "type participantNameText Ann Lee", "type participantEmailText ann@example.com", "tap participantSaveButton"));
+                var screen = app.Run("start ParticipantDetailsActivity PatientVisitIdEncrypted=V-1003 IsManagingParticipants=true",
+                    "type participantNameText Ann Lee", "type participantEmailText ann@example.com", "tap participantSaveButton");
 
                 Assert.Contains("Invitation Not Sent", screen);
                 Assert.Contains("This visit was not found.", screen);
