@@ -131,7 +131,7 @@ namespace Mobile.Android
                     case WIZARD_MODE_UPDATE_PROFILE:
                         // The medical info screen's flag is passed back to our caller, and this
                         // screen closes so the wizard returns as one step.
-                        _didUpdateMedicalInfo = data.GetBooleanExtra(ApplicationSession.EXTRA_UPDATED_MEDICAL_INFO, false);
+                        _didUpdateMedicalInfo = data != null && data.GetBooleanExtra(ApplicationSession.EXTRA_UPDATED_MEDICAL_INFO, false);
                         {
                             var intent = new Intent();
                             intent.PutExtra(ApplicationSession.EXTRA_UPDATED_MEDICAL_INFO, _didUpdateMedicalInfo);
