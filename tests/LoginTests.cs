@@ -71,7 +71,7 @@ namespace Mobile.Tests
         [Fact]
         public void BelowTheMinimumVersionTheUpgradeIsForced()
         {
-            using (var app = new AppDevice(new[] { "--newest-version", "6.0.0", "--minimum-version", "6.0.0" }))
+            using (var app = new AppDevice(new[] { "--minimum-version", "6.0.0" }))
             {
                 Assert.DoesNotContain("[Cancel]", app.Run("screen"));
                 Assert.Equal("home screen (no app screen open)", Top(app.Run("tap OK")));
@@ -97,6 +97,16 @@ namespace Mobile.Tests
                 var screen = app.Run("tap \"Sign in with OpenID\"");
                 Assert.Contains("opened: " + app.Server.BaseUrl + "/sso/openid/authorize?", screen);
                 Assert.StartsWith("HomeActivity", Top(screen));
+            }
+        }
+
+        [Fact]
+        public void OpenIdSaysDiscoveryFailed()
+        {
+            using (var app = new AppDevice())
+            {
+                app.Server.Dispose();
+                Assert.Contains("dialog: \"Failure\"\n  Unable to launch 3rd party login page.", app.Run("tap \"Sign in with OpenID\"").Replace("\r", ""));
             }
         }
 

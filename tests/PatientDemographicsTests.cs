@@ -133,5 +133,14 @@ namespace Mobile.Tests
             Assert.StartsWith("HomeActivity:", handedBack);
             Assert.Contains("! PatientDemographicsActivity returned Ok: UpdatedMedicalInfo=True", handedBack);
         }
+
+        [Fact]
+        public void TheWizardHandsOkBackWhenTheHistoryIsSavedFromItsUnsavedChangesPrompt()
+        {
+            using var app = AppDevice.SignedIn();
+            app.Run(Jane + " SetupWizard=true UpdateMedicalProfileFromEvisitPatientWizard=true", "tap question_answer_button#2", "tap \"Prefer not to say\"", "tap update_demographics_button", "check rbYes#2", "back");
+
+            Assert.Contains("! PatientDemographicsActivity returned Ok: UpdatedMedicalInfo=False", app.Run("tap OK"));
+        }
     }
 }

@@ -41,6 +41,19 @@ namespace Mobile.Tests
         }
 
         [Fact]
+        public void ARefusedVisitStartIsShownBeforeTheDialogCloses()
+        {
+            using (var app = new AppDevice())
+            {
+                app.LogIn();
+                var screen = app.Run("start AppDialogActivity NotifType=1 PatientVisit=\"{'PatientVisitIdEncrypted':'V-1003'}\"", "tap okButton");
+                Assert.StartsWith("AppDialogActivity", screen);
+                Assert.Contains("This visit was not found.", screen);
+                Assert.StartsWith("HomeActivity", app.Run("tap OK"));
+            }
+        }
+
+        [Fact]
         public void DischargeReadyOpensTheServersSummary()
         {
             using (var app = new AppDevice())
@@ -69,6 +82,20 @@ namespace Mobile.Tests
                 Assert.Contains("NotifEncryptedVisitId: V-2001", screen);
                 Assert.Contains("NotifType: 1", screen);
                 Assert.DoesNotContain("notification", screen);
+            }
+        }
+
+        [Fact]
+        public void TappingADoctorReadyNotificationStartsTheActiveVisitOnce()
+        {
+            using (var app = new AppDevice())
+            {
+                app.Run(ScheduledLink);
+                app.LogIn();
+                var screen = app.Run("home", Push("DOCTOR_READY", "V-1002", "Your doctor is ready"), "tap \"Your doctor is ready\"");
+                Assert.StartsWith("ExamRoomActivity", screen);
+                Assert.Contains("dialog: \"Your Provider Is Ready\"", screen);
+                Assert.StartsWith("HomeActivity", app.Run("tap \"Join Visit\"", "tap examRoomEndCallButton", "tap ExamComplete_BtnFinish"));
             }
         }
 

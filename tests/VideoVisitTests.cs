@@ -126,6 +126,18 @@ namespace Mobile.Tests
         }
 
         [Fact]
+        public void LeavingTheExamRoomForANotificationLeavesTheSession()
+        {
+            using (var app = new AppDevice())
+            {
+                app.LogIn();
+                app.Run(JoinAsParticipant, "peer join Doctor", "home", "push MsgType=DISCHARGE_READY alert=Summary PatientVisitIdEncrypted=V-1001");
+                Assert.StartsWith("DischargeActivity", Top(app.Run("tap Summary")));
+                Assert.Contains("! no video session is connected", app.Run("peer signal Doctor <<ModeratorMute>>"));
+            }
+        }
+
+        [Fact]
         public void EndCallThanksAndContinueRejoinsWithTheInvitation()
         {
             using (var app = new AppDevice())

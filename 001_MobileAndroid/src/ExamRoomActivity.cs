@@ -113,6 +113,7 @@ namespace Mobile.Android
 
         protected override void OnDestroy()
         {
+            VideoManager.Instance.Disconnect();
             VideoManager.Instance.DestroyPlatform();
             ZenraTiaApplication.IsExamRoomActive = false;
             base.OnDestroy();

@@ -115,7 +115,7 @@ namespace Mobile.Android
 
         /// <summary>
         /// Asks the server to start the patient's visit, then opens its exam room; a refusal shows
-        /// the server's messages.
+        /// the server's messages, and the task completes once their alert is closed.
         /// </summary>
         public static async Task StartEvisit(Activity activity, PatientVisit patientVisit)
         {
@@ -128,7 +128,11 @@ namespace Mobile.Android
             if (response.Successful)
                 StartParticipantEvisit(visit);
             else
-                MessageAlert.ShowAlertOKForErrorCode(activity, Resource.String.TextAlertTitleDorvinixError, response.Messages);
+            {
+                var closed = new TaskCompletionSource<bool>();
+                MessageAlert.ShowAlertOKForErrorCode(activity, Resource.String.TextAlertTitleDorvinixError, response.Messages, () => closed.SetResult(true));
+                await closed.Task;
+            }
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Android.App;
 using Android.Content;
 using Mobile.DOL.Common;
 using Mobile.Util.Common.Localization;
@@ -17,7 +18,7 @@ namespace Mobile.Android.UIUtilities
             var alert = new Alert(context, title, message);
             alert.SetPositiveButton(context.GetString(Resource.String.screen_inactivity_logout_ok_response), onOk);
             alert.SetCancelable(false);
-            alert.Show();
+            Show(context, alert);
         }
 
         public static void ShowAlertOk(Context context, int titleId, int messageId, Action onOk = null)
@@ -44,7 +45,18 @@ namespace Mobile.Android.UIUtilities
             alert.SetPositiveButton(Localize.ButtonYes.t(context), onYes);
             alert.SetNegativeButton(Localize.ButtonNo.t(context), null);
             alert.SetCancelable(false);
-            alert.Show();
+            Show(context, alert);
+        }
+
+        /// <summary>
+        /// Shows the alert on the activity's UI thread, where a dialog must be shown.
+        /// </summary>
+        private static void Show(Context context, Alert alert)
+        {
+            if (context is Activity activity)
+                activity.RunOnUiThread(() => alert.Show());
+            else
+                alert.Show();
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for Android's android.app.Dialog: a window shown over its activity. While showing it is
 // on the device screen and takes the taps; back cancels it when it is cancelable. Dismiss may be
-// called from any thread (it posts itself to the UI thread, as Android's does).
+// called from any thread (it posts itself to the UI thread, as Android's does); Show only from the
+// UI thread.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -43,6 +44,8 @@ namespace Android.App
 
         public virtual void Show()
         {
+            if (!Looper.Main.IsCurrentThread)
+                throw new Java.Lang.Exception("Can't create handler inside thread that has not called Looper.prepare()");
             if (IsShowing)
                 return;
             IsShowing = true;
