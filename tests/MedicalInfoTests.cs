@@ -198,7 +198,7 @@ namespace Mobile.Tests
             const string wizard = " SetupWizard=true UpdateMedicalProfileFromEvisitPatientWizard=true";
 
             app.Run(Jane + " SetupWizard=true");
-            Assert.StartsWith("PcpActivity: \"Primary Care Physician\"", app.Run("menu actionRightSubmit"));
+            Assert.StartsWith("PcpChangeActivity: \"Primary Care Physician\"", app.Run("menu actionRightSubmit"));
             Assert.StartsWith("MedicalInfoActivity:", app.Run("back"));
             Assert.Equal(JsonValueKind.Null, app.ServerGet("/api/patient/details?patientIdEncrypted=" + "P-jane-1c2d").GetProperty("LastProfileUpdate").ValueKind);
 
@@ -218,9 +218,9 @@ namespace Mobile.Tests
             app.LogIn("mark", "Temp1234");
 
             app.Run("start MedicalInfoActivity PatientIdEncrypted=P-mark-90ab SetupWizard=true UpdateMedicalProfileFromEvisitPatientWizard=true");
-            Assert.StartsWith("PcpActivity: \"Primary Care Physician\"", app.Run("menu actionRightSubmit"));
+            Assert.Contains("etLastName: TextInputEditText hint", app.Run("menu actionRightSubmit"));
 
-            Assert.Contains("! MedicalInfoActivity returned Ok", app.Run("tap btnDone"));
+            Assert.Contains("! MedicalInfoActivity returned Ok: SelectedPcp={\"FirstName\":\"\",\"LastName\":\"Carter\"", app.Run("type etLastName Carter", "type etFax 3125550198", "tap btnSave"));
         }
 
         [Fact]

@@ -944,7 +944,7 @@ namespace Mobile.Android
 		{
 			try
 			{
-				Intent intentPcp = new Intent(this, typeof(PcpActivity));
+				Intent intentPcp = new Intent(this, typeof(PcpChangeActivity));
 				intentPcp.PutExtra(ApplicationSession.EXTRA_UPDATE_MEDICAL_PROFILE_FROM_EVISIT_PATIENT_WIZARD, _checkUpdateMedicalProfile);
 				intentPcp.PutExtra(ApplicationSession.EXTRA_PATIENT_ID_ENCRYPTED, _patientIdEncrypted);
 

@@ -298,7 +298,6 @@ namespace Mobile.Android {
 			public const int participant_inviting = 0x7f100085;
 			public const int participant_name_hint = 0x7f100081;
 			public const int password_strength = 0x7f10003f;
-			public const int pcp_step_title = 0x7f100092;
 			public const int please_wait = 0x7f100028;
 			public const int progress_please_wait = 0x7f100029;
 			public const int screen_inactivity_logout_ok_response = 0x7f10002a;
