@@ -192,7 +192,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public void TheWizardGoesOnToInsuranceOrReturnsOkAndRecordsTheUpdate()
+        public void TheWizardOpensThePhysicianScreenOrReturnsOkAndRecordsTheUpdate()
         {
             using var app = AppDevice.SignedIn();
             const string wizard = " SetupWizard=true UpdateMedicalProfileFromEvisitPatientWizard=true";
@@ -205,10 +205,20 @@ namespace Mobile.Tests
             app.Run("back", Jane + wizard);
             Assert.Contains("! MedicalInfoActivity returned Ok: UpdatedMedicalInfo=True", app.Run("menu actionRightSubmit"));
             Assert.Equal(JsonValueKind.String, app.ServerGet("/api/patient/details?patientIdEncrypted=" + "P-jane-1c2d").GetProperty("LastProfileUpdate").ValueKind);
+        }
 
-            app.Run(TimAsChild + wizard, "check rbYes");
-            Assert.StartsWith("InsuranceActivity: \"Insurance\"", app.Run("menu actionRightSubmit"));
-            Assert.Contains("! MedicalInfoActivity returned Ok", app.Run("tap btnDone"));
+        [Fact]
+        public void TheInsuranceStepKeepsTheSubscriberIdSoTheWizardDoesNotAskAgain()
+        {
+            using var app = AppDevice.SignedIn();
+            const string wizard = TimAsChild + " SetupWizard=true UpdateMedicalProfileFromEvisitPatientWizard=true";
+
+            app.Run(wizard, "check rbYes", "menu actionRightSubmit");
+            Assert.Contains("etSubscriberId: EditText hint \"Subscriber ID\" [error: Enter the subscriber ID.]", app.Run("tap btnDone"));
+            Assert.Contains("! MedicalInfoActivity returned Ok", app.Run("type etSubscriberId SUB-77", "tap btnDone"));
+            Assert.Contains("! MedicalInfoActivity returned Ok: UpdatedMedicalInfo=True", app.Run(wizard, "menu actionRightSubmit"));
+
+            Assert.Contains("No such patient on this account.", app.Run("start InsuranceActivity PatientIdEncrypted=P-mark-90ab", "type etSubscriberId X1", "tap btnDone"));
         }
 
         [Fact]

@@ -56,6 +56,7 @@ namespace Mobile.Android {
 			public const int etDosage = 0x7f09008e;
 			public const int etFax = 0x7f090010;
 			public const int etFirstName = 0x7f090011;
+			public const int etInsuranceName = 0x7f0900ad;
 			public const int etLastName = 0x7f090012;
 			public const int etOtherAllergy = 0x7f090092;
 			public const int etPhone = 0x7f090013;
@@ -63,6 +64,7 @@ namespace Mobile.Android {
 			public const int etReaction = 0x7f090093;
 			public const int etSearch = 0x7f090015;
 			public const int etState = 0x7f090017;
+			public const int etSubscriberId = 0x7f0900ae;
 			public const int etZip = 0x7f090018;
 			public const int ExamComplete_Banner = 0x7f090019;
 			public const int ExamComplete_BtnContinue = 0x7f09001a;
@@ -181,6 +183,7 @@ namespace Mobile.Android {
 			public const int ExtrasActivity = 0x7f0c0016;
 			public const int fragment_add_visit_insurances = 0x7f0c000b;
 			public const int HelpWebView = 0x7f0c0040;
+			public const int Insurance = 0x7f0c0047;
 			public const int InsuranceRow = 0x7f0c004a;
 			public const int ListRow = 0x7f0c0017;
 			public const int Login = 0x7f0c000c;
@@ -199,7 +202,6 @@ namespace Mobile.Android {
 			public const int pcp_list_row = 0x7f0c0042;
 			public const int SelectMedication = 0x7f0c0044;
 			public const int WaitingRoom = 0x7f0c004b;
-			public const int WizardStep = 0x7f0c0047;
 		}
 		
 		public partial class Menu {
@@ -278,7 +280,9 @@ namespace Mobile.Android {
 			public const int insurance_add_row = 0x7f10009c;
 			public const int insurance_member_id = 0x7f10009e;
 			public const int insurance_missing_information = 0x7f10009d;
+			public const int insurance_name_required = 0x7f100092;
 			public const int insurance_step_title = 0x7f100093;
+			public const int insurance_subscriber_id_required = 0x7f1000ba;
 			public const int label_expires = 0x7f10001e;
 			public const int medication_details_dosage_required = 0x7f10008c;
 			public const int medication_details_title = 0x7f10008b;

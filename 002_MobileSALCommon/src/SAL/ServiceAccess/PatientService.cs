@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Mobile.DOL.Common;
+using Mobile.SAL.Common.DataTransferObjects.Request;
 using Mobile.SAL.Common.DataTransferObjects.Response;
 using Newtonsoft.Json;
 
@@ -9,7 +10,8 @@ namespace Mobile.SAL.Common.ServiceAccess
 {
     /// <summary>
     /// The patient's shared medical history: load it, save it, and record that the profile was
-    /// brought up to date; and the patient's answers to the custom demographic questions.
+    /// brought up to date; the patient's answers to the custom demographic questions; and the
+    /// patient's insurance.
     /// </summary>
     public class PatientService : ServiceBase
     {
@@ -102,6 +104,22 @@ namespace Mobile.SAL.Common.ServiceAccess
             catch (Exception ex)
             {
                 return Failed<ServiceResponse>(ex, "Update custom demographics failed");
+            }
+        }
+
+        /// <summary>
+        /// Sends the insurance for the patient; with SaveInsurance it is kept on file.
+        /// </summary>
+        public async Task<ServiceResponse> UseSavedOrNewInsuranceInfo(string patientIdEncrypted, UseSavedOrNewInsuranceInfoRequest request)
+        {
+            try
+            {
+                var url = ServiceConfiguration.GetServiceUrl("api/patient/insurance?patientIdEncrypted=" + Uri.EscapeDataString(patientIdEncrypted ?? ""));
+                return ValidateGenericResponse(await Provider.PostAsync(url, JsonConvert.SerializeObject(request), AuthorizationToken));
+            }
+            catch (Exception ex)
+            {
+                return Failed<ServiceResponse>(ex, "Use saved or new insurance info failed");
             }
         }
     }
