@@ -100,9 +100,36 @@ namespace Mobile.Tests
                 Assert.Equal("insuranceSelected: RadioButton \"\" [unchecked]", Above(lines, "insuranceName: TextView \"Blue Shield PPO\""));
                 Assert.Equal("insuranceSelected: RadioButton \"\" [checked]", Above(lines, "insuranceName: TextView \"Acme Dental\""));
                 Assert.Equal("radSelected: RadioButton \"\" [checked]", Above(lines, "txtCreditCardNumber: TextView \"Visa ****1111\""));
+            }
+        }
 
-                Assert.StartsWith("InsuranceActivity", app.Run("tap \"+ Add insurance\""));
-                Assert.StartsWith("EVisitActivity: \"Request a Visit - Payment\"", app.Run("tap btnDone"));
+        [Fact]
+        public void AnInsuranceAddedOnThePaymentStepIsListedBeforeTheAddRowAndCanBeChosen()
+        {
+            using (var app = new AppDevice())
+            {
+                app.LogIn();
+                app.Run(Start(), Continue, Continue, Continue, "tap \"+ Add insurance\"", "type etSubscriberId AET-991");
+                Assert.Contains("etInsuranceName: EditText hint \"Insurance name\" [error: Enter the name of the insurance.]", app.Run("tap btnDone"));
+
+                var lines = Lines(app.Run("type etInsuranceName Aetna Choice", "tap btnDone", "tap \"Aetna Choice\""));
+                Assert.Equal("insuranceSelected: RadioButton \"\" [checked]", Above(lines, "insuranceName: TextView \"Aetna Choice\""));
+                Assert.Equal("insuranceName: TextView \"Aetna Choice\"", Above(lines, "insuranceName: TextView \"+ Add insurance\"", 3));
+                Assert.DoesNotContain("Zed", app.Run("tap \"+ Add insurance\"", "type etInsuranceName Zed", "type etSubscriberId Z1", "back"));
+            }
+        }
+
+        [Fact]
+        public void ContinueOnThePaymentStepNeedsAnInsuranceOrACardChosen()
+        {
+            using (var app = new AppDevice())
+            {
+                app.LogIn();
+                var screen = app.Run(Start(JaneVisit.Replace("'BSP123456'", "null")), Continue, Continue, Continue, Continue);
+                Assert.StartsWith("EVisitActivity: \"Request a Visit - Payment\"", screen);
+                Assert.Contains("Choose an insurance or a saved card to pay for the visit.", screen);
+
+                Assert.StartsWith("EVisitActivity: \"Request a Visit - Review\"", app.Run("tap OK", "tap \"Visa ****1111\"", Continue));
             }
         }
 

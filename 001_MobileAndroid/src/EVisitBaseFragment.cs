@@ -60,7 +60,7 @@ namespace Mobile.Android
         {
         }
 
-        private void OnContinueClicked(object sender, EventArgs e)
+        protected virtual void OnContinueClicked(object sender, EventArgs e)
         {
             try
             {

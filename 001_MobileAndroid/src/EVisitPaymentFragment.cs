@@ -1,18 +1,25 @@
 using System;
+using Android.App;
+using Android.Content;
 using Android.Views;
 using Android.Widget;
+using Mobile.Android.UIUtilities;
 using Mobile.DOL.Common;
 using Mobile.Util.Common.Logging;
+using Newtonsoft.Json;
 
 namespace Mobile.Android
 {
     /// <summary>
     /// The payment step: the visit's insurances (InsuranceOptionsFragment; the one chosen becomes
-    /// the visit's current insurance, the add row opens the insurance screen) and the patient's
-    /// saved cards, where a tap selects one.
+    /// the visit's current insurance, the add row opens the insurance screen, whose new insurance
+    /// joins the list) and the patient's saved cards, where a tap selects one. Continue needs one
+    /// of them chosen.
     /// </summary>
     public class EVisitPaymentFragment : EVisitBaseFragment
     {
+        private const int REQUEST_CODE_ADD_INSURANCE = 1;
+
         private InsuranceOptionsFragment _insuranceOptions;
         private PaymentOptionListAdapter _cardsAdapter;
 
@@ -47,11 +54,52 @@ namespace Mobile.Android
         {
             try
             {
-                Activity.StartActivity(typeof(InsuranceActivity));
+                var intent = new Intent(Activity, typeof(InsuranceActivity));
+                intent.PutExtra(ApplicationSession.EXTRA_PAYMENT_SCREEN_ADD_INSURANCE, true);
+                StartActivityForResult(intent, REQUEST_CODE_ADD_INSURANCE);
             }
             catch (Exception ex)
             {
                 Logger.Instance.Error(ex, "Open insurance screen from payment step failed");
+            }
+        }
+
+        /// <summary>
+        /// The added insurance goes before the add row.
+        /// </summary>
+        public override void OnActivityResult(int requestCode, int resultCode, Intent data)
+        {
+            try
+            {
+                if (requestCode == REQUEST_CODE_ADD_INSURANCE && resultCode == (int)Result.Ok)
+                {
+                    var insurance = JsonConvert.DeserializeObject<PatientRetailInsuranceInfo>(data.GetStringExtra(ApplicationSession.EXTRA_ADD_INSURANCE));
+                    Visit.PatientRetailInsurances.Insert(Visit.PatientRetailInsurances.Count - 1, insurance);
+                    _insuranceOptions.UpdateInsurnaceList();
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.Error(ex, "Add insurance from payment step failed");
+            }
+        }
+
+        protected override void OnContinueClicked(object sender, EventArgs e)
+        {
+            try
+            {
+                if (_insuranceOptions.InsuranceOptionValid || _cardsAdapter.SelectedIndex >= 0)
+                {
+                    base.OnContinueClicked(sender, e);
+                }
+                else
+                {
+                    MessageAlert.ShowAlertOk(Activity, Resource.String.evisit_step_payment, Resource.String.evisit_payment_required);
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.Error(ex, "Payment step continue failed");
             }
         }
 

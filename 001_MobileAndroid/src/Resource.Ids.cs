@@ -247,6 +247,7 @@ namespace Mobile.Android {
 			public const int error_login_failed = 0x7f10001c;
 			public const int evisit_cancel_visit = 0x7f100099;
 			public const int evisit_insurance_title = 0x7f10009a;
+			public const int evisit_payment_required = 0x7f1000bb;
 			public const int evisit_saved_cards_title = 0x7f10009b;
 			public const int evisit_step_medical = 0x7f100095;
 			public const int evisit_step_patient = 0x7f100094;

@@ -1,7 +1,9 @@
 // Stand-in for the support library's android.support.v4.app.Fragment: a part of a
 // FragmentActivity's screen with its own view. A FragmentTransaction attaches it to its activity,
 // puts the view OnCreateView returns into the container the transaction names (a fragment added
-// by tag alone has none), hides or shows that view, and removes the fragment.
+// by tag alone has none), hides or shows that view, and removes the fragment. An activity it
+// starts for a result hands that result to its OnActivityResult.
+using Android.Content;
 using Android.OS;
 using Android.Views;
 
@@ -23,6 +25,15 @@ namespace Android.Support.V4.App
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             return null;
+        }
+
+        public void StartActivityForResult(Intent intent, int requestCode)
+        {
+            Activity.StartActivityFromFragment(this, intent, requestCode);
+        }
+
+        public virtual void OnActivityResult(int requestCode, int resultCode, Intent data)
+        {
         }
 
         public string GetString(int resId)
