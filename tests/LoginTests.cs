@@ -114,7 +114,7 @@ namespace Mobile.Tests
                 Assert.Contains("toast: \"Please log in to connect to your visit.\"", app.Run("start LoginActivity BranchLinkAction=viewscheduledvisit PatientVisitIdEncrypted=V-1002 VisitToken=scheduled-jane-1002"));
                 Assert.Contains("\"ScheduledVisitId\":\"V-1003\"", app.Run("start LoginActivity BranchLinkAction=viewscheduledvisit PatientVisitIdEncrypted=V-1003 VisitToken=scheduled-new-1003"));
                 app.Run("back");
-                Assert.StartsWith("HomeActivity", Top(app.Run("start LoginActivity BranchLinkAction=epicehrlaunch EpicLaunchToken=epic-launch-jane")));
+                Assert.StartsWith("HomeActivity", Top(app.Run("start LoginActivity BranchLinkAction=epicehrlaunch EpicLaunchToken=epic-launch-jane FhirBaseUrl=https://fhir.epic.example/api/FHIR/R4")));
                 app.Run("back");
                 Assert.StartsWith("HomeActivity", Top(app.Run("start LoginActivity BranchLinkAction=epicdirectlaunch EpicAuthorizationCode=epic-code-jane")));
                 app.Run("back");

@@ -160,7 +160,7 @@ namespace Mobile.Tests
                 Assert.Contains("examRoomMuteButton: Button \"Mute\" [disabled]", screen);
                 app.Run("back");
 
-                Assert.Contains(ConnectionFailed, app.Run(ExamRoom("", "T1==")));
+                Assert.Contains(ConnectionFailed, app.Run(ExamRoom("", "46100001 session-1001 {}")));
             }
         }
 

@@ -1,11 +1,9 @@
 // Stands in for the product's backend, which can't be had: starting a visit's video and the video
 // credentials it issues per visit: the video provider (TokBox, i.e. OpenTok), its api key, the
-// visit's session and a token for it. The token is OpenTok's format, "T1==" and base64 of its
-// fields: the api key and session it is for and the connection data the other side sees, JSON
-// naming the user ({"userId":...,"isSIP":false}).
-using System;
+// visit's session and a token for it. The token is the OpenTok stand-in's own form: the api key and
+// session it is for and the connection data the other side sees, JSON naming the user
+// ({"userId":...,"isSIP":false}), separated by spaces.
 using System.Linq;
-using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
@@ -51,18 +49,12 @@ namespace Stubs.Server
         private object VideoCredentials(SeedVisit visit, string userId)
         {
             visit.VideoSessionId ??= NewToken("session");
-            var fields = "partner_id=" + _data.VideoApiKey
-                + "&session_id=" + Uri.EscapeDataString(visit.VideoSessionId)
-                + "&create_time=" + DateTimeOffset.UtcNow.ToUnixTimeSeconds()
-                + "&role=publisher"
-                + "&nonce=" + Guid.NewGuid().ToString("N")
-                + "&connection_data=" + Uri.EscapeDataString(JsonSerializer.Serialize(new { userId, isSIP = false }));
             return new
             {
                 Provider = "TokBox",
                 ApiKey = _data.VideoApiKey,
                 SessionId = visit.VideoSessionId,
-                Token = "T1==" + Convert.ToBase64String(Encoding.UTF8.GetBytes(fields))
+                Token = _data.VideoApiKey + " " + visit.VideoSessionId + " " + JsonSerializer.Serialize(new { userId, isSIP = false })
             };
         }
     }

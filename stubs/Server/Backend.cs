@@ -132,10 +132,8 @@ namespace Stubs.Server
 
             return Replies.Json(new
             {
-                IsEmailInvite = true,
-                IsPrimary = true,
+                invite.IsPrimary,
                 invite.PatientIdEncrypted,
-                EligibilityStatus = "Eligible",
                 PatientRegistration = new { invite.FirstName, invite.LastName, invite.Email }
             });
         }
@@ -180,7 +178,7 @@ namespace Stubs.Server
             var body = await ReadBody(request);
             var launch = Find(_data.EpicLaunchTokens, Text(body, "LaunchToken"));
             var fhirBaseUrl = Text(body, "FhirBaseUrl");
-            if (launch == null || (!string.IsNullOrEmpty(fhirBaseUrl) && fhirBaseUrl != launch.FhirBaseUrl))
+            if (launch == null || fhirBaseUrl != launch.FhirBaseUrl)
                 return Replies.Error(StatusCodes.Status401Unauthorized, "sso_token_invalid", "The sign-in link is not valid.");
 
             return Replies.Json(new { AccessToken = IssueAccessToken(launch.UserName) });
@@ -227,25 +225,14 @@ namespace Stubs.Server
             var issuer = Issuer(request, provider);
             return Replies.Json(new Dictionary<string, object>
             {
-                ["issuer"] = issuer,
                 ["authorization_endpoint"] = issuer + "/authorize",
-                ["token_endpoint"] = issuer + "/token",
-                ["jwks_uri"] = issuer + "/jwks",
-                ["response_types_supported"] = new[] { "code" },
-                ["subject_types_supported"] = new[] { "public" },
-                ["id_token_signing_alg_values_supported"] = new[] { "RS256" },
-                ["scopes_supported"] = new[] { "openid", "profile", "email" }
+                ["token_endpoint"] = issuer + "/token"
             });
         }
 
-        public IResult Jwks()
-        {
-            return Replies.Json(new { keys = new object[0] });
-        }
-
         /// <summary>
-        /// No sign-in page: the provider's user (or login_hint's) is taken as signed in, and the
-        /// browser goes straight back to the redirect URI with a new code.
+        /// No sign-in page: the provider's user is taken as signed in, and the browser goes
+        /// straight back to the redirect URI with a new code.
         /// </summary>
         public IResult Authorize(HttpRequest request, string name)
         {
@@ -256,8 +243,7 @@ namespace Stubs.Server
             if (query["response_type"] != "code")
                 return Replies.OAuthError("unsupported_response_type", "Only the code flow is supported.");
 
-            var userName = FindUser(query["login_hint"])?.UserName ?? provider.UserName;
-            var code = new SeedToken { Token = NewToken("code"), Provider = provider.Name, UserName = userName, RedirectUri = provider.RedirectUri };
+            var code = new SeedToken { Token = NewToken("code"), Provider = provider.Name, UserName = provider.UserName, RedirectUri = provider.RedirectUri };
             lock (_lock)
             {
                 _data.AuthorizationCodes.Add(code);
@@ -285,13 +271,7 @@ namespace Stubs.Server
                     return Replies.OAuthError("invalid_grant", "The code is not valid.");
 
                 _data.AuthorizationCodes.Remove(code);
-                return Replies.Json(new Dictionary<string, object>
-                {
-                    ["access_token"] = IssueAccessToken(code.UserName),
-                    ["token_type"] = "Bearer",
-                    ["expires_in"] = 3600,
-                    ["scope"] = "openid profile email"
-                });
+                return Replies.Json(new Dictionary<string, object> { ["access_token"] = IssueAccessToken(code.UserName) });
             }
         }
 

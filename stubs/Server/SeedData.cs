@@ -92,6 +92,7 @@ namespace Stubs.Server
         public string UserName { get; set; }
         public string PatientVisitIdEncrypted { get; set; }
         public bool HasRequestingPersonId { get; set; }
+        public bool IsPrimary { get; set; }
         public string FirstName { get; set; }
         public string LastName { get; set; }
         public string Email { get; set; }

@@ -2,12 +2,10 @@
 // connection to one video session. The session lives in this process (the device's VideoCloud);
 // every listener is called back on the main thread, posted after the call that caused it, as the
 // SDK does: connect, then the remote connections and streams already there; publish, subscribe,
-// signals and stream changes likewise. The token is the one the backend issued: OpenTok's format,
-// "T1==" and base64 of its fields, naming the api key and session it is for and carrying the
-// connection data the other clients see. An empty or foreign token fails with AuthorizationFailure.
+// signals and stream changes likewise. The token is the one the backend issued, in the stand-ins'
+// own form: the api key and session it is for and the connection data the other clients see,
+// separated by spaces. An empty or foreign token fails with AuthorizationFailure.
 using System;
-using System.Collections.Generic;
-using System.Text;
 using Android.Content;
 using Android.Host;
 using Android.OS;
@@ -80,15 +78,14 @@ namespace Com.Opentok.Android
                 if (!connecting)
                     return;
                 connecting = false;
-                Dictionary<string, string> fields = ReadToken(token);
-                if (fields == null || !Has(fields, "session_id", SessionId) || !Has(fields, "partner_id", apiKey))
+                string[] fields = (token ?? "").Split(' ', 3);
+                if (fields.Length < 3 || fields[0] != apiKey || fields[1] != SessionId)
                 {
                     string message = string.IsNullOrEmpty(token) ? "No token was given." : "The token is not valid for this session.";
                     sessionListener?.OnError(this, new OpentokError(OpentokError.Domain.SessionErrorDomain, OpentokError.ErrorCode.AuthorizationFailure, message));
                     return;
                 }
-                fields.TryGetValue("connection_data", out string data);
-                Connection = new Connection(data);
+                Connection = new Connection(fields[2]);
                 sessionListener?.OnConnected(this);
                 // Joined after OnConnected, so the publisher made there is announced before the
                 // clients already in the session.
@@ -195,35 +192,6 @@ namespace Com.Opentok.Android
                 if (cloud.IsIn(this))
                     action();
             });
-        }
-
-        private static bool Has(Dictionary<string, string> fields, string name, string value)
-        {
-            return fields.TryGetValue(name, out string given) && given == value;
-        }
-
-        /// <summary>The token's fields, or null when it is not an OpenTok token.</summary>
-        private static Dictionary<string, string> ReadToken(string token)
-        {
-            if (string.IsNullOrEmpty(token) || !token.StartsWith("T1==", StringComparison.Ordinal))
-                return null;
-            string text;
-            try
-            {
-                text = Encoding.UTF8.GetString(Convert.FromBase64String(token.Substring(4)));
-            }
-            catch (FormatException)
-            {
-                return null;
-            }
-            var fields = new Dictionary<string, string>();
-            foreach (string pair in text.Split('&'))
-            {
-                string[] nameValue = pair.Split('=', 2);
-                if (nameValue.Length == 2)
-                    fields[nameValue[0]] = Uri.UnescapeDataString(nameValue[1]);
-            }
-            return fields;
         }
 
         public class Builder : Java.Lang.Object
