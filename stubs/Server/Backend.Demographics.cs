@@ -11,7 +11,6 @@ namespace Stubs.Server
 {
     internal partial class Backend
     {
-        private const string SingleChoice = "OptionList";
         private const string MultipleChoice = "MultiSelect";
 
         public IResult CustomDemographics(HttpRequest request)

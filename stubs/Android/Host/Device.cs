@@ -21,7 +21,6 @@ using Android.Content.Res;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
-using Android.Views.InputMethods;
 using Android.Webkit;
 using Android.Widget;
 
@@ -288,9 +287,6 @@ namespace Android.Host
                             case int n:
                                 intent.PutExtra(extra.Key, n);
                                 break;
-                            case long l:
-                                intent.PutExtra(extra.Key, l);
-                                break;
                             default:
                                 intent.PutExtra(extra.Key, (string)extra.Value);
                                 break;
@@ -300,7 +296,7 @@ namespace Android.Host
             });
         }
 
-        /// <summary>true/false are bools, digits ints (longs when too big), else strings.</summary>
+        /// <summary>true/false are bools, digits ints, else strings.</summary>
         private static object Typed(string value)
         {
             if (value == "true" || value == "false")
@@ -309,8 +305,6 @@ namespace Android.Host
             {
                 if (int.TryParse(value, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out int n))
                     return n;
-                if (long.TryParse(value, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out long l))
-                    return l;
             }
             return value;
         }
@@ -415,7 +409,7 @@ namespace Android.Host
             if (!field.ErrorWasChanged && field.Error != null)
                 field.Error = null;
             if (action)
-                field.OnEditorAction(ImeAction.Done);
+                field.OnEditorAction();
         }
 
         private void Tap(string target, bool quoted, bool longPress)

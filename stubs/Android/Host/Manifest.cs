@@ -27,8 +27,6 @@ namespace Android.Host
 
         internal string ApplicationLabel { get; private set; }
 
-        internal string ApplicationTheme { get; private set; }
-
         internal List<ActivityEntry> Activities { get; } = new List<ActivityEntry>();
 
         /// <summary>The permissions the app asks for (uses-permission).</summary>
@@ -50,7 +48,6 @@ namespace Android.Host
                 VersionName = (string)root.Attribute(android + "versionName"),
                 VersionCode = (int?)root.Attribute(android + "versionCode") ?? 0,
                 ApplicationLabel = (string)application?.Attribute(android + "label"),
-                ApplicationTheme = (string)application?.Attribute(android + "theme"),
             };
             m.Permissions.AddRange(root.Elements("uses-permission").Select(e => (string)e.Attribute(android + "name")));
             Type[] types = app.GetTypes().Where(t => !t.IsAbstract).ToArray();
@@ -92,14 +89,10 @@ namespace Android.Host
                 ActivityEntry entry = m.Activities.FirstOrDefault(a => a.Type == t);
                 if (entry == null)
                 {
-                    entry = new ActivityEntry { Name = attr.Name ?? t.Namespace?.ToLowerInvariant() + "." + t.Name, Type = t, LaunchMode = attr.LaunchMode };
+                    entry = new ActivityEntry { Name = attr.Name ?? t.Namespace?.ToLowerInvariant() + "." + t.Name, Type = t };
                     m.Activities.Add(entry);
                 }
-                entry.Label ??= attr.Label;
                 entry.Theme ??= attr.Theme;
-                entry.IsLauncher |= attr.MainLauncher;
-                if (entry.LaunchMode == LaunchMode.Multiple)
-                    entry.LaunchMode = attr.LaunchMode;
             }
             return m;
         }

@@ -32,12 +32,6 @@ namespace Android.Host
                     case "boolean":
                         values[entry.Key] = (bool)typed.Value;
                         break;
-                    case "int":
-                        values[entry.Key] = (int)typed.Value;
-                        break;
-                    case "long":
-                        values[entry.Key] = (long)typed.Value;
-                        break;
                 }
             }
         }
@@ -48,23 +42,7 @@ namespace Android.Host
                 return values.TryGetValue(key, out object v) && v is T t ? t : defValue;
         }
 
-        public bool Contains(string key)
-        {
-            lock (gate)
-                return values.ContainsKey(key);
-        }
-
         public bool GetBoolean(string key, bool defValue)
-        {
-            return Get(key, defValue);
-        }
-
-        public int GetInt(string key, int defValue)
-        {
-            return Get(key, defValue);
-        }
-
-        public long GetLong(string key, long defValue)
         {
             return Get(key, defValue);
         }
@@ -91,8 +69,6 @@ namespace Android.Host
                     json[entry.Key] = entry.Value switch
                     {
                         bool b => new JsonObject { ["boolean"] = b },
-                        int i => new JsonObject { ["int"] = i },
-                        long l => new JsonObject { ["long"] = l },
                         _ => new JsonObject { ["string"] = (string)entry.Value },
                     };
                 }
@@ -123,16 +99,6 @@ namespace Android.Host
                 return Put(key, value);
             }
 
-            public ISharedPreferencesEditor PutInt(string key, int value)
-            {
-                return Put(key, value);
-            }
-
-            public ISharedPreferencesEditor PutLong(string key, long value)
-            {
-                return Put(key, value);
-            }
-
             public ISharedPreferencesEditor PutString(string key, string value)
             {
                 return Put(key, value);
@@ -141,11 +107,6 @@ namespace Android.Host
             public bool Commit()
             {
                 return file.Write(changes);
-            }
-
-            public void Apply()
-            {
-                file.Write(changes);
             }
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the OpenTok (Vonage Video) Android SDK's com.opentok.android.BaseAudioDevice: the
-// phone's call audio, played on the earpiece (handset) or the loudspeaker.
+// phone's call audio, played on the earpiece (handset) or the loudspeaker, which the device does
+// not tell apart.
 namespace Com.Opentok.Android
 {
     public class BaseAudioDevice : Java.Lang.Object
@@ -8,11 +9,8 @@ namespace Com.Opentok.Android
         {
         }
 
-        internal OutputMode Output { get; private set; } = OutputMode.Handset;
-
         public void SetOutputMode(OutputMode mode)
         {
-            Output = mode;
         }
 
         public enum OutputMode

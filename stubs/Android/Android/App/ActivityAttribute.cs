@@ -11,15 +11,8 @@ namespace Android.App
         /// <summary>The Java name (android:name); by default one is made from the class name.</summary>
         public string Name { get; set; }
 
-        public string Label { get; set; }
-
         public string Theme { get; set; }
 
-        /// <summary>Gives the activity the MAIN/LAUNCHER intent filter.</summary>
-        public bool MainLauncher { get; set; }
-
         public ScreenOrientation ScreenOrientation { get; set; }
-
-        public LaunchMode LaunchMode { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Android's android.app.AlertDialog and its Builder: a title, a message, a list of
-// items (SetAdapter) or a view of the app's (SetView), and up to three buttons (neutral,
-// negative, positive, left to right). A button's click handler gets the DialogButtonType value as
+// items (SetAdapter) or a view of the app's (SetView), and up to two buttons (negative, positive,
+// left to right). A button's click handler gets the DialogButtonType value as
 // Which, an item's its position; then the dialog is dismissed. A disabled button takes no tap.
 // A choice list (SetSingleChoiceItems, SetMultiChoiceItems) shows each item checked or not; a tap
 // checks the item (toggles it, for multi-choice) and calls the handler, and the dialog stays.
@@ -225,11 +225,6 @@ namespace Android.App
                 return Step(d => d.SetMessage(message));
             }
 
-            public Builder SetMessage(int messageId)
-            {
-                return SetMessage(context.GetString(messageId));
-            }
-
             public Builder SetView(View view)
             {
                 return Step(d => d.SetView(view));
@@ -263,29 +258,9 @@ namespace Android.App
                 return Step(d => d.SetButton(DialogButtonType.Positive, text, handler));
             }
 
-            public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler)
-            {
-                return SetPositiveButton(context.GetString(textId), handler);
-            }
-
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
                 return Step(d => d.SetButton(DialogButtonType.Negative, text, handler));
-            }
-
-            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler)
-            {
-                return SetNegativeButton(context.GetString(textId), handler);
-            }
-
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                return Step(d => d.SetButton(DialogButtonType.Neutral, text, handler));
-            }
-
-            public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler)
-            {
-                return SetNeutralButton(context.GetString(textId), handler);
             }
 
             public Builder SetCancelable(bool cancelable)

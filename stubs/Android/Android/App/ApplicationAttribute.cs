@@ -8,9 +8,5 @@ namespace Android.App
     public sealed class ApplicationAttribute : Attribute
     {
         public string Name { get; set; }
-
-        public string Label { get; set; }
-
-        public string Theme { get; set; }
     }
 }

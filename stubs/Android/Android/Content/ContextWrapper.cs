@@ -21,16 +21,11 @@ namespace Android.Content
 
         public Context BaseContext => baseContext;
 
-        protected virtual void AttachBaseContext(Context @base)
+        internal void Attach(Context @base)
         {
             if (baseContext != null)
                 throw new Java.Lang.IllegalStateException("Base context already set");
             baseContext = @base;
-        }
-
-        internal void Attach(Context @base)
-        {
-            AttachBaseContext(@base);
         }
 
         public override Resources Resources => baseContext.Resources;

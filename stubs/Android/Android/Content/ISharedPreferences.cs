@@ -4,15 +4,9 @@ namespace Android.Content
 {
     public interface ISharedPreferences
     {
-        bool Contains(string key);
-
         ISharedPreferencesEditor Edit();
 
         bool GetBoolean(string key, bool defValue);
-
-        int GetInt(string key, int defValue);
-
-        long GetLong(string key, long defValue);
 
         string GetString(string key, string defValue);
     }

@@ -110,11 +110,6 @@ namespace Android.Content
             return Put(name, value);
         }
 
-        public Intent PutExtra(string name, long value)
-        {
-            return Put(name, value);
-        }
-
         public bool HasExtra(string name)
         {
             return extras != null && extras.ContainsKey(name);
@@ -131,16 +126,6 @@ namespace Android.Content
         }
 
         public bool GetBooleanExtra(string name, bool defaultValue)
-        {
-            return extras == null ? defaultValue : extras.Get(name, defaultValue);
-        }
-
-        public int GetIntExtra(string name, int defaultValue)
-        {
-            return extras == null ? defaultValue : extras.Get(name, defaultValue);
-        }
-
-        public long GetLongExtra(string name, long defaultValue)
         {
             return extras == null ? defaultValue : extras.Get(name, defaultValue);
         }

@@ -20,8 +20,6 @@ namespace Android.OS
 
         internal IEnumerable<KeyValuePair<string, object>> Entries => values;
 
-        internal bool IsEmpty => values.Count == 0;
-
         internal void Put(string key, object value)
         {
             values[key] = value;

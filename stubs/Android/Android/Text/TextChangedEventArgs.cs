@@ -1,6 +1,5 @@
 // Stand-in for Xamarin's Android.Text.TextChangedEventArgs: a TextWatcher's before/on text-changed
-// call as an event argument (the text, where the change starts, how many characters it replaced
-// and how many it put in).
+// call as an event argument (the text and where the change starts).
 using System;
 using System.Collections.Generic;
 
@@ -8,20 +7,14 @@ namespace Android.Text
 {
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(IEnumerable<char> text, int start, int beforeCount, int afterCount)
+        public TextChangedEventArgs(IEnumerable<char> text, int start)
         {
             Text = text;
             Start = start;
-            BeforeCount = beforeCount;
-            AfterCount = afterCount;
         }
 
         public IEnumerable<char> Text { get; }
 
         public int Start { get; }
-
-        public int BeforeCount { get; }
-
-        public int AfterCount { get; }
     }
 }

@@ -8,9 +8,6 @@ namespace Android.Views
     {
         public ContextThemeWrapper(Context @base, int themeResId) : base(@base)
         {
-            ThemeResId = themeResId;
         }
-
-        internal int ThemeResId { get; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Android's android.view.SurfaceView: a view drawn on a surface of its own, which a
-// video can be set to draw above the window's other surfaces (media overlay) or not.
+// video can be set to draw above the window's other surfaces (media overlay) or not; the text
+// screen draws no surfaces.
 using Android.Content;
 using Android.Util;
 
@@ -11,11 +12,8 @@ namespace Android.Views
         {
         }
 
-        internal bool ZOrderMediaOverlay { get; private set; }
-
         public void SetZOrderMediaOverlay(bool isMediaOverlay)
         {
-            ZOrderMediaOverlay = isMediaOverlay;
         }
     }
 }

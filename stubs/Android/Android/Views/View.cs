@@ -1,5 +1,5 @@
 // Stand-in for Android's android.view.View: id, visibility, enabled and selected state, tag,
-// padding, focus, the click and long-click events and the touches it gets itself, built from its
+// focus, the click and long-click events and the touches it gets itself, built from its
 // layout attributes (android:id, visibility, enabled, clickable). As on Android, a view shown in
 // an activity's window may only be changed on the UI thread.
 using System;
@@ -138,20 +138,8 @@ namespace Android.Views
                 Clickable = true;
         }
 
-        public int PaddingLeft { get; private set; }
-
-        public int PaddingTop { get; private set; }
-
-        public int PaddingRight { get; private set; }
-
-        public int PaddingBottom { get; private set; }
-
         public void SetPadding(int left, int top, int right, int bottom)
         {
-            PaddingLeft = left;
-            PaddingTop = top;
-            PaddingRight = right;
-            PaddingBottom = bottom;
         }
 
         /// <summary>Gives this view the focus of its activity's window (what the keyboard types

@@ -9,23 +9,15 @@ namespace Android.Views
     {
         private readonly List<View> children = new List<View>();
 
-        protected ViewGroup(Context context) : base(context)
-        {
-        }
-
         protected ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
         public int ChildCount => children.Count;
 
-        /// <summary>Set while a child asked that the current touch stay with it.</summary>
-        internal bool DisallowIntercept { get; private set; }
-
+        /// <summary>Touches go to the view tapped, so no parent takes them over.</summary>
         public void RequestDisallowInterceptTouchEvent(bool disallowIntercept)
         {
-            DisallowIntercept = disallowIntercept;
-            ParentGroup?.RequestDisallowInterceptTouchEvent(disallowIntercept);
         }
 
         public View GetChildAt(int index)

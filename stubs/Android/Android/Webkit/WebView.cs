@@ -37,9 +37,6 @@ namespace Android.Webkit
         private bool loading;
         private Page page;
 
-        public WebView(Context context) : this(context, null)
-        {
-        }
 
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs)
         {

@@ -9,9 +9,6 @@ namespace Android.Widget
 {
     public class ImageView : View
     {
-        public ImageView(Context context) : this(context, null)
-        {
-        }
 
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs)
         {

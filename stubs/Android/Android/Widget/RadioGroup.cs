@@ -14,17 +14,12 @@ namespace Android.Widget
         private int checkedId = -1;
         private bool protectFromCheckedChange;
 
-        public RadioGroup(Context context) : this(context, null)
-        {
-        }
 
         public RadioGroup(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
-
-        public int CheckedRadioButtonId => checkedId;
 
         public override void AddView(View child, int index)
         {

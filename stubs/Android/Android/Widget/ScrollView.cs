@@ -8,9 +8,6 @@ namespace Android.Widget
 {
     public class ScrollView : FrameLayout
     {
-        public ScrollView(Context context) : this(context, null)
-        {
-        }
 
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
         {

@@ -1,5 +1,5 @@
 // Stand-in for Android's android.widget.TextView: its text (android:text), hint, error, paint
-// flags, text color, typeface style, height and text size; setting the text raises
+// flags and height; setting the text raises
 // BeforeTextChanged and TextChanged and calls the added TextWatchers (before, on, after), which
 // may change the text again.
 // Typed text (the device's `type`) hides the error unless a handler set one meanwhile.
@@ -10,7 +10,6 @@ using Android.Graphics;
 using Android.Text;
 using Android.Util;
 using Android.Views;
-using Android.Views.InputMethods;
 
 namespace Android.Widget
 {
@@ -43,12 +42,12 @@ namespace Android.Widget
                 CheckThread();
                 string old = text;
                 string now = value ?? "";
-                BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, old.Length, now.Length));
+                BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0));
                 var editable = new Editable(this);
                 foreach (ITextWatcher w in watchers.ToArray())
                     w.BeforeTextChanged(editable, 0, old.Length, now.Length);
                 text = now;
-                TextChanged?.Invoke(this, new TextChangedEventArgs(now, 0, old.Length, now.Length));
+                TextChanged?.Invoke(this, new TextChangedEventArgs(now, 0));
                 foreach (ITextWatcher w in watchers.ToArray())
                     w.OnTextChanged(editable, 0, old.Length, now.Length);
                 foreach (ITextWatcher w in watchers.ToArray())
@@ -70,15 +69,9 @@ namespace Android.Widget
             Height = pixels;
         }
 
-        internal float TextSize { get; private set; }
-
-        internal ComplexUnitType TextSizeUnit { get; private set; } = ComplexUnitType.Sp;
-
         public void SetTextSize(ComplexUnitType unit, float size)
         {
             CheckThread();
-            TextSizeUnit = unit;
-            TextSize = size;
         }
 
         public string Hint { get; set; }
@@ -105,43 +98,29 @@ namespace Android.Widget
 
         public PaintFlags PaintFlags { get; set; }
 
-        internal Color TextColor { get; private set; }
-
         public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
 
         public event EventHandler<EditorActionEventArgs> EditorAction;
 
-        internal void OnEditorAction(ImeAction actionId)
+        internal void OnEditorAction()
         {
-            EditorAction?.Invoke(this, new EditorActionEventArgs(actionId));
+            EditorAction?.Invoke(this, new EditorActionEventArgs());
         }
 
         public class EditorActionEventArgs : EventArgs
         {
-            public EditorActionEventArgs(ImeAction actionId)
-            {
-                ActionId = actionId;
-            }
-
-            public ImeAction ActionId { get; }
-
             public bool Handled { get; set; } = true;
         }
 
         public void SetTextColor(Color color)
         {
-            TextColor = color;
         }
 
-        internal TypefaceStyle TypefaceStyle { get; private set; }
-
-        /// <summary>The font family (null: the view's own) in a style.</summary>
         public void SetTypeface(Typeface tf, TypefaceStyle style)
         {
             CheckThread();
-            TypefaceStyle = style;
         }
 
         internal override string Describe()

@@ -3,8 +3,6 @@ namespace Android.Views.InputMethods
 {
     public enum HideSoftInputFlags
     {
-        None = 0,
-        ImplicitOnly = 1,
-        NotAlways = 2
+        None = 0
     }
 }

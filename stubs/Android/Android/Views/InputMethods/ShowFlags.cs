@@ -3,7 +3,6 @@ namespace Android.Views.InputMethods
 {
     public enum ShowFlags
     {
-        Implicit = 1,
         Forced = 2
     }
 }

@@ -25,9 +25,6 @@ namespace Android.Support.V7.Widget
         private LayoutManager layoutManager;
         private bool dirty;
 
-        public RecyclerView(Context context) : this(context, null)
-        {
-        }
 
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs)
         {

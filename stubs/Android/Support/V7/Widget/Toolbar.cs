@@ -8,9 +8,6 @@ namespace Android.Support.V7.Widget
 {
     public class Toolbar : ViewGroup
     {
-        public Toolbar(Context context) : this(context, null)
-        {
-        }
 
         public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
