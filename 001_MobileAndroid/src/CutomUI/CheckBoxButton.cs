@@ -1,6 +1,5 @@
 using Android.Content;
 using Android.OS;
-using Android.Util;
 using Android.Views;
 using Android.Widget;
 
@@ -14,15 +13,11 @@ namespace Mobile.Android.CutomUI
     public delegate void CheckBoxButtonEvent(CheckBoxButton sender, bool isChecked);
 
     /// <summary>
-    /// A check box that reports its new state through CheckBoxButtonEvent.
+    /// The check box CheckBoxButtonEvent names.
     /// </summary>
     public class CheckBoxButton : CheckBox
     {
         public CheckBoxButton(Context context) : base(context)
-        {
-        }
-
-        public CheckBoxButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
     }

@@ -19,15 +19,11 @@ namespace Mobile.Android.CutomUI
     public delegate void IdButtonEvent(IdButton sender, long id, int position);
 
     /// <summary>
-    /// A button that carries the id and list position of the element it acts on.
+    /// The button IdButtonEvent names.
     /// </summary>
     public class IdButton : Button
     {
         public IdButton(Context context) : base(context)
-        {
-        }
-
-        public IdButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
     }

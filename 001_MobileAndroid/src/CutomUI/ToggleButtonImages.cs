@@ -1,6 +1,5 @@
 using Android.Content;
 using Android.Graphics;
-using Android.Util;
 using Android.Views;
 using Android.Widget;
 
@@ -14,15 +13,11 @@ namespace Mobile.Android.CutomUI
     public delegate void ToggleButtonImagesEvent(ToggleButtonImages sender);
 
     /// <summary>
-    /// An image button that toggles between two images.
+    /// The image button ToggleButtonImagesEvent names.
     /// </summary>
     public class ToggleButtonImages : ImageButton
     {
         public ToggleButtonImages(Context context) : base(context)
-        {
-        }
-
-        public ToggleButtonImages(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
     }

@@ -3,7 +3,6 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Newtonsoft.Json;
@@ -20,15 +19,11 @@ namespace Mobile.Android.CutomUI
     public delegate void VisitItemListEvent(VisitItemList sender, long id);
 
     /// <summary>
-    /// A list of visit items, raising VisitItemListEvent with the id of the item concerned.
+    /// The layout VisitItemListEvent names.
     /// </summary>
     public class VisitItemList : LinearLayout
     {
         public VisitItemList(Context context) : base(context)
-        {
-        }
-
-        public VisitItemList(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
     }

@@ -1,8 +1,8 @@
 namespace Mobile.Util.Cache
 {
     /// <summary>
-    /// What the custom views (CheckBoxButton, IdButton, VisitItemList) keep between draws; their
-    /// files import this namespace, and they keep nothing in it yet.
+    /// The namespace the custom views' files (CheckBoxButton, IdButton, VisitItemList) import;
+    /// nothing in it is used.
     /// </summary>
     public static class ViewCache
     {
