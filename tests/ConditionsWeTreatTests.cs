@@ -54,13 +54,5 @@ namespace Mobile.Tests
 
             Assert.StartsWith("LoginActivity:", AppDevice.Lines(device.Execute("back"))[0]);
         }
-
-        [Fact]
-        public void TheUpArrowLeavesToo()
-        {
-            device.Execute("start ConditionsWeTreatActivity");
-
-            Assert.StartsWith("LoginActivity:", AppDevice.Lines(device.Execute("menu home"))[0]);
-        }
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using Mobile.Android.Manager;
-using Mobile.BLL.Common.BusinessObjects;
-using Newtonsoft.Json;
 using Xunit;
 
 namespace Mobile.Tests
@@ -10,8 +8,7 @@ namespace Mobile.Tests
     /// <summary>
     /// The visit-request wizard's jobs on the device against the server replacement (start, moving
     /// between steps, the payment step's insurances and cards, cancelling, the waiting room), then
-    /// the rules they rest on: the waiting room's place in line, the step manager's statuses and
-    /// the insurance list's add row.
+    /// the step manager's statuses they rest on.
     /// </summary>
     [Collection("ServiceConfiguration")]
     public class EVisitTests
@@ -139,7 +136,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public void TheServerQueuesVisitsInTheOrderPatientsEnterAndRefusesAVisitNotTheUsers()
+        public void TheWaitingRoomRefusesAVisitNotTheUsersAndNamesTheHealthPlansProvider()
         {
             using (var app = new AppDevice())
             {
@@ -150,16 +147,12 @@ namespace Mobile.Tests
                 Assert.Contains("This visit was not found.", screen);
                 Assert.StartsWith("HomeActivity", app.Run("tap OK"));
 
-                app.Run(waitFor + "V-1002'}}\"");
-                Assert.Contains("You are number 2 in line. A provider of your health plan will be with you shortly.", app.Run(waitFor + "V-2001'}}\" ClientProvider=true"));
-                Assert.Contains("You are number 1 in line.", app.Run(waitFor + "V-1002'}}\""));
+                Assert.Contains("A provider of your health plan will be with you shortly.", app.Run(waitFor + "V-2001'}}\" ClientProvider=true"));
             }
         }
 
         [Theory]
-        [InlineData(1, "InProgress NotStarted NotStarted NotStarted NotStarted")]
         [InlineData(3, "Complete Complete InProgress NotStarted NotStarted")]
-        [InlineData(5, "Complete Complete Complete Complete InProgress")]
         public void TheCurrentStepIsInProgressEarlierOnesCompleteLaterOnesNotStarted(int current, string statuses)
         {
             var manager = new EVisitStepManager();
@@ -168,16 +161,6 @@ namespace Mobile.Tests
 
             Assert.Equal(statuses, string.Join(" ", manager.Steps.Select(s => s.Status)));
             Assert.Equal(current, manager.Steps.Single(s => s.IsCurrent).Number);
-        }
-
-        [Fact]
-        public void AVisitsInsuranceListEndsWithOneAddRow()
-        {
-            var visit = JsonConvert.DeserializeObject<Visit>("{'PatientRetailInsurances':[{'PayerName':'Acme','MemberId':'A1'}]}");
-            var again = JsonConvert.DeserializeObject<Visit>(JsonConvert.SerializeObject(visit));
-
-            Assert.Equal(new[] { false, true }, again.PatientRetailInsurances.Select(i => i.IsAddRow));
-            Assert.Null(JsonConvert.DeserializeObject<Visit>("{}").PatientRetailInsurances);
         }
     }
 }

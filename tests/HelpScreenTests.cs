@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
-using Android.Host;
-using Stubs.Server;
 using Xunit;
 
 namespace Mobile.Tests
@@ -13,28 +10,8 @@ namespace Mobile.Tests
     /// and e-mail links, followed, open the dialer and the mail app.
     /// </summary>
     [Collection("ServiceConfiguration")]
-    public class HelpScreenTests : IDisposable
+    public class HelpScreenTests
     {
-        private readonly string dataDir = Path.Combine(Path.GetTempPath(), "mobile-tests-" + Guid.NewGuid().ToString("N"));
-        private readonly BackendServer server;
-        private readonly Device device;
-
-        public HelpScreenTests()
-        {
-            server = BackendServer.Start(new[] { "--port", "0" });
-            device = Device.ForApp(typeof(Mobile.Android.Resource).Assembly, dataDir,
-                new[] { new KeyValuePair<string, string>("service_base_url", server.BaseUrl + "/") });
-            device.Boot();
-        }
-
-        public void Dispose()
-        {
-            device.Dispose();
-            server.Dispose();
-            if (Directory.Exists(dataDir))
-                Directory.Delete(dataDir, true);
-        }
-
         /// <summary>The seed's support phone number and e-mail address, which the page links.</summary>
         private static (string Phone, string Email) Support()
         {
@@ -48,13 +25,16 @@ namespace Mobile.Tests
         {
             var (phone, email) = Support();
 
-            string screen = device.Execute("start HelpWebViewActivity");
+            using (var app = new AppDevice())
+            {
+                string screen = app.Run("start HelpWebViewActivity");
 
-            Assert.Contains("webView_help: WebView \"Help\" " + server.BaseUrl + "/help", screen);
-            Assert.Contains("\"" + phone + "\" tel:" + phone, screen);
-            Assert.Contains("\"" + email + "\" mailto:" + email, screen);
-            Assert.Contains("opened: tel:" + phone, device.Execute("open tel:" + phone));
-            Assert.Contains("opened: mailto:" + email, device.Execute("open mailto:" + email));
+                Assert.Contains("webView_help: WebView \"Help\" " + app.Server.BaseUrl + "/help", screen);
+                Assert.Contains("\"" + phone + "\" tel:" + phone, screen);
+                Assert.Contains("\"" + email + "\" mailto:" + email, screen);
+                Assert.Contains("opened: tel:" + phone, app.Run("open tel:" + phone));
+                Assert.Contains("opened: mailto:" + email, app.Run("open mailto:" + email));
+            }
         }
     }
 }

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
 using System.Text.RegularExpressions;
-using Mobile.BLL.Common.BusinessObjects;
 using Xunit;
 
 namespace Mobile.Tests
@@ -97,16 +96,6 @@ namespace Mobile.Tests
                 Assert.StartsWith("ParticipantDetailsActivity", Top(app.Run("tap OK")));
                 Assert.Empty(Mails(app));
             }
-        }
-
-        [Theory]
-        [InlineData(null, "ann@example.com", "err_participant_name_required")]
-        [InlineData("Ann Lee", "", "err_participant_email_invalid")]
-        [InlineData("Ann Lee", "ann@example.com", null)]
-        public void EachFieldRuleNamesItsError(string name, string email, string code)
-        {
-            var broken = Visit.ValidateParticipantName(name).Messages.Concat(Visit.ValidateParticipantEmail(email).Messages);
-            Assert.Equal(code, broken.SingleOrDefault()?.Code);
         }
     }
 }

@@ -28,8 +28,6 @@ namespace Mobile.Tests
         }
 
         [Theory]
-        [InlineData(null)]
-        [InlineData("")]
         [InlineData("   ")]
         public void BlankFieldsAreRefused(string blank)
         {

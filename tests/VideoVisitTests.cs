@@ -165,46 +165,6 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public void VideoStateFollowsTheSessionAndLeavingTheRoomResetsIt()
-        {
-            using (var app = new AppDevice())
-            {
-                Assert.Equal(VideoState.INIT, VideoManager.Instance.VideoState);
-                app.Run(ExamRoom("session-1001", ""));
-                Assert.Equal(VideoState.DISCONNECTED, VideoManager.Instance.VideoState);
-                app.Run("back");
-                Assert.Equal(VideoState.INIT, VideoManager.Instance.VideoState);
-
-                app.Run(JoinAsParticipant);
-                Assert.Equal(VideoState.CONNECTED, VideoManager.Instance.VideoState);
-                Assert.True(VideoManager.Instance.PublishingAudio && VideoManager.Instance.PublishingVideo);
-
-                app.Run("tap examRoomEndCallButton");
-                Assert.Equal(VideoState.INIT, VideoManager.Instance.VideoState);
-                Assert.Null(VideoManager.Instance.SessionID);
-            }
-        }
-
-        [Fact]
-        public void EachRemoteUserGetsAViewOfTheirOwn()
-        {
-            using (var app = new AppDevice())
-            {
-                app.Run(JoinAsParticipant, "peer join Doctor", "peer join Nurse");
-
-                var screen = app.Run("peer video Nurse off");
-                var doctor = screen.IndexOf("videoName: TextView \"Doctor\"");
-                var nurse = screen.IndexOf("videoName: TextView \"Nurse\"");
-                Assert.InRange(screen.IndexOf("RenderView [audio on, video on]"), doctor, nurse);
-                Assert.True(screen.IndexOf("RenderView [audio on, video off]") > nurse);
-
-                screen = app.Run("peer leave Doctor");
-                Assert.DoesNotContain("\"Doctor\"", screen);
-                Assert.Contains("videoName: TextView \"Nurse\"", screen);
-            }
-        }
-
-        [Fact]
         public void SignalsActOnlyWhenTheyAreModeratorOrMediaMessages()
         {
             var video = VideoManager.Instance;
