@@ -18,11 +18,6 @@ namespace Android.Widget
             return new Toast(text);
         }
 
-        public static Toast MakeText(Context context, int resId, ToastLength duration)
-        {
-            return new Toast(context.Resources.GetString(resId));
-        }
-
         public void Show()
         {
             if (!global::Android.OS.Looper.Main.IsCurrentThread)
