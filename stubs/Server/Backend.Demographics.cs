@@ -39,7 +39,7 @@ namespace Stubs.Server
             var body = await ReadBody(request);
             var update = ReadObject<DemographicsUpdate>(body);
             if (update == null)
-                return Replies.Error(StatusCodes.Status400BadRequest, "request_invalid", "The request could not be read.");
+                return Invalid("request_invalid", "The request could not be read.");
 
             lock (_lock)
             {

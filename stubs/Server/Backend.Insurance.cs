@@ -1,6 +1,5 @@
 // Stands in for the product's backend, which can't be had: the insurance subscriber id the app
 // sends for a patient of the signed-in user, kept on that patient when the request says to save it.
-using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
 
@@ -18,12 +17,9 @@ namespace Stubs.Server
 
             lock (_lock)
             {
-                var user = Authenticate(request);
-                if (user == null)
-                    return Replies.Error(StatusCodes.Status401Unauthorized, "auth_failed", "The user name or password is incorrect.");
-                var patient = user.Patients.FirstOrDefault(p => p.PatientIdEncrypted == request.Query["patientIdEncrypted"]);
-                if (patient == null)
-                    return Replies.Error(StatusCodes.Status404NotFound, "patient_not_found", "No such patient on this account.");
+                var refusal = UsersPatient(request, request.Query["patientIdEncrypted"], out var patient);
+                if (refusal != null)
+                    return refusal;
 
                 if (insurance.Save == true)
                     patient.RteSubscriberId = insurance.SubscriberId.Trim();

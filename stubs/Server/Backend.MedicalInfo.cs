@@ -62,7 +62,7 @@ namespace Stubs.Server
             var body = await ReadBody(request);
             var update = ReadObject<MedicalHistoryUpdate>(body);
             if (update == null)
-                return Replies.Error(StatusCodes.Status400BadRequest, "request_invalid", "The request could not be read.");
+                return Invalid("request_invalid", "The request could not be read.");
 
             lock (_lock)
             {
@@ -188,11 +188,9 @@ namespace Stubs.Server
         private IResult PatientOf<T>(HttpRequest request, string patientIdEncrypted, List<T> records, out T record) where T : SeedPatientRecord, new()
         {
             record = null;
-            var user = Authenticate(request);
-            if (user == null)
-                return Replies.Error(StatusCodes.Status401Unauthorized, "auth_failed", "The user name or password is incorrect.");
-            if (string.IsNullOrEmpty(patientIdEncrypted) || !user.Patients.Any(p => p.PatientIdEncrypted == patientIdEncrypted))
-                return Replies.Error(StatusCodes.Status404NotFound, "patient_not_found", "No such patient on this account.");
+            var refusal = UsersPatient(request, patientIdEncrypted, out _);
+            if (refusal != null)
+                return refusal;
 
             record = records.FirstOrDefault(r => r.PatientIdEncrypted == patientIdEncrypted);
             if (record == null)
@@ -200,6 +198,20 @@ namespace Stubs.Server
                 record = new T { PatientIdEncrypted = patientIdEncrypted };
                 records.Add(record);
             }
+            return null;
+        }
+
+        /// <summary>
+        /// The signed-in user's patient of that id, or the refusal to answer.
+        /// </summary>
+        private IResult UsersPatient(HttpRequest request, string patientIdEncrypted, out SeedPatient patient)
+        {
+            var user = Authenticate(request);
+            patient = user?.Patients.FirstOrDefault(p => !string.IsNullOrEmpty(patientIdEncrypted) && p.PatientIdEncrypted == patientIdEncrypted);
+            if (user == null)
+                return Replies.Error(StatusCodes.Status401Unauthorized, "auth_failed", "The user name or password is incorrect.");
+            if (patient == null)
+                return Replies.Error(StatusCodes.Status404NotFound, "patient_not_found", "No such patient on this account.");
             return null;
         }
 
