@@ -144,7 +144,7 @@ namespace Mobile.Tests
                 Assert.StartsWith("ServerInstanceSelectActivity", Top(app.Run("screen")));
                 Assert.Equal("home screen (no app screen open)", Top(app.Run("back")));
                 app.Restart(flavor);
-                app.Run("tap \"https://care.northwind.example/\"");
+                app.Run("tap \"Northwind Care\"");
                 Assert.Contains("opened: https://care.northwind.example/", app.Run("tap \"More info\""));
                 Assert.Contains("This link belongs to another organization", app.Run("start LoginActivity BranchLinkAction=login BranchLinkServerUrl=https://other.example/"));
                 app.Run("tap OK", "back");

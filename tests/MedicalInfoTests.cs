@@ -85,6 +85,7 @@ namespace Mobile.Tests
 
             Assert.Contains("dialog: \"Error\"\n  No such patient on this account.", screen.Replace("\r", ""));
             Assert.DoesNotContain("rvMedications: RecyclerView\n    row", screen.Replace("\r", ""));
+            Assert.DoesNotContain("exception", app.Run("tap OK", "tap btnAddMedication", "type etSearch Fish oil", "tap btnAddTyped"));
         }
 
         [Fact]

@@ -59,11 +59,11 @@ namespace Mobile.Tests
             using (var app = new AppDevice())
             {
                 app.LogIn();
-                var screen = app.Run(Push("DISCHARGE_READY", "V-1001"), "tap \"View Summary\"");
+                var screen = app.Run(Push("DISCHARGE_READY", "V-1001"), "tap \"View Details\"");
                 Assert.StartsWith("DischargeActivity: \"Visit Summary\"", screen);
                 Assert.Contains("dischargeSummary: TextView \"Diagnosis: acute bronchitis.", screen);
 
-                screen = app.Run("back", Push("DIAGNOSTIC_RESULT_READY", "V-2001"), "tap \"View Summary\"");
+                screen = app.Run("back", Push("DIAGNOSTIC_RESULT_READY", "V-2001"), "tap \"View Details\"");
                 Assert.Contains("The summary of this visit is not ready yet.", screen);
             }
         }
@@ -121,9 +121,9 @@ namespace Mobile.Tests
 
         [Theory]
         [InlineData("DOCTOR_READY", 10000, "okButton: Button \"OK\"")]
-        [InlineData("DISCHARGE_READY", 10001, "okButton: Button \"View Summary\"")]
+        [InlineData("DISCHARGE_READY", 10001, "okButton: Button \"View Details\"")]
         [InlineData("DIAGNOSTIC_ORDER_READY", 10002, null)]
-        [InlineData("DIAGNOSTIC_RESULT_READY", 10003, "okButton: Button \"View Summary\"")]
+        [InlineData("DIAGNOSTIC_RESULT_READY", 10003, "okButton: Button \"View Details\"")]
         [InlineData("SURVEY", 0, null)]
         public void EachTypeHasItsNotificationIdAndItsDialog(string type, int id, string okButton)
         {

@@ -47,12 +47,12 @@ namespace Mobile.Android {
             var cancelButton = FindViewById<Button>(Resource.Id.cancelButton);
             var okButton = FindViewById<Button>(Resource.Id.okButton);
 
-			// For discharge and diagnostic orders both buttons are relabelled, but cancel still
-			// only closes the dialog and OK opens the summary.
+			// For discharge and diagnostic orders both buttons are relabelled: OK views the
+			// details (the summary) and cancel only closes the dialog.
 			if (_notifType == NotificationType.ViewDischarge || _notifType == NotificationType.DiagnosticOrderReady)
 			{
-				cancelButton.Text = GetString(Resource.String.notification_view_details);
-				okButton.Text = GetString(Resource.String.notification_more_options);
+				cancelButton.Text = GetString(Resource.String.notification_more_options);
+				okButton.Text = GetString(Resource.String.notification_view_details);
 			}
 			else if (_notifType == NotificationType.InactivityWarning)
 			{

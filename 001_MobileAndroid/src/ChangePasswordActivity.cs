@@ -129,8 +129,8 @@ namespace Mobile.Android
             }
             catch (Exception x)
             {
-				// Errors are only logged here, so the user sees no message when the call throws.
 				Logger.Instance.Error(x, "Failed to change password");
+				MessageAlert.ShowAlertOk(this, Resource.String.dialog_message_default_error, Resource.String.error_parse_service_response);
             }
 		}
 

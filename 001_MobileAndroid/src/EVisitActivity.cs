@@ -70,12 +70,12 @@ namespace Mobile.Android
 
                 if (frameLayout != null)
                 {
+                    _visit = JsonConvert.DeserializeObject<Visit>(Intent.GetStringExtra(ApplicationSession.EXTRA_PATIENT_VISIT));
+
                     // On recreation the fragment manager restores the fragments itself, so nothing
-                    // below runs and _visit, Header and the step list stay unset.
+                    // below runs and Header and the step list stay unset.
                     if (bundle != null)
                         return;
-
-                    _visit = JsonConvert.DeserializeObject<Visit>(Intent.GetStringExtra(ApplicationSession.EXTRA_PATIENT_VISIT));
 
                     Header = new EVisitHeaderFragment();
                     var transactionHeader = SupportFragmentManager.BeginTransaction();

@@ -406,7 +406,7 @@ namespace Mobile.Android
         {
             try
             {
-                var serverInstanceTitles = this.Resources.GetStringArray(Resource.Array.select_app_instance_option_titles);
+                var serverInstanceMoreInfoUrls = this.Resources.GetStringArray(Resource.Array.select_app_instance_more_info_urls);
                 var serverInstanceUrls = this.Resources.GetStringArray(Resource.Array.select_app_instance_values);
                 var splashScreenUrl = ServiceConfiguration.GetSplashScreenServerUrl();
                 string moreInfoUrl = null;
@@ -414,7 +414,7 @@ namespace Mobile.Android
                 {
                     if (serverInstanceUrls[i] == splashScreenUrl)
                     {
-                        moreInfoUrl = serverInstanceTitles[i];
+                        moreInfoUrl = serverInstanceMoreInfoUrls[i];
                         break;
                     }
                 }
@@ -957,7 +957,7 @@ namespace Mobile.Android
             {
                 var validation = UserAccount.ValidatePassword(password);
 
-                return UIHelper.DisplayValidationError(this, validation, Resource.String.error_dialog_validate_username_title);
+                return UIHelper.DisplayValidationError(this, validation, Resource.String.error_dialog_validate_password_title);
             }
             catch (Exception ex)
             {

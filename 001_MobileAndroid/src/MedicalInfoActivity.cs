@@ -202,7 +202,7 @@ namespace Mobile.Android
 						Medication medication = JsonConvert.DeserializeObject<Medication>(medicationDetailsJson);
 
 						if (medication != null &&
-							_patientDetails != null)
+							_medicationsAdapter != null)
 						{
 							_changesPending = true;
 

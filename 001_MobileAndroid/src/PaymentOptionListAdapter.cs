@@ -118,12 +118,15 @@ namespace Mobile.Android
 				case PaymentOption.CreditCardProvider.Unknown:
 					break;
 			}
-			// Invalid and Unknown cards keep -1 and skip this, so a recycled row keeps the
-			// previous card's logo.
+			// Invalid and Unknown cards keep -1 and show no logo, also on a recycled row.
 			if (imageResource > -1)
 			{
                 imageView.SetImageDrawable(ContextCompat.GetDrawable(_context, imageResource));
             }
+			else
+			{
+				imageView.SetImageDrawable(null);
+			}
 
             RadioButton radSelected = view.FindViewById<RadioButton>(Resource.Id.radSelected);
             if (_showSelection == false)

@@ -144,13 +144,13 @@ namespace Mobile.Android
 
             InitializeOptions();
 
-            // Stopping first makes each pause fire only once. The search is queued on the thread
-            // pool because the Elapsed handler is not async. It reads the current text, not the
-            // text from the keystroke that started the timer.
+            // Stopping first makes each pause fire only once. The search is posted to the UI
+            // thread because the Elapsed handler runs on a pool thread. It reads the current text,
+            // not the text from the keystroke that started the timer.
             _searchPcpTimer.Elapsed += (sender, e) =>
             {
                 _searchPcpTimer.Stop();
-                ThreadPool.QueueUserWorkItem(async p =>
+                RunOnUiThread(async () =>
                 {
                     await SearchPcp(_searchPcp.Text);
                 });
@@ -170,9 +170,8 @@ namespace Mobile.Android
         }
 
         /// <summary>
-        /// Runs off the UI thread. Results may come back out of order, so a slower earlier query
-        /// can overwrite a later one. A failed response only hides the spinner; exceptions are
-        /// logged and swallowed.
+        /// Results may come back out of order, so a reply for a query that is no longer the
+        /// field's text is dropped. A failed response or an exception only hides the spinner.
         /// </summary>
         private async Task SearchPcp(string searchText)
         {
@@ -186,14 +185,14 @@ namespace Mobile.Android
                 var serviceResponse = await lookupService.PcpSearch(searchText);
                 RunOnUiThread(() =>
                 {
-                    // The spinner is hidden only after the await completes normally. If PcpSearch
-                    // throws, the spinner stays visible.
                     _searchProgress.Visibility = ViewStates.Gone;
                 });
                 if (serviceResponse.Successful)
                 {
                     RunOnUiThread(() =>
                     {
+                        if (searchText != _searchPcp.Text)
+                            return;
                         // Results are assigned on the UI thread so that LoadSearchResults never
                         // sees a list that is being replaced.
                         _searchResults = serviceResponse.PcpList;
@@ -204,6 +203,10 @@ namespace Mobile.Android
             catch (Exception ex)
             {
                 Logger.Instance.Error(ex, "Failed to search pcp.");
+                RunOnUiThread(() =>
+                {
+                    _searchProgress.Visibility = ViewStates.Gone;
+                });
             }
         }
 

@@ -10,6 +10,7 @@ namespace Mobile.Android {
 			public const int conditions_we_treat = 0x7f030000;
 			public const int select_app_instance_option_titles = 0x7f030001;
 			public const int select_app_instance_values = 0x7f030002;
+			public const int select_app_instance_more_info_urls = 0x7f030003;
 		}
 		
 		public partial class Boolean {
@@ -243,6 +244,7 @@ namespace Mobile.Android {
 			public const int error_dialog_validate_password_title = 0x7f10001a;
 			public const int error_dialog_validate_username_title = 0x7f10001b;
 			public const int error_login_failed = 0x7f10001c;
+			public const int error_parse_service_response = 0x7f1000bc;
 			public const int evisit_payment_required = 0x7f1000bb;
 			public const int evisit_step_medical = 0x7f100095;
 			public const int evisit_step_patient = 0x7f100094;
