@@ -91,5 +91,27 @@ namespace Mobile.Tests
             Assert.StartsWith("application/json", seen.ContentType);
             Assert.Equal("{\"x\":1}", seenBody);
         }
+
+        [Fact]
+        public void SyncDeleteSendsItsBody()
+        {
+            new RESTProvider().Delete(url + "visit", "{\"id\":1}", Jane);
+            Assert.Equal("DELETE", seen.HttpMethod);
+            Assert.Equal("{\"id\":1}", seenBody);
+        }
+
+        [Fact]
+        public async Task AsyncCallToAStoppedServerFails()
+        {
+            listener.Stop();
+            await Assert.ThrowsAnyAsync<Exception>(() => new RESTProvider().GetAsync(url + "user", Jane));
+        }
+
+        [Fact]
+        public void SyncCallToAStoppedServerFails()
+        {
+            listener.Stop();
+            Assert.ThrowsAny<Exception>(() => new RESTProvider().Get(url + "user", Jane));
+        }
     }
 }

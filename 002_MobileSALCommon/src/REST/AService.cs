@@ -196,9 +196,7 @@ namespace Mobile.SAL.Common.REST
                 foreach (var msg in msgs)
                 {
                     var code = GetStringFromJToken(msg["Code"]);
-                    // Throws when AssociatedValueList is missing or null, because ToObject is
-                    // called on a null array; that exception reaches the caller's catch.
-                    var assosiatedValues = GetArrayFromJToken(msg["AssociatedValueList"]).ToObject<List<string>>();
+                    var assosiatedValues = GetArrayFromJToken(msg["AssociatedValueList"])?.ToObject<List<string>>();
                     // Each message must carry a boolean IsError; a missing one throws.
                     var isError = GetBoolFromJToken(msg["IsError"]);
                     List<string> messages = null;
@@ -346,8 +344,8 @@ namespace Mobile.SAL.Common.REST
             if (IsJTokenNull(token))
                 return defaultValue;
 
-            // An integer token such as 3 throws here because its type is Integer, not Float.
-            if (token.Type != JTokenType.Float)
+            // An integer token such as 3 is converted too.
+            if (token.Type != JTokenType.Float && token.Type != JTokenType.Integer)
                 throw new InvalidCastException("Cannot cast token as a float");
 
             return (float)token;
@@ -366,9 +364,8 @@ namespace Mobile.SAL.Common.REST
 
         protected DateTime? GetDateFromJTokenNullable(JToken token, DateTime? defaultValue)
         {
-            // The defaultValue argument is ignored; a missing token always gives null.
             if (IsJTokenNull(token))
-                return null;
+                return defaultValue;
 
             if (token.Type != JTokenType.Date)
                 throw new InvalidCastException("Cannot cast token as a date");

@@ -78,15 +78,15 @@ namespace Mobile.SAL.Common.REST
         #region Private Methods
 
         /// <summary>
-        /// Synchronous path: the body is always sent as JSON for POST and PUT, even when it is
-        /// null.
+        /// Synchronous path: the body is always sent as JSON for POST, PUT and DELETE, even when it
+        /// is null; a transport error is thrown.
         /// </summary>
         private string Execute(Method method, string url, string body, AuthorizationToken authorizationToken, bool logRequest = true)
         {
             var client = new RestClient(url);
             var request = new RestRequest(method);
 
-            if (method == Method.POST || method == Method.PUT)
+            if (method == Method.POST || method == Method.PUT || method == Method.DELETE)
                 request.AddParameter(DEFAULT_JSON_URL_ENCODING, body, ParameterType.RequestBody);
 
             // A configured bearer token takes priority over the supplied basic credentials, which
@@ -109,6 +109,9 @@ namespace Mobile.SAL.Common.REST
 
             if (response.StatusCode != System.Net.HttpStatusCode.OK)
                 Logger.Instance.Warn("Service call to {0} returned a {1} status code.", url, (int)response.StatusCode);
+
+            if (response.ErrorException != null)
+                throw response.ErrorException;
 
             // Content is returned for every status, so error bodies reach the Validate methods;
             // only the log shows the status.
@@ -153,8 +156,8 @@ namespace Mobile.SAL.Common.REST
                 else
                     Logger.Instance.Debug("Calling service({0}): {1}", method, url);
 
-                // Adapts RestSharp's callback API to a Task; the task always completes with the
-                // content, never faults, even on transport errors.
+                // Adapts RestSharp's callback API to a Task; the task completes with the content
+                // for every status and faults with the transport error when no reply came.
                 var tcs = new TaskCompletionSource<string>();
 
                 client.ExecuteAsync(request, response =>
@@ -162,7 +165,10 @@ namespace Mobile.SAL.Common.REST
                     if (response.StatusCode != System.Net.HttpStatusCode.OK)
                         Logger.Instance.Warn("Service call to {0} returned a {1} status code.", url, (int)response.StatusCode);
 
-                    tcs.SetResult(response.Content);
+                    if (response.ErrorException != null)
+                        tcs.SetException(response.ErrorException);
+                    else
+                        tcs.SetResult(response.Content);
                 });
 
                 return tcs.Task;
@@ -218,7 +224,10 @@ namespace Mobile.SAL.Common.REST
                     if (response.StatusCode != System.Net.HttpStatusCode.OK)
                         Logger.Instance.Warn("Service call to {0} returned a {1} status code.", url, (int)response.StatusCode);
 
-                    tcs.SetResult(new ResponseObject(response.Content, response.StatusCode));
+                    if (response.ErrorException != null)
+                        tcs.SetException(response.ErrorException);
+                    else
+                        tcs.SetResult(new ResponseObject(response.Content, response.StatusCode));
                 });
 
                 return tcs.Task;
