@@ -209,6 +209,82 @@ namespace Mobile.Tests
             }
         }
 
+        [Fact]
+        public void PausedWithNoLocalViewTheDoctorsVideoComesBackOnResume()
+        {
+            using (var app = new AppDevice())
+            {
+                var resumed = Track();
+                // With no session in its credentials the exam room sets no local view; the call joins here.
+                app.Run(ExamRoom("", ""));
+                var video = VideoManager.Instance;
+                resumed.Current.RunOnUiThread(() => video.InitPlatform(resumed.Current, "session-1001", "46100001", "46100001 session-1001 {}", null));
+                Assert.Contains("RenderView [audio on, video on]", app.Run("wait", "peer join Doctor"));
+
+                resumed.Current.RunOnUiThread(video.Pause);
+                Assert.Contains("RenderView [paused]", app.Run("screen"));
+                resumed.Current.RunOnUiThread(() => video.Resume(false));
+                Assert.Contains("RenderView [audio on, video on]", app.Run("screen"));
+                Assert.Equal(VideoState.CONNECTED, video.VideoState);
+            }
+        }
+
+        [Fact]
+        public void StopVideoTellsTheCallerWhenDone()
+        {
+            using (var app = new AppDevice())
+            {
+                var resumed = Track();
+                app.Run(JoinAsParticipant);
+                bool done = false;
+                resumed.Current.RunOnUiThread(() => VideoManager.Instance.StopVideo(() => done = true));
+                Assert.Contains("examRoomVideoButton: Button \"Start Video\"", app.Run("screen"));
+                Assert.True(done);
+            }
+        }
+
+        [Fact]
+        public void DisconnectTellsTheCallerWhenDone()
+        {
+            using (var app = new AppDevice())
+            {
+                var resumed = Track();
+                app.Run(JoinAsParticipant);
+                bool done = false;
+                resumed.Current.RunOnUiThread(() => VideoManager.Instance.Disconnect(() => done = true));
+                Assert.StartsWith("ExamCompleteActivity", Top(app.Run("screen")));
+                Assert.True(done);
+            }
+        }
+
+        [Fact]
+        public void TheExamRoomTurnedWithThePhoneStaysInTheVisitWithoutTheOldScreensHandlers()
+        {
+            using (var app = new AppDevice())
+            {
+                var resumed = Track();
+                app.Run(JoinAsParticipant, "peer join Doctor");
+                bool heard = false;
+                VideoManager.Instance.OnModeratorMute += (s, e) => heard = true;
+
+                // Turning the phone recreates the screen: the old one destroys the platform, the new one joins again.
+                resumed.Current.RunOnUiThread(resumed.Current.Recreate);
+                var screen = app.Run("screen");
+                Assert.Contains(Connected, screen);
+                Assert.Contains("videoName: TextView \"Doctor\"", screen);
+                app.Run("peer signal Doctor <<ModeratorMute>>");
+                Assert.False(heard);
+            }
+        }
+
+        /// <summary>Follows the activity in front, for calls made on its UI thread.</summary>
+        private static ResumedActivity Track()
+        {
+            var resumed = new ResumedActivity();
+            ((Application)Application.Context).RegisterActivityLifecycleCallbacks(resumed);
+            return resumed;
+        }
+
         /// <summary>The activity in front, for calls a screen would make.</summary>
         private sealed class ResumedActivity : Java.Lang.Object, Application.IActivityLifecycleCallbacks
         {

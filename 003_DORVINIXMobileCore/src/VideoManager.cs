@@ -424,6 +424,11 @@ namespace DORVINIX.Mobile.Core
 					_service.SessionSignal(this.SessionID, null, SIGNAL_TYPE_MEDIA, MEDIA_MSG_STOP_VIDEO);
 				}
 			}
+
+			if (completionHandler != null)
+			{
+				completionHandler();
+			}
 		}
 		#endregion
 
@@ -588,6 +593,8 @@ namespace DORVINIX.Mobile.Core
 				OnSessionConnected = null;
 				OnSessionConnectionFailed = null;
 				OnSessionDisconnected = null;
+				OnSessionReconnecting = null;
+				OnSessionReconnected = null;
 				OnRemoteUserConnected = null;
 				OnRemoteUserDisconnected = null;
 				OnRemoteUserSIPDisconnected = null;
@@ -595,10 +602,15 @@ namespace DORVINIX.Mobile.Core
 				OnLocalVideoStopped = null;
 				OnLocalAudioStarted = null;
 				OnLocalAudioStopped = null;
+				OnModeratorMute = null;
+				OnModeratorUnmute = null;
+				OnModeratorDrop = null;
+				OnIgnoreProviderDisconnect = null;
 				OnRemoteVideoStarted = null;
 				OnRemoteVideoStopped = null;
 				OnRemoteAudioStarted = null;
 				OnRemoteAudioStopped = null;
+				OnRemoteVideoSizeChanged = null;
 				OnVideoSwapComplete = null;
 				OnRemoteVideoEnabled = null;
 				OnRemoteVideoDisabled = null;
@@ -608,6 +620,35 @@ namespace DORVINIX.Mobile.Core
 				
 				if (_service != null)
 				{
+					_service.OnLoggingEvent -= this.LogEventHandler;
+					_service.OnVideoPlatformReady -= this.VideoPlatformReadyHandler;
+					_service.OnConnected -= this.ConnectHandler;
+					_service.OnConnectionFailed -= this.ConnectFailedHandler;
+					_service.OnDisconnected -= this.DisconnectHandler;
+					_service.OnReconnecting -= this.ReconnectingHandler;
+					_service.OnReconnected -= this.ReconnectedHandler;
+					_service.OnSessionSignalReceived -= this.SignalReceivedHandler;
+					_service.OnLocalVideoStarted -= this.StartLocalVideoHandler;
+					_service.OnLocalVideoStopped -= this.StopLocalVideoHandler;
+					_service.OnLocalAudioStarted -= this.PublishAudioHandler;
+					_service.OnLocalAudioStopped -= this.UnpublishAudioHandler;
+					_service.OnLocalVideoDimensionsChanged -= this.LocalVideoDimensionsChanged;
+					_service.OnRemoteConnectionReceived -= this.RemoteConnectionReceivedHandler;
+					_service.OnRemoteConnectionDropped -= this.RemoteConnectionDroppedHandler;
+					_service.OnRemoteStreamReceived -= this.RemoteStreamReceivedHandler;
+					_service.OnRemoteStreamDropped -= this.RemoteStreamDroppedHandler;
+					_service.OnRemoteStreamConnected -= RemoteStreamConnected;
+					_service.OnRemoteStreamReconnected -= RemoteStreamReconnected;
+					_service.OnRemoteStreamDisconnected -= RemoteStreamDisconnected;
+					_service.OnRemoteVideoStarted -= RemoteStreamVideoStarted;
+					_service.OnRemoteVideoStopped -= RemoteStreamVideoStopped;
+					_service.OnRemoteAudioStarted -= RemoteStreamAudioStarted;
+					_service.OnRemoteAudioStopped -= RemoteStreamAudioStopped;
+					_service.OnRemoteStreamVideoEnabled -= this.RemoteStreamVideoEnabled;
+					_service.OnRemoteStreamVideoDisabled -= this.RemoteStreamVideoDisabled;
+					_service.OnRemoteStreamVideoDisableWarning -= this.RemoteStreamVideoDisableWarning;
+					_service.OnRemoteStreamVideoDisableWarningLifted -= this.RemoteStreamVideoDisableWarningLifted;
+					_service.OnRemoteVideoDimensionsChanged -= this.RemoteStreamVideoDimensionsChanged;
 					_service = null;
 					_videoState = VideoState.INIT;
 					SessionID = null;
@@ -919,11 +960,11 @@ namespace DORVINIX.Mobile.Core
 			else
 			{
 				FireOnSessionDisconnected(false);
+			}
 
-				if (completionHandler != null) 
-				{
-    				completionHandler();
-				}
+			if (completionHandler != null) 
+			{
+				completionHandler();
 			}
 		}
 
@@ -937,15 +978,15 @@ namespace DORVINIX.Mobile.Core
 				if (this.LocalVideoView != null)
 				{
 					_service.StopLocalVideo(this.SessionID);
+				}
 
-                    if (this._videoState != VideoState.INIT)
-                    {
-                        this._videoState = VideoState.PAUSED;
-                    }  
+				if (this._videoState != VideoState.INIT)
+				{
+					this._videoState = VideoState.PAUSED;
 				}
 
 				// Stop all the video subscriptions
-				for (int i = 1; i < this._videoViews.Count; i++)
+				for (int i = 0; i < this._videoViews.Count; i++)
 				{
 					BaseVideoView view = this._videoViews[i].VideoView;
 
@@ -976,12 +1017,12 @@ namespace DORVINIX.Mobile.Core
 						
 						_service.StartLocalVideo(this.SessionID, this.LocalVideoView);
 					}
-
-					this._videoState = VideoState.CONNECTED;
 				}
 
+				this._videoState = VideoState.CONNECTED;
+
 				// Start all the video subscriptions
-				for (int i = 1; i < this._videoViews.Count; i++) 
+				for (int i = 0; i < this._videoViews.Count; i++) 
 				{	
 					BaseVideoView view = this._videoViews[i].VideoView;
 
