@@ -357,7 +357,7 @@ namespace DORVINIX.Mobile.Core
             var data = new VideoPlatformErrorEventArgs(errorCode, errorMessage);
             OnRemoteStreamConnectFailed?.Invoke(this, data);
             // The error args object that listeners received is also the logged payload.
-            LogVideoEvent(SUBSCRIBER_ERROR, $"Subscriber Error Code [{errorCode}] Error Message [{errorMessage}].", data, _loggingToken, false);
+            LogVideoEvent(SUBSCRIBER_ERROR, $"Subscriber Error Code [{errorCode}] Error Message [{errorMessage}].", data, _loggingToken, true);
         }
 
         protected void FireSubscriberOnVideoDataReceived(RemotePartyVideoData remoteParty, string streamId, string connectionId)

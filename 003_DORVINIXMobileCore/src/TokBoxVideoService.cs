@@ -101,8 +101,8 @@ namespace DORVINIX.Mobile.Core
         }
         
         /// <summary>
-        /// The publisher is unpublished and destroyed before the disconnect while the session can
-        /// still act on it. Subscribers are not destroyed here; their maps are only replaced.
+        /// The publisher and the subscribers are unpublished, unsubscribed and destroyed, and the
+        /// subscribers' views removed, before the disconnect while the session can still act on them.
         /// </summary>
         public override void Disconnect(string sessionId)
         {
@@ -114,6 +114,20 @@ namespace DORVINIX.Mobile.Core
 		        	_session.Unpublish(_publisher);
 		        	_publisher.Destroy();
 		        	_publisher = null;
+	        	}
+
+	        	foreach (Dictionary<string, Subscriber> subscribers in _subscribers.Values)
+	        	{
+	        		foreach (Subscriber subscriber in subscribers.Values)
+	        		{
+	        			_session.Unsubscribe(subscriber);
+	        			subscriber.Destroy();
+	        		}
+	        	}
+
+	        	foreach (BaseVideoView container in _subscriberContainers.Values)
+	        	{
+	        		container.RemoveAllViews();
 	        	}
 
 	        	Logger.Instance.Info("Tokbox: Disconnect[Session] - Disconnecting Session.");
@@ -152,15 +166,15 @@ namespace DORVINIX.Mobile.Core
         }
         
         /// <summary>
-        /// This assumes StartLocalVideo set the container. The view is removed only while video is
-        /// on.
+        /// The view is removed from the container StartLocalVideo set, if any, and only while video
+        /// is on.
         /// </summary>
         public override void StopLocalVideo(string sessionId)
         {
             if (ValidateConnectedSession(sessionId) && _publisher != null && _publisher.PublishVideo)
             {
                 Logger.Instance.Info("Tokbox: StopLocalVideo - Stopping local video.");
-                _publisherContainer.RemoveView(_publisher.View);
+                _publisherContainer?.RemoveView(_publisher.View);
 
                 UnpublishVideo(sessionId);
             }
@@ -1309,8 +1323,10 @@ if (_subscriberContainers.ContainsKey(remoteUserId))
 	        {
 	            Logger.Instance.Info("Tokbox: OnError[Publisher] - Publisher failed to connect with error code [{0}] and message [{1}].", error.GetErrorCode(), error.Message);
 
-				// After a publisher error the reference is cleared, so every local audio, video
-				// and camera call becomes a no-op until the next connect.
+				// After a publisher error the publisher is released and the reference cleared, so
+				// every local audio, video and camera call becomes a no-op until the next connect.
+				_parent._session.Unpublish(publisherKit);
+				publisherKit.Destroy();
 				_parent._publisher = null;
 
 	            _parent.FirePublisherOnError(ConvertTokboxErrorCode(error.ErrorDomain, error.GetErrorCode()), error.Message);
