@@ -105,6 +105,7 @@ namespace Mobile.Tests
             Server.Dispose();
             ServiceConfiguration.BearerAuthToken = null;
             VideoManager.Instance.DestroyPlatform();
+            Mobile.Android.ZenraTiaApplication.IsExamRoomActive = false;
             if (Directory.Exists(dataDir))
                 Directory.Delete(dataDir, true);
         }
