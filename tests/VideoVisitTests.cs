@@ -58,8 +58,7 @@ namespace Mobile.Tests
         {
             using (var app = new AppDevice())
             {
-                var resumed = new ResumedActivity();
-                ((Application)Application.Context).RegisterActivityLifecycleCallbacks(resumed);
+                var resumed = Track();
                 app.LogIn();
 
                 resumed.Current.RunOnUiThread(() => _ = UIHelper.StartEvisit(resumed.Current, new PatientVisit { PatientVisitIdEncrypted = "V-1001", ShowProviderReadyPrompt = true }));
@@ -230,30 +229,19 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public void StopVideoTellsTheCallerWhenDone()
+        public void StopVideoAndDisconnectTellTheCallerWhenDone()
         {
             using (var app = new AppDevice())
             {
                 var resumed = Track();
                 app.Run(JoinAsParticipant);
-                bool done = false;
-                resumed.Current.RunOnUiThread(() => VideoManager.Instance.StopVideo(() => done = true));
+                bool stopped = false, disconnected = false;
+                resumed.Current.RunOnUiThread(() => VideoManager.Instance.StopVideo(() => stopped = true));
                 Assert.Contains("examRoomVideoButton: Button \"Start Video\"", app.Run("screen"));
-                Assert.True(done);
-            }
-        }
-
-        [Fact]
-        public void DisconnectTellsTheCallerWhenDone()
-        {
-            using (var app = new AppDevice())
-            {
-                var resumed = Track();
-                app.Run(JoinAsParticipant);
-                bool done = false;
-                resumed.Current.RunOnUiThread(() => VideoManager.Instance.Disconnect(() => done = true));
+                Assert.True(stopped);
+                resumed.Current.RunOnUiThread(() => VideoManager.Instance.Disconnect(() => disconnected = true));
                 Assert.StartsWith("ExamCompleteActivity", Top(app.Run("screen")));
-                Assert.True(done);
+                Assert.True(disconnected);
             }
         }
 
