@@ -15,7 +15,6 @@ using System;
 using Android.Views;
 using Java.Util.Concurrent;
 using Exception = Java.Lang.Exception;
-using ErrorCode = Com.Opentok.Android.OpentokError.ErrorCode;
 
 namespace DORVINIX.Mobile.Core
 {
@@ -160,14 +159,14 @@ namespace DORVINIX.Mobile.Core
 
         protected void FireSessionOnError(ErrorCode errorCode, string errorMessage)
         {
-            var code = (int)errorCode;
-            // Only these integer values of the error code raise OnConnectionFailed: 0, 2 to 6 and
-            // 17 to 20, all ranges inclusive. Any other code, such as 1, 7 or 21, is only logged
-            // as a session error. The test is on the cast int value, so it depends on the
-            // numbering of the OpenTok ErrorCode enum.
-            if (code == 0 ||
-                (code >= 2 && code <= 6) ||
-                (code >= 17 && code <= 20))
+            // Only these error codes raise OnConnectionFailed: AUTHORIZATION_FAILURE,
+            // CONNECTION_DROPPED to INVALID_SESSION_ID and SESSION_CONNECTION_TIMEOUT to
+            // SESSION_INTERNAL_ERROR, all ranges inclusive. Any other code, such as CAMERA_FAILED,
+            // NO_MESSAGING_SERVER or SESSION_INVALID_SIGNAL_TYPE, is only logged as a session
+            // error. The ranges follow the declaration order of the ErrorCode enum.
+            if (errorCode == ErrorCode.AUTHORIZATION_FAILURE ||
+                (errorCode >= ErrorCode.CONNECTION_DROPPED && errorCode <= ErrorCode.INVALID_SESSION_ID) ||
+                (errorCode >= ErrorCode.SESSION_CONNECTION_TIMEOUT && errorCode <= ErrorCode.SESSION_INTERNAL_ERROR))
             {
                 OnConnectionFailed?.Invoke(this, new VideoPlatformErrorEventArgs(errorCode, errorMessage));
             }
