@@ -7,8 +7,8 @@ using Android.Views;
 using Com.Opentok.Android;
 using Session = Com.Opentok.Android.Session;
 using IConnection = Com.Opentok.Android.Connection;
-using OpenType = Com.Opentok.Android.OpentokError.Domain;
-using OpenError = Com.Opentok.Android.OpentokError.ErrorCode;
+using OpentokErrorDomain = Com.Opentok.Android.OpentokError.Domain;
+using OpentokErrorCode = Com.Opentok.Android.OpentokError.ErrorCode;
 
 namespace DORVINIX.Mobile.Core
 {
@@ -699,145 +699,145 @@ if (_subscriberContainers.ContainsKey(remoteUserId))
         /// Only errorCode is matched. errorDomain is not consulted, and codes not listed here map
         /// to UNKNOWN_ERROR.
         /// </summary>
-        private static ErrorCode ConvertTokboxErrorCode(OpenType errorDomain, OpenError errorCode)
+        private static ErrorCode ConvertTokboxErrorCode(OpentokErrorDomain errorDomain, OpentokErrorCode errorCode)
         {
-            if (errorCode == OpenError.AuthorizationFailure)
+            if (errorCode == OpentokErrorCode.AuthorizationFailure)
             {
                 return ErrorCode.AUTHORIZATION_FAILURE;
             }
-            else if (errorCode == OpenError.CameraFailed)
+            else if (errorCode == OpentokErrorCode.CameraFailed)
             {
                 return ErrorCode.CAMERA_FAILED;
             }
-            else if (errorCode == OpenError.ConnectionDropped)
+            else if (errorCode == OpentokErrorCode.ConnectionDropped)
             {
                 return ErrorCode.CONNECTION_DROPPED;
             }
-            else if (errorCode == OpenError.ConnectionFailed)
+            else if (errorCode == OpentokErrorCode.ConnectionFailed)
             {
                 return ErrorCode.CONNECTION_FAILED;
             }
-            else if (errorCode == OpenError.ConnectionRefused)
+            else if (errorCode == OpentokErrorCode.ConnectionRefused)
             {
                 return ErrorCode.CONNECTION_REFUSED;
             }
-            else if (errorCode == OpenError.ConnectionTimedOut)
+            else if (errorCode == OpentokErrorCode.ConnectionTimedOut)
             {
                 return ErrorCode.CONNECTION_TIMED_OUT;
             }
-            else if (errorCode == OpenError.InvalidSessionId)
+            else if (errorCode == OpentokErrorCode.InvalidSessionId)
             {
                 return ErrorCode.INVALID_SESSION_ID;
             }
-            else if (errorCode == OpenError.NoMessagingServer)
+            else if (errorCode == OpentokErrorCode.NoMessagingServer)
             {
                 return ErrorCode.NO_MESSAGING_SERVER;
             }
-            else if (errorCode == OpenError.P2PSessionMaxParticipants)
+            else if (errorCode == OpentokErrorCode.P2PSessionMaxParticipants)
             {
                 return ErrorCode.P2P_SESSION_MAX_PARTICIPANTS;
             }
-            else if (errorCode == OpenError.PublisherCameraAccessDenied)
+            else if (errorCode == OpentokErrorCode.PublisherCameraAccessDenied)
             {
                 return ErrorCode.PUBLISHER_CAMERA_ACCESS_DENIED;
             }
-            else if (errorCode == OpenError.PublisherCannotAccessCamera)
+            else if (errorCode == OpentokErrorCode.PublisherCannotAccessCamera)
             {
                 return ErrorCode.PUBLISHER_CANNOT_ACCESS_CAMERA;
             }
-            else if (errorCode == OpenError.PublisherInternalError)
+            else if (errorCode == OpentokErrorCode.PublisherInternalError)
             {
                 return ErrorCode.PUBLISHER_INTERNAL_ERROR;
             }
-            else if (errorCode == OpenError.PublisherTimeout)
+            else if (errorCode == OpentokErrorCode.PublisherTimeout)
             {
                 return ErrorCode.PUBLISHER_TIMEOUT;
             }
-            else if (errorCode == OpenError.PublisherUnableToPublish)
+            else if (errorCode == OpentokErrorCode.PublisherUnableToPublish)
             {
                 return ErrorCode.PUBLISHER_UNABLE_TO_PUBLISH;
             }
-            else if (errorCode == OpenError.PublisherUnexpectedPeerConnectionDisconnection)
+            else if (errorCode == OpentokErrorCode.PublisherUnexpectedPeerConnectionDisconnection)
             {
                 return ErrorCode.PUBLISHER_UNEXPECTED_PEER_CONNECTION_DISCONNECTION;
             }
-            else if (errorCode == OpenError.PublisherWebRTCError)
+            else if (errorCode == OpentokErrorCode.PublisherWebRTCError)
             {
                 return ErrorCode.PUBLISHER_WEB_RTC_ERROR;
             }
-            else if (errorCode == OpenError.SessionBlockedCountry)
+            else if (errorCode == OpentokErrorCode.SessionBlockedCountry)
             {
                 return ErrorCode.SESSION_BLOCKED_COUNTRY;
             }
-            else if (errorCode == OpenError.SessionConnectionTimeout)
+            else if (errorCode == OpentokErrorCode.SessionConnectionTimeout)
             {
                 return ErrorCode.SESSION_CONNECTION_TIMEOUT;
             }
-            else if (errorCode == OpenError.SessionIllegalState)
+            else if (errorCode == OpentokErrorCode.SessionIllegalState)
             {
                 return ErrorCode.SESSION_ILLLEGAL_STATE;
             }
-            else if (errorCode == OpenError.SessionInternalError)
+            else if (errorCode == OpentokErrorCode.SessionInternalError)
             {
                 return ErrorCode.SESSION_INTERNAL_ERROR;
             }
-            else if (errorCode == OpenError.SessionInvalidSignalType)
+            else if (errorCode == OpentokErrorCode.SessionInvalidSignalType)
             {
                 return ErrorCode.SESSION_INVALID_SIGNAL_TYPE;
             }
-            else if (errorCode == OpenError.SessionNullOrInvalidParameter)
+            else if (errorCode == OpentokErrorCode.SessionNullOrInvalidParameter)
             {
                 return ErrorCode.SESSION_NULL_OR_INVALID_PARAMETER;
             }
-            else if (errorCode == OpenError.SessionPublisherNotFound)
+            else if (errorCode == OpentokErrorCode.SessionPublisherNotFound)
             {
                 return ErrorCode.SESSION_PUBLISHER_NOT_FOUND;
             }
-            else if (errorCode == OpenError.SessionSignalDataTooLong)
+            else if (errorCode == OpentokErrorCode.SessionSignalDataTooLong)
             {
                 return ErrorCode.SESSION_SIGNAL_DATA_TOO_LONG;
             }
-            else if (errorCode == OpenError.SessionSignalTypeTooLong)
+            else if (errorCode == OpentokErrorCode.SessionSignalTypeTooLong)
             {
                 return ErrorCode.SESSION_SIGNAL_TYPE_TOO_LONG;
             }
-            else if (errorCode == OpenError.SessionSubscriberNotFound)
+            else if (errorCode == OpentokErrorCode.SessionSubscriberNotFound)
             {
                 return ErrorCode.SESSION_SUBSCRIBER_NOT_FOUND;
             }
-            else if (errorCode == OpenError.SessionUnexpectedGetSessionInfoResponse)
+            else if (errorCode == OpentokErrorCode.SessionUnexpectedGetSessionInfoResponse)
             {
                 return ErrorCode.SESSION_UNEXPECTED_GET_SESSION_INFO_RESPONSE;
             }
-            else if (errorCode == OpenError.SubscriberInternalError)
+            else if (errorCode == OpentokErrorCode.SubscriberInternalError)
             {
                 return ErrorCode.SUBSCRIBER_INTERNAL_ERROR;
             }
-            else if (errorCode == OpenError.SubscriberServerCannotFindStream)
+            else if (errorCode == OpentokErrorCode.SubscriberServerCannotFindStream)
             {
                 return ErrorCode.SUBSCRIBER_SERVER_CANNOT_FIND_STREAM;
             }
-            else if (errorCode == OpenError.SubscriberWebRTCError)
+            else if (errorCode == OpentokErrorCode.SubscriberWebRTCError)
             {
                 return ErrorCode.SUBSCRIBER_WEB_RTC_ERROR;
             }
-            else if (errorCode == OpenError.UnknownError)
+            else if (errorCode == OpentokErrorCode.UnknownError)
             {
                 return ErrorCode.UNKNOWN_ERROR;
             }
-            else if (errorCode == OpenError.UnknownPublisherInstance)
+            else if (errorCode == OpentokErrorCode.UnknownPublisherInstance)
             {
                 return ErrorCode.UNKNOWN_PUBLISHER_INSTANCE;
             }
-            else if (errorCode == OpenError.UnknownSubscriberInstance)
+            else if (errorCode == OpentokErrorCode.UnknownSubscriberInstance)
             {
                 return ErrorCode.UNKNOWN_SUBSCRIBER_INSTANCE;
             }
-            else if (errorCode == OpenError.VideoCaptureFailed)
+            else if (errorCode == OpentokErrorCode.VideoCaptureFailed)
             {
                 return ErrorCode.VIDEO_CAPTURE_FAILED;
             }
-            else if (errorCode == OpenError.VideoRenderFailed)
+            else if (errorCode == OpentokErrorCode.VideoRenderFailed)
             {
                 return ErrorCode.VIDEO_RENDER_FAILED;
             }
