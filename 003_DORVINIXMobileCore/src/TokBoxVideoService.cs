@@ -6,7 +6,7 @@ using Android.Content;
 using Android.Views;
 using Com.Opentok.Android;
 using Session = Com.Opentok.Android.Session;
-using IConnection = Com.Opentok.Android.Connection;
+using Connection = Com.Opentok.Android.Connection;
 using OpentokErrorDomain = Com.Opentok.Android.OpentokError.Domain;
 using OpentokErrorCode = Com.Opentok.Android.OpentokError.ErrorCode;
 
@@ -21,7 +21,7 @@ namespace DORVINIX.Mobile.Core
         private Publisher _publisher;
         private Com.Opentok.Android.Stream _publisherStream;
 
-		private Dictionary<string, Dictionary<string, IConnection>> _remoteConnections;
+		private Dictionary<string, Dictionary<string, Connection>> _remoteConnections;
         private Dictionary<string, Dictionary<string, Com.Opentok.Android.Stream>> _remoteStreams;
 
         private Dictionary<string, BaseVideoView> _subscriberContainers;
@@ -93,7 +93,7 @@ namespace DORVINIX.Mobile.Core
         	_publisher = null;
         	_publisherStream = null;
 
-        	_remoteConnections = new Dictionary<String, Dictionary<string, IConnection>>();
+        	_remoteConnections = new Dictionary<String, Dictionary<string, Connection>>();
         	_remoteStreams = new Dictionary<string, Dictionary<string, Com.Opentok.Android.Stream>>();
 
         	_subscriberContainers = new Dictionary<string, BaseVideoView>();
@@ -136,7 +136,7 @@ namespace DORVINIX.Mobile.Core
 	        	_publisherContainer = null;
 	        	_publisher = null;
 	        	_publisherStream = null;
-	        	_remoteConnections = new Dictionary<string, Dictionary<string, IConnection>>();
+	        	_remoteConnections = new Dictionary<string, Dictionary<string, Connection>>();
 	        	_remoteStreams = new Dictionary<string, Dictionary<string, Com.Opentok.Android.Stream>>();
 	        	_subscriberContainers = new Dictionary<string, BaseVideoView>();
 	        	_subscribers = new Dictionary<string, Dictionary<string, Subscriber>>();
@@ -1001,7 +1001,7 @@ if (_subscriberContainers.ContainsKey(remoteUserId))
 	        /// Connections are tracked per userId so the app can tell whether a user still has
 	        /// other connections open.
 	        /// </summary>
-	        public void OnConnectionCreated(Session session, IConnection connection)
+	        public void OnConnectionCreated(Session session, Connection connection)
 	        {
 	            try
 	            {
@@ -1020,7 +1020,7 @@ if (_subscriberContainers.ContainsKey(remoteUserId))
         			}
  	        		else
         			{
-						_parent._remoteConnections.Add(remoteParty.userId, new Dictionary<string, IConnection>());
+						_parent._remoteConnections.Add(remoteParty.userId, new Dictionary<string, Connection>());
 					}
 
 					_parent._remoteConnections[remoteParty.userId].Add(connection.ConnectionId, connection);
@@ -1040,7 +1040,7 @@ if (_subscriberContainers.ContainsKey(remoteUserId))
 	        /// A destroyed event is only passed on for a connection that is still stored. Unknown
 	        /// users and unknown ConnectionIds produce no event.
 	        /// </summary>
-	        public void OnConnectionDestroyed(Session session, IConnection connection)
+	        public void OnConnectionDestroyed(Session session, Connection connection)
 	        {
 	            try
 	            {
@@ -1053,7 +1053,7 @@ if (_subscriberContainers.ContainsKey(remoteUserId))
 						// A connection not found in the stored set has already been replaced or
 						// removed, so its destroy event is dropped.
 						bool isStale = true;
-						foreach (IConnection storedConnection in _parent._remoteConnections[remoteParty.userId].Values)
+						foreach (Connection storedConnection in _parent._remoteConnections[remoteParty.userId].Values)
 						{
 							if (storedConnection.ConnectionId == connection.ConnectionId)
 							{
@@ -1097,7 +1097,7 @@ if (_subscriberContainers.ContainsKey(remoteUserId))
 			/// Signals can arrive with no sender connection, and the sender can be this device.
 			/// Both cases are dropped, so only signals from remote parties reach the app.
 			/// </summary>
-			public void OnSignalReceived(Session session, String type, String data, IConnection connection)
+			public void OnSignalReceived(Session session, String type, String data, Connection connection)
 			{
                 Logger.Instance.Info("Tokbox: OnSignalReceived[Session] - Signal received session [{0}], connection [{1}] with type [{2}] and data [{3}].", session.SessionId, connection != null ? connection.ConnectionId : null, type, data);
 
