@@ -257,14 +257,14 @@ namespace DORVINIX.Mobile.Core
         {
             Logger.Instance.Info("Tokbox: EnableSpeakerphone - Enabling local speakerphone.");
 
-			global::Com.Opentok.Android.AudioDeviceManager.AudioDevice.SetOutputMode(global::Com.Opentok.Android.BaseAudioDevice.OutputMode.SpeakerPhone);
+			Com.Opentok.Android.AudioDeviceManager.AudioDevice.SetOutputMode(Com.Opentok.Android.BaseAudioDevice.OutputMode.SpeakerPhone);
         }
 
         public override void EnableHandset()
         {
             Logger.Instance.Info("Tokbox: EnableHandset - Enabling local handset.");
 
-			global::Com.Opentok.Android.AudioDeviceManager.AudioDevice.SetOutputMode(global::Com.Opentok.Android.BaseAudioDevice.OutputMode.Handset);
+			Com.Opentok.Android.AudioDeviceManager.AudioDevice.SetOutputMode(Com.Opentok.Android.BaseAudioDevice.OutputMode.Handset);
         }
 
         /// <summary>
@@ -625,7 +625,7 @@ if (_subscriberContainers.ContainsKey(remoteUserId))
 			{
 	    	    if (this._remoteStreams.ContainsKey(remoteParty.userId))
     	    	{
-					foreach (global::Com.Opentok.Android.Stream stream in this._remoteStreams[remoteParty.userId].Values)
+					foreach (Com.Opentok.Android.Stream stream in this._remoteStreams[remoteParty.userId].Values)
     					{
 						try
 						{
