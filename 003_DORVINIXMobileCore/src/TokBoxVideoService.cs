@@ -608,9 +608,7 @@ if (_subscriberContainers.ContainsKey(remoteUserId))
 	          	}
 	        }
         	
-        	MergedPartyResources merged = new MergedPartyResources(hasAudio, hasVideo, isSIP);
-
-	        return merged;
+        	return new MergedPartyResources(hasAudio, hasVideo, isSIP);
         }
         
         /// <summary>
