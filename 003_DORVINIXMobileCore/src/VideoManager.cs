@@ -83,7 +83,7 @@ namespace DORVINIX.Mobile.Core
 
 		public string SessionID { get; set; }
 
-		public string _SessionToken { get; set;}
+		public string SessionToken { get; set;}
 
 		public BaseVideoView LocalVideoView {
 			get { 
@@ -540,7 +540,7 @@ namespace DORVINIX.Mobile.Core
 				this._remoteParticipantStreamReceivedDictionary.Clear();
 
 				this.SessionID = sessionID;
-				this._SessionToken = sessionToken;
+				this.SessionToken = sessionToken;
 
 				_service = new TokBoxVideoService(context, apiKey, loggingToken);
 				_service.OnLoggingEvent += this.LogEventHandler;
@@ -941,7 +941,7 @@ namespace DORVINIX.Mobile.Core
                 this._videoState != VideoState.CONNECTED)
             {
                 this._videoState = VideoState.CONNECTING;
-				_service.Connect(this.SessionID, userId, this._SessionToken);
+				_service.Connect(this.SessionID, userId, this.SessionToken);
             }
 		}
 
