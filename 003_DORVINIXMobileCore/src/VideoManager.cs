@@ -847,10 +847,10 @@ namespace DORVINIX.Mobile.Core
 		{
 			Logger.Instance.Info("VideoManager: InitializeRemoteUser - UserId[{0}].", userId);
 
-			ParticipantVideo rtp = _videoViews.Find(p => p.UserId == userId);
-			if (rtp != null)
+			ParticipantVideo pv = _videoViews.Find(p => p.UserId == userId);
+			if (pv != null)
 			{
-				rtp.VideoView = view;
+				pv.VideoView = view;
 
 				if (this._remoteParticipantStreamReceivedDictionary.ContainsKey(userId))
 				{
@@ -1244,11 +1244,11 @@ namespace DORVINIX.Mobile.Core
 				{
 					// notify any external listeners about video dimension change
 
-					VideoDimensions mDimensions = this._service.GetRemotePartyVideoDimensions(e.RemotePartyVideoData);
+					VideoDimensions dimensions = this._service.GetRemotePartyVideoDimensions(e.RemotePartyVideoData);
 
-					if (mDimensions != null)
+					if (dimensions != null)
 					{
-						this.RemoteStreamVideoDimensionsChanged(this, new RemoteVideoDimensionsChangedEventArgs(e.RemotePartyVideoData, mDimensions));
+						this.RemoteStreamVideoDimensionsChanged(this, new RemoteVideoDimensionsChangedEventArgs(e.RemotePartyVideoData, dimensions));
 						return;
 					}
 
@@ -1268,12 +1268,12 @@ namespace DORVINIX.Mobile.Core
 			Logger.Instance.Info("VideoManager: LocalVideoDimensionsChanged - UserId[{0}] has new Width[{1}] and new Height[{2}].", this._localUserId, e.Dimensions.Width, e.Dimensions.Height);
 
 
-			ParticipantVideo rpv = _videoViews.Find(v => this._localUserId.Equals(v.UserId));
+			ParticipantVideo pv = _videoViews.Find(v => this._localUserId.Equals(v.UserId));
 
-			if (rpv != null)
+			if (pv != null)
 			{
 				RemotePartyVideoData remotePartyVideoData = new RemotePartyVideoData();
-				remotePartyVideoData.userId = rpv.UserId;
+				remotePartyVideoData.userId = pv.UserId;
 				FireOnRemoteVideoSizeChanged(remotePartyVideoData, e.Dimensions.Width, e.Dimensions.Height);
 			}
 		}
