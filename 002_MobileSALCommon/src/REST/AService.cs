@@ -31,8 +31,8 @@ namespace Mobile.SAL.Common.REST
             {
                 Logger.Instance.Debug("Response: {0}", response);
                 // Throws on null, empty or non-object text, which lands in the catch below.
-                var t = JObject.Parse(response);
-                ParseErrorMessages(o, t);
+                var jObject = JObject.Parse(response);
+                ParseErrorMessages(o, jObject);
                 // A reply with an empty or absent message list counts as successful.
                 o.Successful = o.Messages.Count < 1;
                 return o;
@@ -176,19 +176,19 @@ namespace Mobile.SAL.Common.REST
         /// ErrorMessages take priority; UserMessages are read only when no ErrorMessages entry was
         /// added.
         /// </summary>
-        protected void ParseErrorMessages(ServiceResponse serviceResponse, JObject o)
+        protected void ParseErrorMessages(ServiceResponse serviceResponse, JObject jObject)
         {
-            if (ParseMessages(serviceResponse, o, "ErrorMessages") == false)
-                ParseMessages(serviceResponse, o, "UserMessages");
+            if (ParseMessages(serviceResponse, jObject, "ErrorMessages") == false)
+                ParseMessages(serviceResponse, jObject, "UserMessages");
         }
 
         /// <summary>
         /// Returns true only when at least one message was added; codes filtered by CanAdd do not
         /// count.
         /// </summary>
-        private bool ParseMessages(ServiceResponse serviceResponse, JObject o, string msgType)
+        private bool ParseMessages(ServiceResponse serviceResponse, JObject jObject, string msgType)
         {
-            var msgs = GetArrayFromJToken(o[msgType]);
+            var msgs = GetArrayFromJToken(jObject[msgType]);
             bool itemsAdded = false;
 
             if (msgs != null)
@@ -218,11 +218,11 @@ namespace Mobile.SAL.Common.REST
             {
                 // With no message array, falls back to a top-level "message" or "Message" string
                 // such as plain HTTP error bodies carry.
-                var msg = GetStringFromJToken(o["message"]);
+                var msg = GetStringFromJToken(jObject["message"]);
                 if (string.IsNullOrWhiteSpace(msg))
-                    msg = GetStringFromJToken(o["Message"]);
+                    msg = GetStringFromJToken(jObject["Message"]);
 
-                var code = GetStringFromJToken(o["errorCode"]);
+                var code = GetStringFromJToken(jObject["errorCode"]);
 
                 if (!String.IsNullOrWhiteSpace(msg))
                 {
