@@ -26,24 +26,24 @@ namespace Mobile.SAL.Common.REST
         /// </summary>
         public ServiceResponse ValidateGenericResponse(string response)
         {
-            var o = new ServiceResponse();
+            var result = new ServiceResponse();
             try
             {
                 Logger.Instance.Debug("Response: {0}", response);
                 // Throws on null, empty or non-object text, which lands in the catch below.
                 var jObject = JObject.Parse(response);
-                ParseErrorMessages(o, jObject);
+                ParseErrorMessages(result, jObject);
                 // A reply with an empty or absent message list counts as successful.
-                o.Successful = o.Messages.Count < 1;
-                return o;
+                result.Successful = result.Messages.Count < 1;
+                return result;
             }
             catch (Exception ex)
             {
                 Logger.Instance.Error(ex, "Failed validating response.");
-                o.Successful = false;
-                o.AddMessage(ParseResponseException, null, true, null);
+                result.Successful = false;
+                result.AddMessage(ParseResponseException, null, true, null);
             }
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace Mobile.SAL.Common.REST
         /// </summary>
         public UserAccountResponse ValidateLoginResponse(string response, string userName)
         {
-            var o = new UserAccountResponse();
+            var result = new UserAccountResponse();
             try
             {
                 Logger.Instance.Debug("Login response: {0}", response);
@@ -92,29 +92,29 @@ namespace Mobile.SAL.Common.REST
 
                 if (IsJTokenNull(jToken))
                 {
-                    o.Successful = false;
+                    result.Successful = false;
                     Logger.Instance.Info("Login failed for user {0}.  UserInfo not found.", userName);
                 }
                 else
                 {
                     // JObject.Parse never returns null, so this check always passes here.
                     if (jObject != null)
-                        o = jObject.ToObject<UserAccountResponse>();
+                        result = jObject.ToObject<UserAccountResponse>();
 
-                    if (o.UserInfo != null && !String.IsNullOrWhiteSpace(o.UserInfo.UserIdEncrypted))
+                    if (result.UserInfo != null && !String.IsNullOrWhiteSpace(result.UserInfo.UserIdEncrypted))
                     {
-                        o.Successful = true;
+                        result.Successful = true;
                     }
                     else
                     {
-                        o.Successful = false;
+                        result.Successful = false;
                         Logger.Instance.Info("Login failed for user {0}.  Invalid UserId.", userName);
                     }
                 }
 
-                ParseErrorMessages(o, jObject);
-                o.Successful = o.Successful && o.Messages.Count < 1;
-                return o;
+                ParseErrorMessages(result, jObject);
+                result.Successful = result.Successful && result.Messages.Count < 1;
+                return result;
             }
             catch (Exception ex)
             {
@@ -132,7 +132,7 @@ namespace Mobile.SAL.Common.REST
         /// </summary>
         public DoctorAccountResponse ValidateDoctorLoginResponse(string response, string userName)
         {
-            var o = new DoctorAccountResponse();
+            var result = new DoctorAccountResponse();
             try
             {
                 Logger.Instance.Debug("Login response: {0}", response);
@@ -140,27 +140,27 @@ namespace Mobile.SAL.Common.REST
                 var jObject = JObject.Parse(response);
 
                 if (jObject != null)
-                    o = jObject.ToObject<DoctorAccountResponse>();
+                    result = jObject.ToObject<DoctorAccountResponse>();
 
                 var jToken = jObject["Doctor"];
                 if (!IsJTokenNull(jToken))
                 {
-                    o.Doctor = jToken.ToObject<Doctor>();
+                    result.Doctor = jToken.ToObject<Doctor>();
                 }
 
                 jToken = jObject["CurrentSchedule"];
                 if (!IsJTokenNull(jToken))
                 {
-                    o.CurrentSchedule = jToken.ToObject<Schedule>();
+                    result.CurrentSchedule = jToken.ToObject<Schedule>();
                     // SpecifyKind only relabels the times as UTC; the clock values are not
                     // shifted.
-                    o.CurrentSchedule.StartTime = DateTime.SpecifyKind(o.CurrentSchedule.StartTime, DateTimeKind.Utc);
-                    o.CurrentSchedule.EndTime = DateTime.SpecifyKind(o.CurrentSchedule.EndTime, DateTimeKind.Utc);
+                    result.CurrentSchedule.StartTime = DateTime.SpecifyKind(result.CurrentSchedule.StartTime, DateTimeKind.Utc);
+                    result.CurrentSchedule.EndTime = DateTime.SpecifyKind(result.CurrentSchedule.EndTime, DateTimeKind.Utc);
                 }
 
-                ParseErrorMessages(o, jObject);
-                o.Successful = o.Messages.Count < 1;
-                return o;
+                ParseErrorMessages(result, jObject);
+                result.Successful = result.Messages.Count < 1;
+                return result;
             }
             catch (Exception ex)
             {
@@ -201,9 +201,9 @@ namespace Mobile.SAL.Common.REST
                     var isError = GetBoolFromJToken(msg["IsError"]);
                     List<string> messages = null;
 
-                    var a = GetArrayFromJToken(msg["Messages"]);
-                    if (a != null)
-                        messages = a.ToObject<List<string>>();
+                    var messageTexts = GetArrayFromJToken(msg["Messages"]);
+                    if (messageTexts != null)
+                        messages = messageTexts.ToObject<List<string>>();
 
                     Logger.Instance.Info("Service Error Message.  Code:[{0}] AssociatedValues:[{1}] IsError:[{2}] Messages:[{3}]", code, assosiatedValues, isError, messages);
 
