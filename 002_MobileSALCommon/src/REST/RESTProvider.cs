@@ -146,8 +146,8 @@ namespace Mobile.SAL.Common.REST
                 // header.
                 if (additionalHeaders != null)
                 {
-                    foreach (var headers in additionalHeaders)
-                        request.AddHeader(headers.Key, headers.Value);
+                    foreach (var header in additionalHeaders)
+                        request.AddHeader(header.Key, header.Value);
                 }
                 
                 //String or json blob
@@ -207,8 +207,8 @@ namespace Mobile.SAL.Common.REST
 
                 if (additionalHeaders != null)
                 {
-                    foreach (var headers in additionalHeaders)
-                        request.AddHeader(headers.Key, headers.Value);
+                    foreach (var header in additionalHeaders)
+                        request.AddHeader(header.Key, header.Value);
                 }
 
                 //String or json blob
