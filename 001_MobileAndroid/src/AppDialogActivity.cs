@@ -39,7 +39,7 @@ namespace Mobile.Android {
                 // The visit is only read when its extra is present and non-empty, so it stays null
                 // otherwise.
                 if (!String.IsNullOrEmpty (extras.GetString (ApplicationSession.EXTRA_PATIENT_VISIT)))
-                    _patientVisit = JsonConvert.DeserializeObject<PatientVisit>((extras.GetString(ApplicationSession.EXTRA_PATIENT_VISIT)));
+                    _patientVisit = JsonConvert.DeserializeObject<PatientVisit>(extras.GetString(ApplicationSession.EXTRA_PATIENT_VISIT));
             }
 
             SetContentView (Resource.Layout.AppDialogLayout);
