@@ -208,7 +208,7 @@ namespace Mobile.Android
 
 							if (editMedication)
 							{
-								Medication editedMedication = _patientDetails.PatientMedications.Find(obj => obj.PatientMedicationId == medication.PatientMedicationId);
+								Medication editedMedication = _patientDetails.PatientMedications.Find(m => m.PatientMedicationId == medication.PatientMedicationId);
 								if (editedMedication != null)
 								{
 									editedMedication.Description = medication.Description;
@@ -275,7 +275,7 @@ namespace Mobile.Android
 						// negative ids were never in that list.
 						if (allergy.AllergyId > 0)
 						{
-							_allergies.RemoveAll(obj => obj.AllergyId == allergy.AllergyId);
+							_allergies.RemoveAll(a => a.AllergyId == allergy.AllergyId);
 						}
 
 						_allergiesAdapter.NotifyDataSetChanged();
