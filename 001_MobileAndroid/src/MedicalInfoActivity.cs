@@ -1023,7 +1023,7 @@ namespace Mobile.Android
 						_patientDetails = new PatientDetails();
 					}
 
-					serviceResponse = (PatientDetailsResponse)await _patientDetails.Details (_patientIdEncrypted);
+					serviceResponse = await _patientDetails.Details (_patientIdEncrypted);
 
 				}
 
