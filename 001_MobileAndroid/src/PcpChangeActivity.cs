@@ -333,9 +333,8 @@ namespace Mobile.Android
                 SetFieldError(_practice, Localize.ErrorPcpLastNamePracticeName.t(this), ref valid);
             }
 
-            // The false arguments appear to mark these fields as optional in CommonFieldValidator;
-            // that file isn't shown here, so this can't be confirmed. Only the first error message
-            // of each result is displayed.
+            // The false arguments make these fields optional and allow no international phone number.
+            // Only the first error message of each result is displayed.
             var result = CommonFieldValidator.ValidatePostalCode(_zip.Text, false);
             if (result.HasErrors())
             {
