@@ -109,7 +109,7 @@ namespace Mobile.Android {
                 return;
             }
             // An empty or unknown type keeps ID 0 and an empty channel, and is still posted.
-            var NOTIF_ID = 0;
+            var notifId = 0;
             string notificationChannel = "";
 
             var intent = new Intent(this, typeof(HomeActivity));
@@ -117,13 +117,13 @@ namespace Mobile.Android {
             // stacking a new one.
             intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
 
-            var noctType = NotificationType.None;
+            var notificationType = NotificationType.None;
 
             if (string.IsNullOrEmpty(notifType)) {
-                noctType = NotificationType.None;
+                notificationType = NotificationType.None;
             } else if (notifType.Equals("DOCTOR_READY")) {
-                noctType = NotificationType.DoctoryIsReady;
-                NOTIF_ID = NOTIF_DOCTOR_READY_ID;
+                notificationType = NotificationType.DoctoryIsReady;
+                notifId = NOTIF_DOCTOR_READY_ID;
                 notificationChannel = GetString(Resource.String.notification_channel_email_video);
 
                 // cancel previous ongoing visit notification, if any
@@ -131,26 +131,26 @@ namespace Mobile.Android {
                     notificationManager.Cancel(ZenraTiaApplication._ongoingVisitNotificationId);
                 }
             } else if (notifType.Equals("DISCHARGE_READY")) {
-                noctType = NotificationType.ViewDischarge;
-                NOTIF_ID = NOTIF_DISCHARGE_READY_ID;
+                notificationType = NotificationType.ViewDischarge;
+                notifId = NOTIF_DISCHARGE_READY_ID;
                 notificationChannel = GetString(Resource.String.notification_channel_email_summary);
             } else if (notifType.Equals("DIAGNOSTIC_ORDER_READY")) {
-                noctType = NotificationType.DiagnosticOrderReady;
-                NOTIF_ID = NOTIF_DIAGNOSTIC_ORDER_READY;
+                notificationType = NotificationType.DiagnosticOrderReady;
+                notifId = NOTIF_DIAGNOSTIC_ORDER_READY;
                 notificationChannel = GetString(Resource.String.notification_channel_promotional);
             } else if (notifType.Equals("DIAGNOSTIC_RESULT_READY")) {
-                noctType = NotificationType.DiagnosticResultReady;
-                NOTIF_ID = NOTIF_DIAGNOSTIC_RESULT_READY;
+                notificationType = NotificationType.DiagnosticResultReady;
+                notifId = NOTIF_DIAGNOSTIC_RESULT_READY;
                 notificationChannel = GetString(Resource.String.notification_channel_promo_defaul2);
             }
 
-            Logger.Instance.Info("FCM Notification id: " + NOTIF_ID);
-            intent.PutExtra(ApplicationSession.EXTRA_NOTIF_TYPE, (int) noctType);
+            Logger.Instance.Info("FCM Notification id: " + notifId);
+            intent.PutExtra(ApplicationSession.EXTRA_NOTIF_TYPE, (int) notificationType);
             intent.PutExtra(ApplicationSession.EXTRA_NOTIF_ENCRYPTED_VISIT_ID, encryptedVisitId);
 
             // UpdateCurrent together with the per-type request code makes a newer push of the same
             // type replace the extras of the pending tap intent.
-            var pendingIntent = PendingIntent.GetActivity(ApplicationContext, NOTIF_ID, intent, PendingIntentFlags.UpdateCurrent);
+            var pendingIntent = PendingIntent.GetActivity(ApplicationContext, notifId, intent, PendingIntentFlags.UpdateCurrent);
 
             var builder = new NotificationCompat.Builder(ApplicationContext)
                 .SetAutoCancel(true)
@@ -168,7 +168,7 @@ namespace Mobile.Android {
             }
             Logger.Instance.Info("FCM Built Notification");
 
-            notificationManager.Notify(NOTIF_ID, builder.Build());
+            notificationManager.Notify(notifId, builder.Build());
         }
 
         private void NotifyUserDoctorIsReady(string patientVisitIdEncrypted, string msg) {
