@@ -129,13 +129,13 @@ namespace Mobile.Android
         /// </summary>
         private void AddFragmentToBody(FragmentTransaction trans, EVisitBaseFragment fragment)
         {
-            IHierarchicalElement iv = fragment;
+            IHierarchicalElement element = fragment;
             try
             {
-                if (!iv.Added)
+                if (!element.Added)
                 {
                     trans.Add(Resource.Id.fragment_body, fragment);
-                    iv.Added = true;
+                    element.Added = true;
                 }
             }
             catch
