@@ -1,4 +1,4 @@
-// Stands in for the phone and its launcher: boots the app (001_MobileAndroid) on the Android
+// Stands in for the phone and its launcher: boots the app (MobileAndroid) on the Android
 // stand-in's host, reads device commands one a line from standard input (see shared/DESIGN.md),
 // and prints each command and the screen after it.
 //
